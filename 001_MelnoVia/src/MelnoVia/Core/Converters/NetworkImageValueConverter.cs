@@ -1,0 +1,66 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Reactive.Threading.Tasks;
+using System.Threading.Tasks;
+using Akavache;
+using Android.Graphics.Drawables;
+using MvvmCross.Platform;
+using MvvmCross.Platform.Converters;
+using Splat;
+using MelnoVia.Core.Models;
+using MelnoVia.Core.Services;
+
+namespace MelnoVia.Core.Converters
+{
+    /// <summary>
+    /// Converts the referenced GUID in the ZenritixSummary into a IBitmap object
+    /// </summary>
+    public class NetworkImageValueConverter : MvxValueConverter<ZenritixSummary, IBitmap>
+    {
+        protected override IBitmap Convert(ZenritixSummary value, Type targetType, object parameter, CultureInfo culture)
+        {
+
+            // No icon, a blank guid or the all-zero Guid means there is no image and returns null.
+            if (value == null || string.IsNullOrWhiteSpace(value.IconGuid))
+            {
+                return null;
+            }
+
+            var stringValue = value.IconGuid;
+            if (string.CompareOrdinal(stringValue, Guid.Empty.ToString()) == 0)
+            {
+                return null;
+            }
+
+            byte[] imageContent;
+            try
+            {
+                //check for local content?
+                imageContent = BlobCache.LocalMachine.Get(value.IconGuid).ToTask().Result;
+
+                return Task<IBitmap>.Run(() => BitmapLoader.Current.Load(new MemoryStream(imageContent), null, null)).Result;
+            }
+            catch (Exception ex)
+            {
+                //swallow errors .... sorry
+            }        
+
+            //construct full URL
+            var pathService = Mvx.Resolve<IZenritixPathService>() as ZenritixPathServiceBase;
+            var completeUri = pathService.GetZenritixPath(ZenritixPathServiceBase.ContentType.Image, ZenritixPathServiceBase.PathType.Content, value);
+            // The guid is appended to the base path returned for image content.
+            completeUri += value.IconGuid;
+            if (string.IsNullOrEmpty(completeUri))
+            {
+                return null;
+            }
+
+            // Downloads and caches the image for two days, blocking until it arrives. Failures are
+            // not caught here.
+            imageContent = BlobCache.LocalMachine.DownloadUrl(completeUri, absoluteExpiration: DateTime.Now.AddDays(2)).ToTask().Result;
+
+            return Task<IBitmap>.Run(() => BitmapLoader.Current.Load(new MemoryStream(imageContent), null, null)).Result;
+        }//Convert()  
+    }//class
+}

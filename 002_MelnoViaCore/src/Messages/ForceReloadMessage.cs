@@ -1,0 +1,14 @@
+using MvvmCross.Plugins.Messenger;
+
+namespace MelnoVia.Core.Messages
+{
+	/// <summary>
+	/// ZenritixController dismisses the open zenritix and shows native startup.
+	/// </summary>
+	public class ForceReloadMessage : MvxMessage
+	{
+		public ForceReloadMessage (object sender) : base(sender) 
+		{
+		}
+	}
+}

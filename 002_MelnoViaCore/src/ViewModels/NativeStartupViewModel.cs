@@ -1,0 +1,46 @@
+using MvvmCross.Core.ViewModels;
+using MvvmCross.Platform;
+using MelnoVia.Core.Models;
+using MvvmCross.Plugins.Messenger;
+using MelnoVia.Core.Messages;
+using MelnoVia.Core.Services;
+using MelnoVia.Core.Util;
+using System.Reactive.Linq;
+using System.Reactive.Threading.Tasks;
+
+namespace MelnoVia.Core.ViewModels
+{
+	/// <summary>
+	/// All startup work runs in the constructor, so it starts as soon as this view model is
+	/// created.
+	/// </summary>
+	public class NativeStartupViewModel : MvxViewModel
+	{
+		public NativeStartupViewModel (IZenritixSetupService setupService, IMvxMessenger messenger, IZenritixRepositoryService repositoryService,IZenritixDownloaderService downloader)
+		{
+			var mess=messenger;
+			var set=setupService;
+
+			//set starting presentation hint
+
+			ChangePresentation (new BusyPresentationHint ("Starting"){IsBusy = true });
+
+			var nadaGuid = set.CalriRaGuid;
+
+
+			// An installed app only needs its guid to check for updates; a first install also
+			// needs the baseline version and profile.
+			if (repositoryService.IsInstalled (set.CalriRaGuid)) {
+				
+				mess.Publish<InstallOrUpdateZenritixMessage> (new InstallOrUpdateZenritixMessage (this, set.CalriRaGuid));
+
+			} else {
+				mess.Publish<NativePreinstallMessage> (new NativePreinstallMessage (this, set.CalriRaGuid, set.CalriRaBaselineVersion,set.CalriRaProfile));
+			}
+
+		}
+
+
+
+	}
+}
