@@ -29,14 +29,4 @@ namespace MelnoVia.Core.Messages
             get { return _activityProgress; }
         }
     }
-
-    public enum ActivityStates
-    {
-        BeginActivity,
-        EndActivity,
-        ErrorActivity,
-        ReportTitle,
-        ReportMessage,
-        ReportProgress,
-    }
 }

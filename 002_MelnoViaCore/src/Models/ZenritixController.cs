@@ -144,7 +144,7 @@ namespace MelnoVia.Core.Models
 			if (repo.IsInstalled (whichGuid)) {
 				mess.Publish(new InstallOrUpdateZenritixMessage(this, whichGuid));
 			}else{
-				ShowViewModel<ZenritixDetailsViewModel> (new { ZenritixGuid = whichGuid });
+				ShowViewModel<ZenritixDetailsViewModel> (new { whichGuid });
 			}//show details
 		}//method
 		private void OnNetworkChangedAction(bool isConnected)
@@ -175,6 +175,7 @@ namespace MelnoVia.Core.Models
 		//after zenritix loaded, navigate inside zenritix
 		private void DisplayZenritix()
 		{
+			Mvx.Resolve<IZenritixConfigurationService> ().CurrentZenritixGuid = CurrentZenritixGuid;
 			_messageBus.Publish(new DisplayZenritixMessage(this, CurrentZenritixGuid));
 			// From here on, NavigationRequest messages are accepted.
 			_canNavigate = true;

@@ -23,6 +23,7 @@ namespace MelnoVia.Core.Services
 		string SearchApi { get;}
         string CustomSearchApi { get; }
         string FeaturedApi { get; }
+        string TwitterApi { get; }
 		string TrackingKey { get; }
 
         // Native means melnoVia builtin vs a downloaded one

@@ -110,13 +110,21 @@ namespace MelnoVia.Core.Services
         {
             return _theStyle.HeaderLabelMode;
         }
-        public MelnoVia.Core.Enums.ThemeLabelModes GetHeaderLabelMode()
+        public MelnoVia.Core.Services.ThemeLabelModes GetHeaderLabelMode()
         {
-            return MelnoVia.Core.Enums.ThemeLabelModes.Default;
+            return MelnoVia.Core.Services.ThemeLabelModes.Default;
         }
-        public MelnoVia.Core.Enums.ThemeLabelModes GetIconLabelMode()
+        public MelnoVia.Core.Services.ThemeLabelModes GetIconLabelMode()
         {
-            return MelnoVia.Core.Enums.ThemeLabelModes.LabelBottomOfImage;
+            return MelnoVia.Core.Services.ThemeLabelModes.LabelBottomOfImage;
+        }
+        public ThemeListDisplayModes GetListDetailsPageMode()
+        {
+            return ThemeListDisplayModes.Default;
+        }
+        public ThemeListDisplayModes GetListPageMode()
+        {
+            return ThemeListDisplayModes.Default;
         }
         public bool GetListColorsAlternate()
         {
@@ -326,7 +334,7 @@ namespace MelnoVia.Core.Models
         public int ActivityId { get; set; }
         public string ZenritixGuid { get; set; }
         public bool DidLike { get; set; }
-        public MelnoVia.Core.Enums.RatingValues OurRating { get; set; }
+        public MelnoVia.Core.Models.RatingValues OurRating { get; set; }
         public bool DidReport { get; set; }
         public string ReportedVersions { get; set; }
         public bool IsDeleted { get; set; }
@@ -552,7 +560,7 @@ namespace MelnoVia.Core.Models
         {
             ZenritixName = fromManifest.Name;
             ZenritixGuid = fromManifest.ZenritixGuid;
-            IconGuid = fromManifest.IconGuid;
+            IconGuid = fromManifest.CustomIconGuid;
         }
     }
 }

@@ -29,6 +29,7 @@ namespace MelnoVia.Core.Services
         public string SearchApi { get; protected set; }
         public string CustomSearchApi { get; protected set; }
         public string FeaturedApi { get; protected set; }
+        public string TwitterApi { get; protected set; }
         public string TrackingKey { get; protected set; }
         public bool IsNative { get; protected set; }
         public string CalriRaGuid { get; protected set; }
@@ -55,6 +56,7 @@ namespace MelnoVia.Core.Services
                 SearchApi = (string)setupData["searchapi"];
                 CustomSearchApi = (string)setupData["dynsearchapi"];
                 FeaturedApi = (string)setupData["featuredapi"];
+                TwitterApi = (string)setupData["twitterapi"];
 
                 // This text is not read from the setup file. TrackingKey has a protected setter,
                 // so a subclass can set it after ParseJson runs.

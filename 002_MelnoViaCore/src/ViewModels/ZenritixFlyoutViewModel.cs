@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using MvvmCross.Core.ViewModels;
 using MelnoVia.Core.Services;
+using MelnoVia.Core.Services.AkavacheBlob;
 using MelnoVia.Core.JSONClasses;
 using MelnoVia.Core.Messages;
 using MelnoVia.Core.Models;
@@ -125,7 +126,7 @@ namespace MelnoVia.Core.ViewModels
         private void ReportZenritix()
         {
             Insights.Track("ReportedZenriTix", new Dictionary<string, string>() {{ "ZenriTixID", _summaryToDisplay.ZenritixGuid }});
-            ShowViewModel<ReportZenritixViewModel>(new { zenritixGuid = _summaryToDisplay.ZenritixGuid });
+            ShowViewModel<ReportZenritixViewModel>(new { whichZenritixGuid = _summaryToDisplay.ZenritixGuid });
         }
 
 
@@ -153,7 +154,7 @@ namespace MelnoVia.Core.ViewModels
         private void DoMessages()
         {
             var sharedController = Mvx.GetSingleton<ZenritixController>();
-            this.ShowViewModel<PushMessagesViewModel>(new { zenritixGuid = sharedController.CurrentZenritixGuid });
+            this.ShowViewModel<PushMessagesViewModel>(new { whichZenritixGuid = sharedController.CurrentZenritixGuid });
         }
 
         private void DoZenritixHome()
@@ -190,11 +191,11 @@ namespace MelnoVia.Core.ViewModels
             newQuickNav.Add(new IconAndNameCommand() { ClickCommand = new MvxCommand(this.DoMessages), IconCaption = bMessagesForCurrentZenritix ? "New Messages" : "No New Messages", IconPath = bMessagesForCurrentZenritix ? "drawer_icon_message_new.png" : "drawer_icon_message.png" });
             newQuickNav.Add(new IconAndNameCommand() { ClickCommand = new MvxCommand(this.DoZenritixHome), IconCaption = "Home", IconPath = "drawer_icon_home.png" });
             newQuickNav.Add(new IconAndNameCommand() { ClickCommand = new MvxCommand(this.DoShare), IconCaption = _nameOfShareButton, IconPath = "drawer_icon_share.png" });
-            newQuickNav.Add(new IconAndNameCommand() { ClickCommand = new MvxCommand(this.DoExitZenritix), IconCaption = (StartupViewModel.ZenritixStartupMode == StartupViewModel.StartupModes.MAINAPP) ? "Exit this ZenriTix" : "Exit this preview", IconPath = "drawer_icon_exit.png" });
+            newQuickNav.Add(new IconAndNameCommand() { ClickCommand = new MvxCommand(this.DoExitZenritix), IconCaption = (StartupViewModel.ZenritixStartupMode == StartupViewModel.StartupModes.DEFAULT) ? "Exit this ZenriTix" : "Exit this preview", IconPath = "drawer_icon_exit.png" });
 
             // Report exists only in MAINAPP mode, so a native MAINAPP list has 5 entries and any
             // other mode has 4.
-            if (StartupViewModel.ZenritixStartupMode == StartupViewModel.StartupModes.MAINAPP)
+            if (StartupViewModel.ZenritixStartupMode == StartupViewModel.StartupModes.DEFAULT)
                 newQuickNav.Add(new IconAndNameCommand() { ClickCommand = new MvxCommand(this.ReportZenritix), IconCaption = "Report", IconPath = "drawer_icon_report.png" });
 
             // if we are native we need to show less in the side menu

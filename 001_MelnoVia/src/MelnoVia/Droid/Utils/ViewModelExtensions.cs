@@ -87,13 +87,13 @@ namespace MelnoVia.Droid.Utils
         {
             switch (imageGalleryModel.LayoutMode)
             {
-                case ImageGalleryViewModel.LayoutTypes.Standard:
+                case ImageGalleryViewModel.LayoutTypes.Default:
                     return new ImageGalleryFragmentStandard { ViewModel = imageGalleryModel };
 
-                case ImageGalleryViewModel.LayoutTypes.Thumbnail:
+                case ImageGalleryViewModel.LayoutTypes.PhotoView:
                     return new ImageGalleryFragmentThumbnail { ViewModel = imageGalleryModel };
 
-                case ImageGalleryViewModel.LayoutTypes.Grid:
+                case ImageGalleryViewModel.LayoutTypes.Native:
                 // Grid and any unknown layout fall back to the standard fragment.
                 default:
                     return new ImageGalleryFragmentStandard { ViewModel = imageGalleryModel };

@@ -530,14 +530,14 @@ namespace MelnoVia.Droid.Views
                 {
                     switch (obj.ActivityState)
                     {
-                        case ActivityStates.START:
+                        case ActivityStates.BeginActivity:
                             if (_progressFragment != null) _progressFragment.ShowProgress ();
                             break;
-                        case ActivityStates.PROGRESS:
+                        case ActivityStates.UpdateActivityProgress:
                             if (_progressFragment != null) _progressFragment.Progress = obj.ActivityProgress;
                             break;
-                        case ActivityStates.STOP:
-                        case ActivityStates.CANCEL:
+                        case ActivityStates.EndActivity:
+                        case ActivityStates.CancelActivity:
                             ProgressDialogFragment.DismissInstance ();
                             break;
                     }
@@ -801,11 +801,10 @@ namespace MelnoVia.Droid.Views
                 case Level.Warning:
                     OnWarning (message);
                     break;
-                case Level.Information:
+                case Level.Info:
                     OnInfo (message);
                     break;
                 case Level.Error:
-                case Level.None:
                 default:
                     OnError (message);
                     break;

@@ -36,7 +36,7 @@ namespace MelnoVia.Droid.Views
 			base.OnCreateView(inflater, container, savedInstanceState);
 
             // http://stackoverflow.com/questions/3744956/how-to-darken-a-color-in-android
-            Color baseColor = Mvx.Resolve<IZenritixThemeService>().GetColorByName(StyleColorNames.PrimaryColor).ToAndroidColor();
+            Color baseColor = Mvx.Resolve<IZenritixThemeService>().GetColorByName(StyleColorNames.MainAppColor).ToAndroidColor();
             float[] hsv = new float[3];
             Color.ColorToHSV(baseColor, hsv);
             // Scaling saturation and value by 0.8 gives a darker shade of the theme colour, e.g.

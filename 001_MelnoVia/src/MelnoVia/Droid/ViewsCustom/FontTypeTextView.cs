@@ -76,17 +76,17 @@ namespace MelnoVia.Droid.ViewsCustom
 				var magicNumberOfDESTINY = styledAttributes.GetInt (Resource.Styleable.FontTypeTextView_FontType, 0);
 				switch (magicNumberOfDESTINY) {
 				case 0:
-					Type = FontTypes.Header;
+					Type = FontTypes.HeaderFont;
 					break;
 				case 1:
-					Type = FontTypes.Base;
+					Type = FontTypes.BodyFont;
 					break;
 				case 2:
-					Type = FontTypes.TextEntry;
+					Type = FontTypes.CustomPageFont;
 					break;
 				}
 			} catch (Exception) {
-				Type = FontTypes.Base;
+				Type = FontTypes.BodyFont;
 			} finally {
 				// Recycled in finally so the TypedArray is returned even when reading fails.
 				styledAttributes.Recycle ();

@@ -1,0 +1,10 @@
+namespace MelnoVia.Core.JSONClasses
+{
+    /// <summary>
+    /// PageData of a custom page: its HTML content.
+    /// </summary>
+    public class CustomPageTemplate
+    {
+        public string CustomContent { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace MelnoVia.Core
+{
+    public class ZenritixException : Exception
+    {
+        public ZenritixException(string message) : base(message)
+        {
+        }
+    }
+}
