@@ -35,6 +35,11 @@ namespace MelnoVia.Tests
         public static void Reset()
         {
             Mvx.Reset();
+            MelnoVia.Core.ViewModels.StartupViewModel.ZenritixStartupMode = MelnoVia.Core.ViewModels.StartupViewModel.StartupModes.DEFAULT;
+            // Each test is a fresh app process: the core's cached singletons are read again from the new cache file.
+            foreach (var type in new[] { typeof(MelnoVia.Core.ZenritixSummaryDatabase), typeof(MelnoVia.Core.ActivityTrackingDatabase),
+                typeof(MelnoVia.Core.PushMessageDatabase), typeof(MelnoVia.Core.Services.ProfileManager) })
+                type.GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
             Folder = Path.Combine(Path.GetTempPath(), "melnovia-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Folder);
             BlobCache.LocalMachine = new SQLitePersistentBlobCache(Path.Combine(Folder, "blobs.db"));
@@ -76,7 +81,7 @@ namespace MelnoVia.Tests
         public static string Config(string baseUrl, string nativeConfig = "null") => new JObject
         {
             ["pushconfig"] = new JObject { ["hubconnection"] = "", ["hubname"] = "", ["messageapi"] = baseUrl + "/api/messages?zenritix={0}&since={1}" },
-            ["blobstore"] = baseUrl + "/blobs",
+            ["blobstore"] = baseUrl + "/blobs/",
             ["downloadapi"] = baseUrl + "/api/download/{0}",
             ["updateapi"] = baseUrl + "/api/update/{0}?version={1}",
             ["likeapi"] = baseUrl + "/api/like",

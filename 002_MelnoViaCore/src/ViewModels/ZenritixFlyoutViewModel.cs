@@ -176,7 +176,7 @@ namespace MelnoVia.Core.ViewModels
         }
 
         /// <summary>
-        /// Menu order is Messages, Home, tab items, Share, Exit, then Report (MAINAPP only). The
+        /// Menu order is Messages, Home, tab items, Share, Exit, then Report (DEFAULT only). The
         /// trimming and the insert below depend on this order.
         /// </summary>
         private void BuildMenus()
@@ -193,7 +193,7 @@ namespace MelnoVia.Core.ViewModels
             newQuickNav.Add(new IconAndNameCommand() { ClickCommand = new MvxCommand(this.DoShare), IconCaption = _nameOfShareButton, IconPath = "drawer_icon_share.png" });
             newQuickNav.Add(new IconAndNameCommand() { ClickCommand = new MvxCommand(this.DoExitZenritix), IconCaption = (StartupViewModel.ZenritixStartupMode == StartupViewModel.StartupModes.DEFAULT) ? "Exit this ZenriTix" : "Exit this preview", IconPath = "drawer_icon_exit.png" });
 
-            // Report exists only in MAINAPP mode, so a native MAINAPP list has 5 entries and any
+            // Report exists only in DEFAULT mode, so a native DEFAULT list has 5 entries and any
             // other mode has 4.
             if (StartupViewModel.ZenritixStartupMode == StartupViewModel.StartupModes.DEFAULT)
                 newQuickNav.Add(new IconAndNameCommand() { ClickCommand = new MvxCommand(this.ReportZenritix), IconCaption = "Report", IconPath = "drawer_icon_report.png" });
@@ -207,7 +207,7 @@ namespace MelnoVia.Core.ViewModels
             }
             else if(UseNativeAppLayout)
             {
-                // Drops the last two entries. In MAINAPP this removes Exit and Report, giving 3 of
+                // Drops the last two entries. In DEFAULT this removes Exit and Report, giving 3 of
                 // 5. Otherwise it removes Share and Exit, giving 2 of 4.
                 newQuickNav = newQuickNav.Take(newQuickNav.Count() - 2).ToList();
             }

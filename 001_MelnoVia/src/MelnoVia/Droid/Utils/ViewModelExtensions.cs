@@ -94,7 +94,7 @@ namespace MelnoVia.Droid.Utils
                     return new ImageGalleryFragmentThumbnail { ViewModel = imageGalleryModel };
 
                 case ImageGalleryViewModel.LayoutTypes.Native:
-                // Grid and any unknown layout fall back to the standard fragment.
+                // Native and any unknown layout fall back to the standard fragment.
                 default:
                     return new ImageGalleryFragmentStandard { ViewModel = imageGalleryModel };
             }

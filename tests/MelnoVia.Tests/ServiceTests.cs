@@ -1,0 +1,162 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reactive.Linq;
+using System.Threading;
+using Akavache;
+using MelnoVia.Core.Messages;
+using MelnoVia.Core.Models;
+using MelnoVia.Core.Services;
+using MelnoVia.Core.ViewModels;
+using Microsoft.AspNetCore.Builder;
+using MvvmCross.Core.ViewModels;
+using MvvmCross.Platform;
+using MvvmCross.Plugins.Messenger;
+using StandInWebService;
+using Xunit;
+
+namespace MelnoVia.Tests
+{
+    /// <summary>The stand-in web service on a free loopback port, over the sample data.</summary>
+    public class StandInService : IDisposable
+    {
+        public readonly WebApplication App = StandInServer.Start("http://127.0.0.1:0", Path.Combine(AppContext.BaseDirectory, "data"));
+        public string Url => App.Urls.First();
+        public void Dispose() => App.StopAsync().Wait();
+    }
+
+    public class ServiceTests : IClassFixture<StandInService>
+    {
+        private const string CityGuide = "c17e0000-0000-4000-8000-000000000001";
+        private const string SpringPromo = "01d00000-0000-4000-8000-000000000003";
+        private readonly StandInService _service;
+
+        public ServiceTests(StandInService service)
+        {
+            _service = service;
+            TestApp.Reset();
+        }
+
+        private void Start(string nativeConfig = "null")
+        {
+            TestApp.StartCore(_service.Url, nativeConfig);
+            // The directory's flyout primes the downloader so that it listens for install requests.
+            Mvx.GetSingleton<IZenritixDownloaderService>();
+        }
+
+        private static void WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; i < 200 && !condition(); i++)
+                Thread.Sleep(50);
+            Assert.True(condition());
+        }
+
+        private static MvxViewModelRequest LastRequest => TestApp.Dispatcher.Requests.LastOrDefault();
+
+        private static IMvxViewModel Show(MvxViewModelRequest request)
+            => Mvx.Resolve<IMvxViewModelLoader>().LoadViewModel(request, null);
+
+        [Fact]
+        public void DetailsDownloadOpensTheMiniAppAndNavigatesItsPages()
+        {
+            Start();
+            var controller = Mvx.Resolve<ZenritixController>();
+            controller.ShowSelectedZenritix(new ZenritixSummary { ZenritixGuid = CityGuide, ZenritixName = "City Guide" });
+            var details = (ZenritixDetailsViewModel)Show(LastRequest);
+
+            details.DownloadOrOpenCommand.Execute(null);
+
+            WaitFor(() => LastRequest.ViewModelType == typeof(RadialPageViewModel));
+            Assert.True(Mvx.Resolve<IZenritixRepositoryService>().IsInstalled(CityGuide));
+            Assert.Equal(CityGuide, Mvx.Resolve<IZenritixConfigurationService>().CurrentZenritixGuid);
+            var keys = BlobCache.LocalMachine.GetAllKeys().Wait();
+            Assert.Contains(CityGuide + ".style", keys);
+            Assert.Contains("1a6e0001-0000-4000-8000-000000000002", keys);
+
+            Mvx.Resolve<IMvxMessenger>().Publish(new NavigationRequest(this, "c17e0000-0000-4000-8000-000000000107"));
+            var contact = (ContactPageViewModel)Show(LastRequest);
+            Assert.Equal("+1 555 0100", contact.PhoneNumber);
+        }
+
+        [Fact]
+        public void SuspendedMiniAppFailsWithItsStatus()
+        {
+            Start();
+            ZenritixFailedMessage failed = null;
+            var token = Mvx.Resolve<IMvxMessenger>().Subscribe<ZenritixFailedMessage>(m => failed = m);
+
+            Mvx.Resolve<IMvxMessenger>().Publish(new InstallOrUpdateZenritixMessage(this, SpringPromo));
+
+            WaitFor(() => failed != null);
+            Assert.Equal(ZenritixSummary.AppStatus.Suspended, failed.AppStatus);
+            Assert.False(Mvx.Resolve<IZenritixRepositoryService>().IsInstalled(SpringPromo));
+        }
+
+        [Fact]
+        public void SearchFindsPublishedMiniAppsByNameAndTag()
+        {
+            Start();
+            var search = Mvx.Resolve<ISearchService>();
+            var byName = search.StartSearchAsync(new[] { "guide" }, SearchApprsViewModel.SearchModes.ByName).Result;
+            var byTag = search.StartSearchAsync(new[] { "sales" }, SearchApprsViewModel.SearchModes.ByTags).Result;
+
+            Assert.Equal(new[] { CityGuide }, byName.Select(s => s.ZenritixGuid));
+            Assert.DoesNotContain(byTag, s => s.ZenritixGuid == SpringPromo);
+        }
+
+        [Fact]
+        public void LoginOpensTheDirectoryOnlyWithTheRightPassword()
+        {
+            Start();
+            var login = (LoginViewModel)Show(new MvxViewModelRequest(typeof(LoginViewModel)));
+            login.UserName = "demo@example.com";
+            login.Password = "wrong";
+            login.LoginCommand.Execute(null);
+            WaitFor(() => !login.IsBusy);
+            Assert.Null(login.Password);
+            Assert.DoesNotContain(TestApp.Dispatcher.Requests, r => r.ViewModelType == typeof(PreviewDirectoryViewModel));
+
+            login.Password = "demo1234";
+            login.LoginCommand.Execute(null);
+            WaitFor(() => LastRequest?.ViewModelType == typeof(PreviewDirectoryViewModel));
+            Assert.True(ProfileManager.Instance.AlreadyLoggedIn);
+        }
+
+        [Fact]
+        public void FlyoutOfTheShownMiniAppReportsIt()
+        {
+            Start();
+            // Report is offered in the directory app's mode (DEFAULT), not in the previewer that Initialize chose.
+            StartupViewModel.ZenritixStartupMode = StartupViewModel.StartupModes.DEFAULT;
+            var flyout = (ZenritixFlyoutViewModel)Show(new MvxViewModelRequest(typeof(ZenritixFlyoutViewModel)));
+            Mvx.Resolve<IMvxMessenger>().Publish(new InstallOrUpdateZenritixMessage(this, CityGuide));
+            WaitFor(() => LastRequest?.ViewModelType == typeof(RadialPageViewModel));
+
+            flyout.MenuItems.Single(item => item.IconCaption == "Report").ClickCommand.Execute();
+            var report = (ReportZenritixViewModel)Show(LastRequest);
+            Assert.Equal("City Guide", report.ZenritixToReport.ZenritixName);
+
+            report.ReporterEmail = "someone@example.com";
+            report.ReasonReported = report.ReportReasons[0];
+            report.ReportCommand.Execute();
+            Assert.True(report.ReportZenritixComplete);
+        }
+
+        [Fact]
+        public void MessagesOfInstalledMiniAppsAreFetchedAndRead()
+        {
+            Start();
+            ZenritixReadyMessage ready = null;
+            var token = Mvx.Resolve<IMvxMessenger>().Subscribe<ZenritixReadyMessage>(m => ready = m);
+            Mvx.Resolve<IMvxMessenger>().Publish(new InstallOrUpdateZenritixMessage(this, CityGuide));
+            WaitFor(() => ready != null);
+            var push = Mvx.Resolve<IPushMessageService>();
+
+            push.CheckCloudForMessages();
+
+            WaitFor(() => push.HasUnreadMessages(CityGuide));
+            Assert.NotEmpty(push.GetMessages(CityGuide));
+            Assert.False(push.HasUnreadMessages(CityGuide));
+        }
+    }
+}
