@@ -33,11 +33,7 @@ namespace Android.Support.V4.View
 		public abstract bool IsViewFromObject(AView view, Java.Lang.Object @object);
 		public virtual Java.Lang.Object InstantiateItem(ViewGroup container, int position) => throw new Java.Lang.RuntimeException("Required method instantiateItem was not overridden");
 		public virtual void DestroyItem(ViewGroup container, int position, Java.Lang.Object @object) => throw new Java.Lang.RuntimeException("Required method destroyItem was not overridden");
-		public virtual void StartUpdate(ViewGroup container) { }
-		public virtual void FinishUpdate(ViewGroup container) { }
-		public virtual void SetPrimaryItem(ViewGroup container, int position, Java.Lang.Object @object) { }
 		public virtual int GetItemPosition(Java.Lang.Object @object) => PositionUnchanged;
-		public virtual Java.Lang.ICharSequence GetPageTitleFormatted(int position) => null;
 		public void RegisterDataSetObserver(DataSetObserver observer) => _observers.Add(observer);
 		public void UnregisterDataSetObserver(DataSetObserver observer) => _observers.Remove(observer);
 		public virtual void NotifyDataSetChanged() { foreach (var o in _observers.ToList()) o.OnChanged(); }
@@ -81,27 +77,17 @@ namespace Android.Support.V4.View
 			item = Math.Clamp(item, 0, _adapter.Count - 1);
 			if (item == _current) return;
 			_current = item;
-			if (_current < _items.Count) _adapter.SetPrimaryItem(this, _current, _items[_current]);
 			PageSelected?.Invoke(this, new PageSelectedEventArgs(item));
 		}
 
-		void Clear()
-		{
-			_adapter.StartUpdate(this);
-			for (int i = 0; i < _items.Count; i++) _adapter.DestroyItem(this, i, _items[i]);
-			_items.Clear();
-			_adapter.FinishUpdate(this);
-		}
+		void Clear() { for (int i = 0; i < _items.Count; i++) _adapter.DestroyItem(this, i, _items[i]); _items.Clear(); }
 
 		void Populate()
 		{
 			if (_adapter == null) return;
 			Clear();
-			_adapter.StartUpdate(this);
 			for (int i = 0; i < _adapter.Count; i++) _items.Add(_adapter.InstantiateItem(this, i));
 			_current = _items.Count == 0 ? 0 : Math.Min(_current, _items.Count - 1);
-			if (_items.Count > 0) _adapter.SetPrimaryItem(this, _current, _items[_current]);
-			_adapter.FinishUpdate(this);
 		}
 
 		public override bool IsChildOnScreen(AView child) => _current < _items.Count && _adapter.IsViewFromObject(child, _items[_current]);
@@ -143,12 +129,8 @@ namespace Android.Support.V4.Widget
 		public DrawerLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
 		public DrawerLayout(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle) { }
 
-		public event EventHandler<DrawerOpenedEventArgs> DrawerOpened;
-		public event EventHandler<DrawerClosedEventArgs> DrawerClosed;
 		public override ViewGroup.LayoutParams GenerateLayoutParams(IAttributeSet attrs) => new LayoutParams(Context, attrs);
 		public void SetDrawerListener(IDrawerListener listener) { _listeners.Clear(); if (listener != null) _listeners.Add(listener); }
-		public void AddDrawerListener(IDrawerListener listener) => _listeners.Add(listener);
-		public void RemoveDrawerListener(IDrawerListener listener) => _listeners.Remove(listener);
 
 		static int Side(int gravity) => (gravity & 7) == 3 ? 0 : (gravity & 7) == 5 ? 1 : -1;
 		int SideOf(AView child) => child.LayoutParameters is LayoutParams lp ? Side(lp.Gravity) : -1;
@@ -167,7 +149,6 @@ namespace Android.Support.V4.Widget
 			foreach (var l in _listeners.ToList()) l.OnDrawerSlide(drawer, 0.5f);
 			_open.Add(drawer);
 			foreach (var l in _listeners.ToList()) l.OnDrawerOpened(drawer);
-			DrawerOpened?.Invoke(this, new DrawerOpenedEventArgs(drawer));
 		}
 		public void CloseDrawer(AView drawer)
 		{
@@ -175,7 +156,6 @@ namespace Android.Support.V4.Widget
 			foreach (var l in _listeners.ToList()) l.OnDrawerSlide(drawer, 0.5f);
 			_open.Remove(drawer);
 			foreach (var l in _listeners.ToList()) l.OnDrawerClosed(drawer);
-			DrawerClosed?.Invoke(this, new DrawerClosedEventArgs(drawer));
 		}
 
 		public int GetDrawerLockMode(int edgeGravity) => Side(edgeGravity) < 0 ? LockModeUnlocked : _lock[Side(edgeGravity)];
@@ -205,13 +185,10 @@ namespace Android.Support.V4.App
 		public ActionBarDrawerToggle(Activity activity, DrawerLayout drawerLayout, int drawerImageRes, int openDrawerContentDescRes, int closeDrawerContentDescRes)
 		{
 			_drawer = drawerLayout;
-			DrawerImageResource = drawerImageRes;
 		}
-		public int DrawerImageResource { get; }
 		public bool DrawerIndicatorEnabled { get; set; } = true;
-		/// <summary>Whether the indicator shows the drawer as open, as of the last SyncState.</summary>
-		public bool IndicatorShowsOpen { get; private set; }
-		public void SyncState() => IndicatorShowsOpen = _drawer.IsDrawerOpen(GravityCompat.Start);
+		/// <summary>The indicator is not drawn here, so there is nothing to bring up to date.</summary>
+		public void SyncState() { }
 		public void OnConfigurationChanged(Configuration newConfig) => SyncState();
 		public bool OnOptionsItemSelected(IMenuItem item)
 		{
@@ -220,8 +197,8 @@ namespace Android.Support.V4.App
 			else _drawer.OpenDrawer(GravityCompat.Start);
 			return true;
 		}
-		public virtual void OnDrawerOpened(AView drawerView) => IndicatorShowsOpen = true;
-		public virtual void OnDrawerClosed(AView drawerView) => IndicatorShowsOpen = false;
+		public virtual void OnDrawerOpened(AView drawerView) { }
+		public virtual void OnDrawerClosed(AView drawerView) { }
 		public virtual void OnDrawerSlide(AView drawerView, float slideOffset) { }
 		public virtual void OnDrawerStateChanged(int newState) { }
 	}

@@ -14,11 +14,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 
-namespace Android.OS
-{
-	public interface IBinder : IJavaObject { }
-}
-
 namespace Android.Content
 {
 	public interface IDialogInterface : IJavaObject { void Cancel(); void Dismiss(); }
@@ -28,7 +23,6 @@ namespace Android.Content
 
 namespace Android.App
 {
-	public enum Result { Canceled = 0, Ok = -1, FirstUser = 1 }
 	public enum StartCommandResult { NotSticky = 2, Sticky = 1, RedeliverIntent = 3 }
 	[Flags] public enum StartCommandFlags { Redelivery = 1, Retry = 2 }
 	[Flags] public enum NotificationDefaults { All = -1, Sound = 1, Vibrate = 2, Lights = 4 }
@@ -45,9 +39,6 @@ namespace Android.App
 		public bool NoHistory { get; set; }
 		public ScreenOrientation ScreenOrientation { get; set; } = ScreenOrientation.Unspecified;
 		public LaunchMode LaunchMode { get; set; }
-		public ConfigChanges ConfigurationChanges { get; set; }
-		public string Name { get; set; }
-		public bool Exported { get; set; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -58,21 +49,12 @@ namespace Android.App
 		public string[] Categories { get; set; }
 		public string DataScheme { get; set; }
 		public string DataHost { get; set; }
-		public string DataPath { get; set; }
 		public string DataPathPrefix { get; set; }
 		public string DataMimeType { get; set; }
-		public string Label { get; set; }
-		public int Priority { get; set; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class ServiceAttribute : Attribute
-	{
-		public string Name { get; set; }
-		public bool Exported { get; set; }
-		public bool Enabled { get; set; } = true;
-		public string Permission { get; set; }
-	}
+	public sealed class ServiceAttribute : Attribute { public bool Exported { get; set; } }
 
 	[AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
 	public sealed class PermissionAttribute : Attribute { public string Name { get; set; } }
@@ -94,11 +76,9 @@ namespace Android.App
 
 		internal readonly List<IActivityLifecycleCallbacks> Callbacks = new List<IActivityLifecycleCallbacks>();
 		public Application() { }
-		protected Application(IntPtr javaReference, JniHandleOwnership transfer) { }
 		public static Context Context => AndroidHost.Application;
 		/// <summary>Posts to the host's main thread.</summary>
 		public static SynchronizationContext SynchronizationContext => AndroidHost.MainSynchronizationContext;
-		public virtual void OnCreate() { }
 		public void RegisterActivityLifecycleCallbacks(IActivityLifecycleCallbacks callback) { lock (Callbacks) Callbacks.Add(callback); }
 		public void UnregisterActivityLifecycleCallbacks(IActivityLifecycleCallbacks callback) { lock (Callbacks) Callbacks.Remove(callback); }
 	}
@@ -107,18 +87,13 @@ namespace Android.App
 	{
 		internal ActionBar() { }
 		public string Title { get; set; }
-		public string Subtitle { get; set; }
 		public bool IsShowing { get; private set; } = true;
 		public bool DisplayHomeAsUpEnabled { get; private set; }
 		public bool HomeButtonEnabled { get; private set; }
 		public bool DisplayShowTitleEnabled { get; private set; } = true;
-		public bool DisplayShowHomeEnabled { get; private set; } = true;
-		public Drawable Background { get; private set; }
 		public void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) => DisplayHomeAsUpEnabled = showHomeAsUp;
 		public void SetHomeButtonEnabled(bool enabled) => HomeButtonEnabled = enabled;
 		public void SetDisplayShowTitleEnabled(bool showTitle) => DisplayShowTitleEnabled = showTitle;
-		public void SetDisplayShowHomeEnabled(bool showHome) => DisplayShowHomeEnabled = showHome;
-		public void SetBackgroundDrawable(Drawable d) => Background = d;
 		public void Show() => IsShowing = true;
 		public void Hide() => IsShowing = false;
 	}
@@ -162,12 +137,10 @@ namespace Android.App
 		protected virtual void OnStart() { }
 		protected virtual void OnRestart() { }
 		protected virtual void OnResume() { }
-		protected virtual void OnPostResume() { }
 		protected virtual void OnPause() { }
 		protected virtual void OnStop() { }
 		protected virtual void OnDestroy() { }
 		protected virtual void OnNewIntent(Intent intent) { }
-		protected virtual void OnActivityResult(int requestCode, Result resultCode, Intent data) { }
 		protected virtual void OnSaveInstanceState(Bundle outState) => FragmentManager.SaveState(outState);
 		public virtual void OnConfigurationChanged(Configuration newConfig) { }
 		public virtual void OnLowMemory() => FragmentManager.LowMemory();
@@ -179,15 +152,13 @@ namespace Android.App
 		public void InvalidateOptionsMenu() => OptionsMenuInvalidated = true;
 
 		public void RunOnUiThread(Action action) { if (AndroidHost.IsMainThread) action(); else AndroidHost.Post(action); }
-		public void RunOnUiThread(Java.Lang.IRunnable action) => RunOnUiThread(action.Run);
 		public virtual void Finish() => AndroidHost.Finish(this);
-		public void StartActivityForResult(Intent intent, int requestCode) => StartActivity(intent);
 
 		internal void PerformCreate(Bundle b) { State = States.Created; FragmentManager.Dispatch(1); OnCreate(b); Lifecycle(c => c.OnActivityCreated(this, b)); if (!IsFinishing) FragmentManager.Dispatch(2); }
 		internal void PerformStart() { OnStart(); State = States.Started; FragmentManager.Dispatch(3); Lifecycle(c => c.OnActivityStarted(this)); }
 		internal void PerformRestart() => OnRestart();
 		internal void PerformPostCreate(Bundle b) => OnPostCreate(b);
-		internal void PerformResume() { OnResume(); State = States.Resumed; FragmentManager.Dispatch(4); OnPostResume(); Lifecycle(c => c.OnActivityResumed(this)); }
+		internal void PerformResume() { OnResume(); State = States.Resumed; FragmentManager.Dispatch(4); Lifecycle(c => c.OnActivityResumed(this)); }
 		internal void PerformPause() { FragmentManager.Dispatch(3); OnPause(); State = States.Paused; Lifecycle(c => c.OnActivityPaused(this)); }
 		internal void PerformSaveInstanceState(Bundle b) { OnSaveInstanceState(b); Lifecycle(c => c.OnActivitySaveInstanceState(this, b)); }
 		internal void PerformStop() { FragmentManager.Dispatch(2); OnStop(); State = States.Stopped; Lifecycle(c => c.OnActivityStopped(this)); }
@@ -199,11 +170,9 @@ namespace Android.App
 	public abstract class Service : Context
 	{
 		protected Service() { }
-		protected Service(IntPtr javaReference, JniHandleOwnership transfer) { }
 		public virtual void OnCreate() { }
 		public virtual StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId) => StartCommandResult.Sticky;
 		public virtual void OnDestroy() { }
-		public virtual IBinder OnBind(Intent intent) => null;
 		public void StopSelf() => AndroidHost.StopService(this);
 	}
 
@@ -212,7 +181,6 @@ namespace Android.App
 	{
 		protected IntentService() { }
 		protected IntentService(string name) { }
-		protected IntentService(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 		protected abstract void OnHandleIntent(Intent intent);
 		public override StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId)
 		{
@@ -277,25 +245,18 @@ namespace Android.App
 			internal Timer Timer;
 			public AlarmType Type { get; internal set; }
 			public long TriggerAtMillis { get; internal set; }
-			public long IntervalMillis { get; internal set; }
 			public PendingIntent Operation { get; internal set; }
 		}
 
-		public void Set(AlarmType type, long triggerAtMillis, PendingIntent operation) => SetRepeating(type, triggerAtMillis, 0, operation);
-		public void SetExact(AlarmType type, long triggerAtMillis, PendingIntent operation) => Set(type, triggerAtMillis, operation);
-		public void SetRepeating(AlarmType type, long triggerAtMillis, long intervalMillis, PendingIntent operation)
+		public void Set(AlarmType type, long triggerAtMillis, PendingIntent operation)
 		{
 			Cancel(operation);
-			var alarm = new Alarm { Type = type, TriggerAtMillis = triggerAtMillis, IntervalMillis = intervalMillis, Operation = operation };
+			var alarm = new Alarm { Type = type, TriggerAtMillis = triggerAtMillis, Operation = operation };
 			var now = type == AlarmType.Rtc || type == AlarmType.RtcWakeup ? Java.Lang.JavaSystem.CurrentTimeMillis() : SystemClock.ElapsedRealtime();
 			var delay = Math.Max(0, triggerAtMillis - now);
 			lock (AndroidHost.Alarms) AndroidHost.Alarms.Add(alarm);
 			if (delay < int.MaxValue)
-				alarm.Timer = new Timer(_ => AndroidHost.Post(() =>
-				{
-					if (intervalMillis == 0) { lock (AndroidHost.Alarms) AndroidHost.Alarms.Remove(alarm); }
-					operation.Send();
-				}), null, delay, intervalMillis > 0 ? intervalMillis : Timeout.Infinite);
+				alarm.Timer = new Timer(_ => AndroidHost.Post(() => { lock (AndroidHost.Alarms) AndroidHost.Alarms.Remove(alarm); operation.Send(); }), null, delay, Timeout.Infinite);
 		}
 		public void Cancel(PendingIntent operation)
 		{
@@ -314,7 +275,6 @@ namespace Android.App
 		public bool AutoCancel { get; internal set; }
 		public PendingIntent ContentIntent { get; internal set; }
 		public int Number { get; internal set; }
-		public long When { get; internal set; } = Java.Lang.JavaSystem.CurrentTimeMillis();
 		public override string ToString() => $"Notification(title={ContentTitle}, text={ContentText}, number={Number})";
 
 		public class Builder : Java.Lang.Object
@@ -329,20 +289,15 @@ namespace Android.App
 			public Builder SetAutoCancel(bool autoCancel) { _n.AutoCancel = autoCancel; return this; }
 			public Builder SetContentIntent(PendingIntent intent) { _n.ContentIntent = intent; return this; }
 			public Builder SetNumber(int number) { _n.Number = number; return this; }
-			public Builder SetWhen(long when) { _n.When = when; return this; }
-			public Notification Build() => (Notification)_n.MemberwiseCloneNotification();
+			public Notification Build() => (Notification)_n.MemberwiseClone();
 		}
-		Notification MemberwiseCloneNotification() => (Notification)MemberwiseClone();
 	}
 
 	/// <summary>Posted notifications go to AndroidHost.Notifications, by id.</summary>
 	public class NotificationManager : Java.Lang.Object
 	{
-		public static NotificationManager FromContext(Context context) => (NotificationManager)context.GetSystemService(Context.NotificationService);
 		public void Notify(int id, Notification notification) { lock (AndroidHost.Notifications) AndroidHost.Notifications[id] = notification; }
-		public void Notify(string tag, int id, Notification notification) => Notify(id, notification);
 		public void Cancel(int id) { lock (AndroidHost.Notifications) AndroidHost.Notifications.Remove(id); }
-		public void CancelAll() { lock (AndroidHost.Notifications) AndroidHost.Notifications.Clear(); }
 	}
 
 	public class ActivityManager : Java.Lang.Object
@@ -376,11 +331,8 @@ namespace Android.App
 		public event EventHandler DismissEvent;
 		public event EventHandler CancelEvent;
 		public void SetTitle(string title) => Title = title;
-		public void SetTitle(int titleId) => Title = Context.GetString(titleId);
 		public void SetCancelable(bool flag) => Cancelable = flag;
-		public void SetCanceledOnTouchOutside(bool cancel) { }
 		public void SetContentView(View view) { Window.ContentView.RemoveAllViews(); Window.ContentView.AddView(view); }
-		public void SetContentView(int layoutResID) => LayoutInflater.From(Context).Inflate(layoutResID, Window.ContentView, true);
 		public View FindViewById(int id) => Window.FindViewById(id);
 		public T FindViewById<T>(int id) where T : View => Window.DecorView.FindViewById<T>(id);
 		protected virtual void OnCreate(Bundle savedInstanceState) { }
@@ -437,9 +389,7 @@ namespace Android.App
 			bool _cancelable = true;
 			public Builder(Context context) { _d = new AlertDialog(context); }
 			public Builder SetTitle(string title) { _d.SetTitle(title); return this; }
-			public Builder SetTitle(int titleId) { _d.SetTitle(titleId); return this; }
 			public Builder SetMessage(string message) { _d.SetMessage(message); return this; }
-			public Builder SetMessage(int messageId) { _d.SetMessage(_d.Context.GetString(messageId)); return this; }
 			public Builder SetView(View view) { _d.SetView(view); return this; }
 			public Builder SetCancelable(bool cancelable) { _cancelable = cancelable; return this; }
 			public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) { _d.SetButton(-1, text, handler); return this; }

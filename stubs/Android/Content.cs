@@ -14,14 +14,9 @@ using Android.Views;
 
 namespace Android.Content
 {
-	public enum FileCreationMode { Private = 0, WorldReadable = 1, WorldWriteable = 2, Append = 32768, MultiProcess = 4 }
+	public enum FileCreationMode { Private = 0, WorldReadable = 1, WorldWriteable = 2, Append = 32768 }
 
-	[Flags]
-	public enum ActivityFlags
-	{
-		NewTask = 0x10000000, ClearTop = 0x4000000, SingleTop = 0x20000000, NoHistory = 0x40000000,
-		ClearTask = 0x8000, ReorderToFront = 0x20000, NoAnimation = 0x10000
-	}
+	[Flags] public enum ActivityFlags { NewTask = 0x10000000, ClearTop = 0x4000000, SingleTop = 0x20000000, NoHistory = 0x40000000, ClearTask = 0x8000 }
 
 	public class Context : Java.Lang.Object
 	{
@@ -35,11 +30,8 @@ namespace Android.Content
 		public virtual Java.IO.File CacheDir => AndroidHost.DataDir("cache");
 		public virtual Java.IO.File ExternalCacheDir => AndroidHost.ExternalDir("cache");
 		public virtual Java.IO.File GetExternalFilesDir(string type) => AndroidHost.ExternalDir(type == null ? "files" : Path.Combine("files", type));
-		public virtual Java.IO.File GetDir(string name, FileCreationMode mode) => AndroidHost.DataDir("app_" + name);
 		public virtual Stream OpenFileOutput(string name, FileCreationMode mode) =>
 			new FileStream(Path.Combine(FilesDir.Path, name), (mode & FileCreationMode.Append) != 0 ? FileMode.Append : FileMode.Create, FileAccess.Write, FileShare.ReadWrite);
-		public virtual Stream OpenFileInput(string name) =>
-			File.Exists(Path.Combine(FilesDir.Path, name)) ? File.OpenRead(Path.Combine(FilesDir.Path, name)) : throw new Java.IO.FileNotFoundException(name);
 		public virtual AssetManager Assets => AndroidHost.Assets;
 		public virtual Resources Resources => AndroidHost.Resources;
 		public virtual Resources.Theme Theme => AndroidHost.Theme;
@@ -66,19 +58,12 @@ namespace Android.Content
 		public virtual void UnregisterReceiver(BroadcastReceiver receiver) => AndroidHost.UnregisterReceiver(receiver);
 	}
 
-	public class ContextWrapper : Context
-	{
-		public ContextWrapper(Context baseContext) { BaseContext = baseContext; }
-		public Context BaseContext { get; }
-	}
-
 	public sealed class ComponentName : Java.Lang.Object
 	{
 		public ComponentName(string pkg, string cls) { PackageName = pkg; ClassName = cls; }
 		public ComponentName(Context context, Type type) : this(context.PackageName, type.FullName) { Type = type; }
 		public string PackageName { get; }
 		public string ClassName { get; }
-		public string ShortClassName => ClassName.StartsWith(PackageName + ".") ? ClassName.Substring(PackageName.Length) : ClassName;
 		/// <summary>The .NET class of an explicit component of this application, when known.</summary>
 		public Type Type { get; internal set; }
 		public string FlattenToString() => PackageName + "/" + ClassName;
@@ -89,12 +74,11 @@ namespace Android.Content
 	{
 		public const string ActionMain = "android.intent.action.MAIN", ActionView = "android.intent.action.VIEW",
 			ActionSend = "android.intent.action.SEND", ActionSendto = "android.intent.action.SENDTO", ActionDial = "android.intent.action.DIAL",
-			ActionInsert = "android.intent.action.INSERT", ActionEdit = "android.intent.action.EDIT", ActionChooser = "android.intent.action.CHOOSER",
+			ActionInsert = "android.intent.action.INSERT",
 			CategoryDefault = "android.intent.category.DEFAULT", CategoryBrowsable = "android.intent.category.BROWSABLE",
 			CategoryLauncher = "android.intent.category.LAUNCHER",
 			ExtraText = "android.intent.extra.TEXT", ExtraSubject = "android.intent.extra.SUBJECT", ExtraStream = "android.intent.extra.STREAM",
-			ExtraEmail = "android.intent.extra.EMAIL", ExtraCc = "android.intent.extra.CC", ExtraBcc = "android.intent.extra.BCC",
-			ExtraIntent = "android.intent.extra.INTENT", ExtraTitle = "android.intent.extra.TITLE";
+			ExtraEmail = "android.intent.extra.EMAIL";
 
 		Bundle _extras;
 		public Intent() { }
@@ -118,7 +102,6 @@ namespace Android.Content
 		/// <summary>A copy of the extras, or null when there are none (as in Android).</summary>
 		public Bundle Extras => _extras == null ? null : new Bundle(_extras);
 
-		public Intent SetAction(string action) { Action = action; return this; }
 		public Intent SetData(Android.Net.Uri data) { Data = data; Type = null; return this; }
 		public Intent SetType(string type) { Type = type; Data = null; return this; }
 		public Intent SetDataAndType(Android.Net.Uri data, string type) { Data = data; Type = type; return this; }
@@ -136,22 +119,16 @@ namespace Android.Content
 		public Intent PutExtra(string name, int value) { E.PutInt(name, value); return this; }
 		public Intent PutExtra(string name, long value) { E.PutLong(name, value); return this; }
 		public Intent PutExtra(string name, float value) { E.PutFloat(name, value); return this; }
-		public Intent PutExtra(string name, double value) { E.PutDouble(name, value); return this; }
 		public Intent PutExtra(string name, IParcelable value) { E.PutParcelable(name, value); return this; }
 		public Intent PutExtra(string name, Bundle value) { E.PutBundle(name, value); return this; }
 		public Intent PutExtras(Bundle extras) { E.PutAll(extras); return this; }
-		public Intent PutExtras(Intent src) { if (src._extras != null) E.PutAll(src._extras); return this; }
+		internal Intent PutExtras(Intent src) { if (src._extras != null) E.PutAll(src._extras); return this; }
 		public bool HasExtra(string name) => _extras != null && _extras.ContainsKey(name);
 		public string GetStringExtra(string name) => _extras?.GetString(name);
 		public string[] GetStringArrayExtra(string name) => _extras?.GetStringArray(name);
 		public bool GetBooleanExtra(string name, bool defaultValue) => _extras == null ? defaultValue : _extras.GetBoolean(name, defaultValue);
 		public int GetIntExtra(string name, int defaultValue) => _extras == null ? defaultValue : _extras.GetInt(name, defaultValue);
 		public long GetLongExtra(string name, long defaultValue) => _extras == null ? defaultValue : _extras.GetLong(name, defaultValue);
-		public Bundle GetBundleExtra(string name) => _extras?.GetBundle(name);
-		public Java.Lang.Object GetParcelableExtra(string name) => _extras?.Get(name);
-		public void RemoveExtra(string name) => _extras?.Remove(name);
-
-		public static Intent CreateChooser(Intent target, string title) => new Intent(ActionChooser).PutExtra(ExtraIntent, target).PutExtra(ExtraTitle, title);
 
 		public override string ToString() =>
 			"Intent { " + string.Join(" ", new[] { Action == null ? null : "act=" + Action, Categories.Count == 0 ? null : "cat=[" + string.Join(",", Categories) + "]",
@@ -176,16 +153,12 @@ namespace Android.Content
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class BroadcastReceiverAttribute : Attribute
 	{
-		public bool Enabled { get; set; } = true;
 		public bool Exported { get; set; }
-		public string Label { get; set; }
-		public string Name { get; set; }
 		public string Permission { get; set; }
 	}
 
 	public interface ISharedPreferences : Android.Runtime.IJavaObject
 	{
-		IDictionary<string, object> All { get; }
 		bool Contains(string key);
 		string GetString(string key, string defValue);
 		int GetInt(string key, int defValue);
@@ -240,7 +213,6 @@ namespace Android.Content
 			}
 		}
 
-		public IDictionary<string, object> All { get { lock (_map) return new Dictionary<string, object>(_map); } }
 		public bool Contains(string key) { lock (_map) return _map.ContainsKey(key); }
 		T Get<T>(string key, T defValue) { lock (_map) return _map.TryGetValue(key, out var v) ? (T)v : defValue; }
 		public string GetString(string key, string defValue) => Get(key, defValue);
@@ -296,9 +268,6 @@ namespace Android.Content
 
 namespace Android.Content.PM
 {
-	public enum ScreenOrientation { Unspecified = -1, Landscape = 0, Portrait = 1, User = 2, Behind = 3, Sensor = 4, Nosensor = 5 }
+	public enum ScreenOrientation { Unspecified = -1, Landscape = 0, Portrait = 1 }
 	public enum LaunchMode { Multiple = 0, SingleTop = 1, SingleTask = 2, SingleInstance = 3 }
-	public enum Orientation { Undefined = 0, Portrait = 1, Landscape = 2 }
-	[Flags]
-	public enum ConfigChanges { Orientation = 128, KeyboardHidden = 32, ScreenSize = 1024, Keyboard = 16, Locale = 4 }
 }

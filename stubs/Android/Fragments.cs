@@ -31,15 +31,9 @@ namespace Android.App
 		public string Tag { get; internal set; }
 		public bool IsAdded { get; internal set; }
 		public bool IsRemoving { get; internal set; }
-		public bool IsHidden => false;
-		public bool IsResumed => State == 4;
-		public bool IsInLayout => FromLayout;
 		public bool IsVisible => IsAdded && View != null && View.Parent != null && View.Visibility == ViewStates.Visible;
 		public bool HasOptionsMenu { get; private set; }
-		public bool RetainInstance { get; set; }
-		public bool UserVisibleHint { get; set; } = true;
 		public Resources Resources => (Activity ?? throw new Java.Lang.IllegalStateException("Fragment " + this + " not attached to Activity")).Resources;
-		public string GetString(int resId) => Resources.GetString(resId);
 		public void SetHasOptionsMenu(bool hasMenu) { HasOptionsMenu = hasMenu; Activity?.InvalidateOptionsMenu(); }
 		public void StartActivity(Intent intent) => (Activity ?? throw new Java.Lang.IllegalStateException("Fragment " + this + " not attached to Activity")).StartActivity(intent);
 
@@ -57,9 +51,7 @@ namespace Android.App
 		public virtual void OnDetach() { }
 		public virtual void OnSaveInstanceState(Bundle outState) { }
 		public virtual void OnLowMemory() { }
-		public virtual void OnConfigurationChanged(Configuration newConfig) { }
 		public virtual void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater) { }
-		public virtual void OnPrepareOptionsMenu(IMenu menu) { }
 		public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
 		public override string ToString() => GetType().Name + "{id=0x" + Id.ToString("x") + (Tag == null ? "" : " " + Tag) + "}";
 	}
@@ -75,14 +67,12 @@ namespace Android.App
 		public bool ShowsDialog { get; set; } = true;
 		public bool Cancelable { get => _cancelable; set { _cancelable = value; Dialog?.SetCancelable(value); } }
 		public DialogFragmentStyle Style { get; private set; }
-		public int Theme { get; private set; }
-		public void SetStyle(DialogFragmentStyle style, int theme) { Style = style; Theme = theme; }
-		public virtual Dialog OnCreateDialog(Bundle savedInstanceState) => new Dialog(Activity, Theme);
+		public void SetStyle(DialogFragmentStyle style, int theme) => Style = style;
+		public virtual Dialog OnCreateDialog(Bundle savedInstanceState) => new Dialog(Activity);
 		public virtual void OnDismiss(IDialogInterface dialog) { if (!_destroyingView) Dismiss(); }
 		public virtual void OnCancel(IDialogInterface dialog) { }
 
 		public void Show(FragmentManager manager, string tag) { _dismissed = false; manager.BeginTransaction().Add(this, tag).Commit(); }
-		public int Show(FragmentTransaction transaction, string tag) { _dismissed = false; return transaction.Add(this, tag).Commit(); }
 		public virtual void Dismiss()
 		{
 			if (_dismissed) return;
@@ -90,7 +80,6 @@ namespace Android.App
 			if (Dialog != null && !_destroyingView) { _destroyingView = true; Dialog.Dismiss(); _destroyingView = false; }
 			if (IsAdded) FragmentManager.BeginTransaction().Remove(this).Commit();
 		}
-		public void DismissAllowingStateLoss() => Dismiss();
 
 		internal void MakeDialog(View view)
 		{
@@ -305,7 +294,6 @@ namespace Android.App
 		public FragmentTransaction Replace(int containerViewId, Fragment fragment, string tag) { _ops.Add((Op.Replace, fragment, containerViewId, tag)); return this; }
 		public FragmentTransaction AddToBackStack(string name) { OnBackStack = true; Name = name; return this; }
 		public FragmentTransaction SetCustomAnimations(int enter, int exit) => this;
-		public FragmentTransaction SetCustomAnimations(int enter, int exit, int popEnter, int popExit) => this;
 		public int Commit()
 		{
 			if (_committed) throw new Java.Lang.IllegalStateException("commit already called");

@@ -18,10 +18,6 @@ namespace Android.Graphics
 		public byte B => (byte)_argb;
 		public int ToArgb() => _argb;
 		public static explicit operator int(Color c) => c._argb;
-		public static bool operator ==(Color a, Color b) => a._argb == b._argb;
-		public static bool operator !=(Color a, Color b) => a._argb != b._argb;
-		public override bool Equals(object o) => o is Color c && c._argb == _argb;
-		public override int GetHashCode() => _argb;
 		public override string ToString() => "#" + ((uint)_argb).ToString("X8");
 
 		public static Color Transparent => new Color(0);
@@ -30,9 +26,6 @@ namespace Android.Graphics
 		public static Color Gray => new Color(unchecked((int)0xFF888888));
 		public static Color LightGray => new Color(unchecked((int)0xFFCCCCCC));
 		public static Color DarkGray => new Color(unchecked((int)0xFF444444));
-		public static Color Red => new Color(unchecked((int)0xFFFF0000));
-		public static Color Green => new Color(unchecked((int)0xFF00FF00));
-		public static Color Blue => new Color(unchecked((int)0xFF0000FF));
 
 		/// <summary>Accepts #RGB, #ARGB, #RRGGBB and #AARRGGBB.</summary>
 		public static Color ParseColor(string s)
@@ -73,24 +66,18 @@ namespace Android.Graphics
 			public static CompressFormat Png { get; } = new CompressFormat();
 			public static CompressFormat Jpeg { get; } = new CompressFormat();
 		}
-		public sealed class Config : Java.Lang.Object
-		{
-			Config() { }
-			public static Config Argb8888 { get; } = new Config();
-		}
 
 		internal Bitmap(int width, int height, byte[] data) { Width = width; Height = height; EncodedData = data; }
 		public int Width { get; }
 		public int Height { get; }
-		/// <summary>The encoded image this bitmap was decoded from (null for a blank bitmap).</summary>
+		/// <summary>The encoded image this bitmap was decoded from.</summary>
 		public byte[] EncodedData { get; private set; }
 		public bool IsRecycled { get; private set; }
 		public void Recycle() { IsRecycled = true; EncodedData = null; }
-		public static Bitmap CreateBitmap(int width, int height, Config config) => new Bitmap(width, height, null);
 		public static Bitmap CreateScaledBitmap(Bitmap src, int dstWidth, int dstHeight, bool filter) =>
 			dstWidth == src.Width && dstHeight == src.Height ? src : new Bitmap(dstWidth, dstHeight, src.EncodedData);
 
-		/// <summary>Writes the encoded image the bitmap came from; a blank bitmap has nothing to write.</summary>
+		/// <summary>Writes the encoded image the bitmap came from (a recycled one has nothing to write).</summary>
 		public bool Compress(CompressFormat format, int quality, Stream stream)
 		{
 			if (EncodedData == null) return false;
@@ -101,35 +88,14 @@ namespace Android.Graphics
 
 	public static class BitmapFactory
 	{
-		public class Options : Java.Lang.Object
-		{
-			public bool InJustDecodeBounds;
-			public int InSampleSize;
-			public int OutWidth;
-			public int OutHeight;
-		}
-
-		public static Bitmap DecodeByteArray(byte[] data, int offset, int length) => DecodeByteArray(data, offset, length, null);
-		public static Bitmap DecodeByteArray(byte[] data, int offset, int length, Options opts)
+		/// <summary>Null when the data is not a PNG, JPEG or GIF image, as in Android.</summary>
+		public static Bitmap DecodeByteArray(byte[] data, int offset, int length)
 		{
 			var bytes = new byte[length];
 			Array.Copy(data, offset, bytes, 0, length);
-			if (!TryReadSize(bytes, out var w, out var h)) return null;
-			if (opts != null)
-			{
-				opts.OutWidth = w; opts.OutHeight = h;
-				if (opts.InJustDecodeBounds) return null;
-				if (opts.InSampleSize > 1) { w /= opts.InSampleSize; h /= opts.InSampleSize; }
-			}
-			return new Bitmap(w, h, bytes);
+			return TryReadSize(bytes, out var w, out var h) ? new Bitmap(w, h, bytes) : null;
 		}
-		public static Bitmap DecodeStream(Stream stream) => DecodeStream(stream, null, null);
-		public static Bitmap DecodeStream(Stream stream, Rect outPadding, Options opts)
-		{
-			var ms = new MemoryStream();
-			stream.CopyTo(ms);
-			return DecodeByteArray(ms.ToArray(), 0, (int)ms.Length, opts);
-		}
+		public static Bitmap DecodeStream(Stream stream) { var ms = new MemoryStream(); stream.CopyTo(ms); return DecodeByteArray(ms.ToArray(), 0, (int)ms.Length); }
 		public static Bitmap DecodeFile(string pathName) => File.Exists(pathName) ? DecodeByteArray(File.ReadAllBytes(pathName), 0, (int)new FileInfo(pathName).Length) : null;
 
 		internal static bool TryReadSize(byte[] d, out int w, out int h)
@@ -179,13 +145,7 @@ namespace Android.Graphics
 		/// <summary>The family name or the font file this typeface was made from.</summary>
 		public string Family { get; }
 		public TypefaceStyle Style { get; }
-		public bool IsBold => (Style & TypefaceStyle.Bold) != 0;
-		public bool IsItalic => (Style & TypefaceStyle.Italic) != 0;
 		public static Typeface Default { get; } = new Typeface("sans-serif", TypefaceStyle.Normal);
-		public static Typeface DefaultBold { get; } = new Typeface("sans-serif", TypefaceStyle.Bold);
-		public static Typeface SansSerif { get; } = Default;
-		public static Typeface Serif { get; } = new Typeface("serif", TypefaceStyle.Normal);
-		public static Typeface Monospace { get; } = new Typeface("monospace", TypefaceStyle.Normal);
 		public static Typeface Create(Typeface family, TypefaceStyle style) => new Typeface((family ?? Default).Family, style);
 		public static Typeface Create(string familyName, TypefaceStyle style) => new Typeface(familyName ?? Default.Family, style);
 		public static Typeface CreateFromAsset(Content.Res.AssetManager mgr, string path) { mgr.Open(path).Dispose(); return new Typeface(path, TypefaceStyle.Normal); }
@@ -194,46 +154,26 @@ namespace Android.Graphics
 
 	public class Paint : Java.Lang.Object
 	{
-		public sealed class Style : Java.Lang.Object
-		{
-			readonly string _n; Style(string n) { _n = n; } public override string ToString() => _n;
-			public static Style Fill { get; } = new Style("FILL");
-			public static Style Stroke { get; } = new Style("STROKE");
-			public static Style FillAndStroke { get; } = new Style("FILL_AND_STROKE");
-		}
-		public sealed class Align : Java.Lang.Object
-		{
-			readonly string _n; Align(string n) { _n = n; } public override string ToString() => _n;
-			public static Align Left { get; } = new Align("LEFT");
-			public static Align Center { get; } = new Align("CENTER");
-			public static Align Right { get; } = new Align("RIGHT");
-		}
+		public sealed class Style : Java.Lang.Object { Style() { } public static Style Fill { get; } = new Style(); public static Style Stroke { get; } = new Style(); }
+		public sealed class Align : Java.Lang.Object { Align() { } public static Align Left { get; } = new Align(); public static Align Center { get; } = new Align(); public static Align Right { get; } = new Align(); }
 		public Color Color { get; set; } = Color.Black;
 		public bool AntiAlias { get; set; }
 		public bool FakeBoldText { get; set; }
 		public float TextSize { get; set; } = 12;
 		public float StrokeWidth { get; set; }
 		public Align TextAlign { get; set; } = Align.Left;
-		public Typeface Typeface { get; set; }
-		Style _style = Style.Fill;
-		public void SetStyle(Style style) => _style = style;
-		public Style GetStyle() => _style;
+		public Style PaintStyle { get; private set; } = Style.Fill;
+		public void SetStyle(Style style) => PaintStyle = style;
 	}
 
 	/// <summary>Records each drawing call as a line of text in Operations.</summary>
 	public class Canvas : Java.Lang.Object
 	{
-		public Canvas() { }
-		public Canvas(Bitmap bitmap) { Bitmap = bitmap; }
-		public Bitmap Bitmap { get; }
 		public List<string> Operations { get; } = new List<string>();
 		public void DrawRect(Rect r, Paint p) => Operations.Add($"rect {r.Left},{r.Top},{r.Right},{r.Bottom} {p.Color}");
-		public void DrawRect(float left, float top, float right, float bottom, Paint p) => Operations.Add($"rect {left},{top},{right},{bottom} {p.Color}");
 		public void DrawText(string text, float x, float y, Paint p) => Operations.Add($"text \"{text}\" {x},{y} {p.Color}");
 		public void DrawCircle(float cx, float cy, float radius, Paint p) => Operations.Add($"circle {cx},{cy} r{radius} {p.Color}");
 		public void DrawLine(float startX, float startY, float stopX, float stopY, Paint p) => Operations.Add($"line {startX},{startY},{stopX},{stopY} {p.Color}");
-		public void DrawColor(Color color) => Operations.Add($"color {color}");
-		public void DrawBitmap(Bitmap bitmap, float left, float top, Paint p) => Operations.Add($"bitmap {bitmap.Width}x{bitmap.Height} {left},{top}");
 	}
 }
 
@@ -243,8 +183,6 @@ namespace Android.Graphics.Drawables
 	{
 		public Rect Bounds { get; } = new Rect();
 		public void SetBounds(int left, int top, int right, int bottom) => Bounds.Set(left, top, right, bottom);
-		public virtual int IntrinsicWidth => -1;
-		public virtual int IntrinsicHeight => -1;
 		public abstract void Draw(Canvas canvas);
 	}
 
@@ -253,9 +191,7 @@ namespace Android.Graphics.Drawables
 		public BitmapDrawable(Bitmap bitmap) { Bitmap = bitmap; }
 		public BitmapDrawable(Content.Res.Resources res, Bitmap bitmap) : this(bitmap) { }
 		public Bitmap Bitmap { get; }
-		public override int IntrinsicWidth => Bitmap?.Width ?? -1;
-		public override int IntrinsicHeight => Bitmap?.Height ?? -1;
-		public override void Draw(Canvas canvas) => canvas.Operations.Add($"bitmap {IntrinsicWidth}x{IntrinsicHeight} {Bounds}");
+		public override void Draw(Canvas canvas) => canvas.Operations.Add($"bitmap {Bitmap?.Width}x{Bitmap?.Height} {Bounds}");
 	}
 
 	public class ColorDrawable : Drawable

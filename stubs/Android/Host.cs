@@ -77,7 +77,7 @@ namespace Android.App
 		internal static readonly Resources.Theme Theme = Resources.NewTheme();
 		public static DisplayMetrics DisplayMetrics => new DisplayMetrics
 		{
-			Density = Density, ScaledDensity = Density, Xdpi = Density * 160, Ydpi = Density * 160, WidthPixels = ScreenWidth, HeightPixels = ScreenHeight
+			Density = Density, ScaledDensity = Density, WidthPixels = ScreenWidth, HeightPixels = ScreenHeight
 		};
 		static readonly Dictionary<string, Java.Lang.Object> Services = new Dictionary<string, Java.Lang.Object>();
 		internal static Java.Lang.Object SystemService(string name)
@@ -139,7 +139,7 @@ namespace Android.App
 			}
 			if (error != null) ExceptionDispatchInfo.Capture(error).Throw();
 		}
-		public static T Invoke<T>(Func<T> func) { T result = default; Invoke(() => result = func()); return result; }
+		public static T Invoke<T>(Func<T> func) { T result = default; Invoke(() => { result = func(); }); return result; }
 		/// <summary>Waits until the main thread has had nothing to do for quietMillis; false on timeout.</summary>
 		public static bool WaitIdle(int quietMillis = 100, int timeoutMillis = 10000)
 		{
@@ -188,7 +188,7 @@ namespace Android.App
 			if (f.DataScheme == null) { if (data != null && f.DataMimeType == null) return false; }
 			else if (data == null || !string.Equals(data.Scheme, f.DataScheme, StringComparison.OrdinalIgnoreCase)
 				|| f.DataHost != null && !string.Equals(data.Host, f.DataHost, StringComparison.OrdinalIgnoreCase)
-				|| f.DataPath != null && data.Path != f.DataPath || f.DataPathPrefix != null && !(data.Path ?? "").StartsWith(f.DataPathPrefix)) return false;
+				|| f.DataPathPrefix != null && !(data.Path ?? "").StartsWith(f.DataPathPrefix)) return false;
 			if (intent.Type == null) return f.DataMimeType == null;
 			return f.DataMimeType != null && (f.DataMimeType == "*/*" || f.DataMimeType == intent.Type
 				|| f.DataMimeType.EndsWith("/*") && intent.Type.StartsWith(f.DataMimeType.Substring(0, f.DataMimeType.Length - 1)));

@@ -124,7 +124,7 @@ namespace Android.Views
 		/// its view takes the element's place.</summary>
 		View InflateFragment(ViewGroup parent, XmlAttributeSet attrs)
 		{
-			var className = attrs.GetAttributeValue(XmlAttributeSet.AndroidNamespace, "name") ?? attrs.ClassAttribute;
+			var className = attrs.GetAttributeValue(XmlAttributeSet.AndroidNamespace, "name") ?? (string)attrs.Element.Attribute("class");
 			var type = FindType(className, typeof(Fragment)) ?? throw new InflateException("Binary XML file: Error inflating fragment class " + className);
 			var activity = Context as Activity ?? throw new InflateException("<fragment> needs an Activity context");
 			var fragment = (Fragment)Activator.CreateInstance(type, true);

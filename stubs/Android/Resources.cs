@@ -226,19 +226,11 @@ namespace Android.Content.Res
 		public static float Dimension(string raw, float defValue = 0)
 		{
 			raw = Resolve(raw);
-			var m = raw == null ? null : Regex.Match(raw.Trim(), @"^(-?[0-9.]+)\s*(dp|dip|sp|px|pt|in|mm)?$");
+			var m = raw == null ? null : Regex.Match(raw.Trim(), @"^(-?[0-9.]+)\s*(dp|dip|sp|px)?$");
 			if (m == null || !m.Success) return defValue;
 			var v = float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture);
-			var dm = AndroidHost.DisplayMetrics;
-			switch (m.Groups[2].Value)
-			{
-				case "dp": case "dip": return v * dm.Density;
-				case "sp": return v * dm.ScaledDensity;
-				case "pt": return v * dm.Xdpi / 72;
-				case "in": return v * dm.Xdpi;
-				case "mm": return v * dm.Xdpi / 25.4f;
-				default: return v;
-			}
+			var unit = m.Groups[2].Value;
+			return unit == "dp" || unit == "dip" ? v * AndroidHost.Density : unit == "sp" ? v * AndroidHost.DisplayMetrics.ScaledDensity : v;
 		}
 
 		/// <summary>The image file of a drawable resource (Resources/drawable*/name.png|jpg|gif), or null.</summary>
@@ -261,13 +253,7 @@ namespace Android.Content.Res
 		}
 	}
 
-	public class Configuration : Java.Lang.Object
-	{
-		public Android.Content.PM.Orientation Orientation { get; set; } = Android.Content.PM.Orientation.Portrait;
-		public int ScreenWidthDp => (int)(AndroidHost.ScreenWidth / AndroidHost.Density);
-		public int ScreenHeightDp => (int)(AndroidHost.ScreenHeight / AndroidHost.Density);
-		public Java.Util.Locale Locale => Java.Util.Locale.Default;
-	}
+	public class Configuration : Java.Lang.Object { }
 
 	public class Resources : Java.Lang.Object
 	{
@@ -275,7 +261,6 @@ namespace Android.Content.Res
 
 		public class Theme : Java.Lang.Object
 		{
-			public TypedArray ObtainStyledAttributes(int[] attrs) => ObtainStyledAttributes(null, attrs, 0, 0);
 			public TypedArray ObtainStyledAttributes(int resid, int[] attrs) => ObtainStyledAttributes(null, attrs, 0, resid);
 			/// <summary>Values come from the attribute set first, then from the defStyleRes style.</summary>
 			public TypedArray ObtainStyledAttributes(IAttributeSet set, int[] attrs, int defStyleAttr, int defStyleRes)
@@ -298,20 +283,14 @@ namespace Android.Content.Res
 		}
 
 		public DisplayMetrics DisplayMetrics => AndroidHost.DisplayMetrics;
-		public Configuration Configuration { get; } = new Configuration();
 		public Theme NewTheme() => new Theme();
 
 		string Required(int id) => ResourceTable.Value(id) ?? throw new NotFoundException("Resource ID #0x" + id.ToString("x") + " (" + ResourceTable.NameOf(id) + ")");
 		public string GetString(int id) => Required(id);
-		public Java.Lang.ICharSequence GetText(int id) => new Java.Lang.String(Required(id));
 		public Color GetColor(int id) => Color.ParseColor(Required(id));
-		public int GetInteger(int id) => int.Parse(Required(id), CultureInfo.InvariantCulture);
-		public bool GetBoolean(int id) => bool.Parse(Required(id));
 		public float GetDimension(int id) => ResourceTable.Dimension(Required(id));
 		public int GetDimensionPixelSize(int id) => (int)Math.Round(GetDimension(id));
 		public int GetIdentifier(string name, string defType, string defPackage) => ResourceTable.IdOf(defType, name);
-		public string GetResourceEntryName(int id) => ResourceTable.NameOf(id)?.Split('/').Last() ?? throw new NotFoundException("#0x" + id.ToString("x"));
-		public string GetResourceName(int id) => AndroidHost.PackageName + ":" + (ResourceTable.NameOf(id) ?? throw new NotFoundException("#0x" + id.ToString("x")));
 
 		/// <summary>An image file gives a BitmapDrawable, a colour a ColorDrawable; anything else keeps its name.</summary>
 		public Drawable GetDrawable(int id)
@@ -330,13 +309,9 @@ namespace Android.Content.Res
 		internal TypedArray(string[] names, string[] values) { _names = names; _values = values; }
 		string Raw(int index) => index >= 0 && index < _values.Length ? _values[index] : null;
 		string Val(int index) => ResourceTable.Resolve(Raw(index));
-		public int Length() => _values.Length;
 		public bool HasValue(int index) => Raw(index) != null;
 		public string GetString(int index) => Val(index);
-		public Java.Lang.ICharSequence GetText(int index) => Val(index) == null ? null : new Java.Lang.String(Val(index));
 		public bool GetBoolean(int index, bool defValue) => bool.TryParse(Val(index), out var b) ? b : defValue;
-		public float GetFloat(int index, float defValue) => float.TryParse(Val(index), NumberStyles.Float, CultureInfo.InvariantCulture, out var f) ? f : defValue;
-		public int GetInteger(int index, int defValue) => GetInt(index, defValue);
 		/// <summary>Numbers, or the names of the attribute's enum/flag values.</summary>
 		public int GetInt(int index, int defValue)
 		{
@@ -349,22 +324,19 @@ namespace Android.Content.Res
 		public float GetDimension(int index, float defValue) => ResourceTable.Dimension(Raw(index), defValue);
 		public int GetDimensionPixelSize(int index, int defValue) => (int)Math.Round(GetDimension(index, defValue));
 		public int GetResourceId(int index, int defValue) { var id = ResourceTable.Ref(Raw(index)); return id == 0 ? defValue : id; }
-		public Color GetColor(int index, Color defValue) => Val(index) is string s && s.StartsWith("#") ? Color.ParseColor(s) : defValue;
 		public void Recycle() { }
 	}
 
 	/// <summary>Reads the files of the assets folder (AndroidHost.AssetsFolder).</summary>
 	public class AssetManager : Java.Lang.Object
 	{
-		public enum Access { Unknown = 0, Random = 1, Streaming = 2, Buffer = 3 }
 		string Full(string path) => System.IO.Path.Combine(AndroidHost.AssetsFolder ?? throw new Java.IO.IOException("AndroidHost.AssetsFolder is not set"), path ?? "");
 		public string[] List(string path)
 		{
 			var dir = Full(path);
 			return Directory.Exists(dir) ? Directory.GetFileSystemEntries(dir).Select(System.IO.Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal).ToArray() : new string[0];
 		}
-		public Stream Open(string fileName) => Open(fileName, Access.Streaming);
-		public Stream Open(string fileName, Access accessMode) => File.Exists(Full(fileName)) ? File.OpenRead(Full(fileName)) : throw new Java.IO.FileNotFoundException(fileName);
+		public Stream Open(string fileName) => File.Exists(Full(fileName)) ? File.OpenRead(Full(fileName)) : throw new Java.IO.FileNotFoundException(fileName);
 	}
 }
 
@@ -379,10 +351,6 @@ namespace Android.Util
 		int GetAttributeIntValue(string namespaceURI, string attribute, int defaultValue);
 		bool GetAttributeBooleanValue(string namespaceURI, string attribute, bool defaultValue);
 		int GetAttributeResourceValue(string namespaceURI, string attribute, int defaultValue);
-		string IdAttribute { get; }
-		string ClassAttribute { get; }
-		int StyleAttribute { get; }
-		string PositionDescription { get; }
 	}
 
 	/// <summary>The attributes of one layout element, with the items of its style="@style/x" added where the element
@@ -421,10 +389,6 @@ namespace Android.Util
 		public int GetAttributeIntValue(string ns, string attribute, int defaultValue) => int.TryParse(GetAttributeValue(ns, attribute), out var v) ? v : defaultValue;
 		public bool GetAttributeBooleanValue(string ns, string attribute, bool defaultValue) => bool.TryParse(GetAttributeValue(ns, attribute), out var v) ? v : defaultValue;
 		public int GetAttributeResourceValue(string ns, string attribute, int defaultValue) { var id = Android.Content.Res.ResourceTable.Ref(GetAttributeValue(ns, attribute)); return id == 0 ? defaultValue : id; }
-		public string IdAttribute => GetAttributeValue(AndroidNamespace, "id");
-		public string ClassAttribute => (string)Element.Attribute("class");
-		public int StyleAttribute => Android.Content.Res.ResourceTable.Ref((string)Element.Attribute("style"));
-		public string PositionDescription => "<" + ElementName + ">";
 
 		/// <summary>An android: attribute with its "@string/…"-style reference resolved.</summary>
 		internal static string Text(IAttributeSet set, string name) => Android.Content.Res.ResourceTable.Resolve(set?.GetAttributeValue(AndroidNamespace, name));

@@ -65,13 +65,13 @@ namespace Android
 }
 
 // Imported by the project's files without any type being used.
-namespace Android.Bluetooth { }
-namespace Android.Gesture { }
-namespace Android.Media { }
-namespace Android.Media.Session { }
-namespace Android.Nfc { }
-namespace Android.Preferences { }
-namespace Android.Text.Method { }
-namespace Android.Views.Animations { }
-namespace Java.Nio { }
-namespace Java.Security { }
+namespace Android.Bluetooth { class NamespaceMarker { } }
+namespace Android.Gesture { class NamespaceMarker { } }
+namespace Android.Media { class NamespaceMarker { } }
+namespace Android.Media.Session { class NamespaceMarker { } }
+namespace Android.Nfc { class NamespaceMarker { } }
+namespace Android.Preferences { class NamespaceMarker { } }
+namespace Android.Text.Method { class NamespaceMarker { } }
+namespace Android.Views.Animations { class NamespaceMarker { } }
+namespace Java.Nio { class NamespaceMarker { } }
+namespace Java.Security { class NamespaceMarker { } }

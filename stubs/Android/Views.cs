@@ -16,16 +16,10 @@ namespace Android.Views
 {
 	public enum ViewStates { Visible = 0, Invisible = 4, Gone = 8 }
 	public enum MotionEventActions { Down = 0, Up = 1, Move = 2, Cancel = 3, Outside = 4 }
-	public enum MeasureSpecMode { Unspecified = 0, Exactly = 1073741824, AtMost = -2147483648 }
 	[Flags] public enum ShowAsAction { Never = 0, IfRoom = 1, Always = 2, WithText = 4, CollapseActionView = 8 }
-	[Flags]
-	public enum GravityFlags
-	{
-		NoGravity = 0, CenterHorizontal = 1, Left = 3, Right = 5, FillHorizontal = 7, CenterVertical = 16, Center = 17,
-		Top = 48, Bottom = 80, FillVertical = 112, Fill = 119, Start = 8388611, End = 8388613
-	}
+	[Flags] public enum GravityFlags { NoGravity = 0, Left = 3, Right = 5, FillHorizontal = 7, Center = 17, Top = 48, Bottom = 80, Start = 8388611, End = 8388613 }
 
-	public interface IViewParent : IJavaObject { IViewParent Parent { get; } void RequestLayout(); }
+	public interface IViewParent : IJavaObject { IViewParent Parent { get; } }
 
 	public class InflateException : Java.Lang.RuntimeException { public InflateException(string message) : base(message) { } }
 
@@ -34,18 +28,7 @@ namespace Android.Views
 		public const int NoId = -1;
 		public interface IOnClickListener : IJavaObject { void OnClick(View v); }
 		public interface IOnTouchListener : IJavaObject { bool OnTouch(View v, MotionEvent e); }
-		public class TouchEventArgs : EventArgs
-		{
-			public TouchEventArgs(bool handled, MotionEvent e) { Handled = handled; Event = e; }
-			public bool Handled { get; set; }
-			public MotionEvent Event { get; }
-		}
-		public static class MeasureSpec
-		{
-			public static int GetSize(int measureSpec) => measureSpec & 0x3FFFFFFF;
-			public static MeasureSpecMode GetMode(int measureSpec) => (MeasureSpecMode)(measureSpec & unchecked((int)0xC0000000));
-			public static int MakeMeasureSpec(int size, MeasureSpecMode mode) => (size & 0x3FFFFFFF) | (int)mode;
-		}
+		public static class MeasureSpec { public static int GetSize(int measureSpec) => measureSpec & 0x3FFFFFFF; }
 
 		IOnClickListener _clickListener;
 		IOnTouchListener _touchListener;
@@ -101,7 +84,6 @@ namespace Android.Views
 		public int MeasuredHeight { get; private set; }
 		public float TranslationX { get; set; }
 		public float TranslationY { get; set; }
-		public float Alpha { get; set; } = 1;
 		public float GetX() => Left + TranslationX;
 		public float GetY() => Top + TranslationY;
 		public void SetX(float x) => TranslationX = x - Left;
@@ -120,7 +102,6 @@ namespace Android.Views
 		public void SetBackgroundDrawable(Drawable d) { Background = d; BackgroundResource = 0; }
 		/// <summary>Nothing is rendered here, so there is never a drawing cache.</summary>
 		public Bitmap DrawingCache => null;
-		public bool DrawingCacheEnabled { get; set; }
 
 		public ViewTreeObserver ViewTreeObserver => RootView == this ? _observer ?? (_observer = new ViewTreeObserver()) : RootView.ViewTreeObserver;
 
@@ -142,7 +123,6 @@ namespace Android.Views
 		internal void FinishInflate() => OnFinishInflate();
 		public virtual void Draw(Canvas canvas) { Background?.Draw(canvas); OnDraw(canvas); }
 		public void Invalidate() { }
-		public virtual void RequestLayout() { }
 
 		public event EventHandler Click;
 		public void SetOnClickListener(IOnClickListener l) => _clickListener = l;
@@ -156,12 +136,10 @@ namespace Android.Views
 			return had;
 		}
 
-		public event EventHandler<TouchEventArgs> Touch;
 		public void SetOnTouchListener(IOnTouchListener l) => _touchListener = l;
 		public virtual bool DispatchTouchEvent(MotionEvent e)
 		{
 			if (Enabled && _touchListener != null && _touchListener.OnTouch(this, e)) return true;
-			if (Enabled && Touch != null) { var args = new TouchEventArgs(true, e); Touch(this, args); if (args.Handled) return true; }
 			return OnTouchEvent(e);
 		}
 		public virtual bool OnTouchEvent(MotionEvent e)
@@ -177,7 +155,6 @@ namespace Android.Views
 			var v = FindViewById(id);
 			return v == null ? null : v as T ?? throw new InvalidCastException("View " + ResourceTable.NameOf(id) + " is a " + v.GetType().FullName + ", not a " + typeof(T).FullName);
 		}
-		public virtual View FindViewWithTag(Java.Lang.Object tag) => Equals(Tag, tag) ? this : null;
 
 		public bool Post(Action action) { AndroidHost.Post(action); return true; }
 		public bool PostDelayed(Action action, long delayMillis) { AndroidHost.PostDelayed(action, delayMillis); return true; }
@@ -189,7 +166,6 @@ namespace Android.Views
 		{
 			public const int MatchParent = -1, FillParent = -1, WrapContent = -2;
 			public LayoutParams(int width, int height) { Width = width; Height = height; }
-			public LayoutParams(LayoutParams source) : this(source.Width, source.Height) { }
 			public LayoutParams(Context c, IAttributeSet attrs) : this(Size(attrs, "layout_width"), Size(attrs, "layout_height")) { }
 			public int Width { get; set; }
 			public int Height { get; set; }
@@ -203,8 +179,7 @@ namespace Android.Views
 		public class MarginLayoutParams : LayoutParams
 		{
 			public MarginLayoutParams(int width, int height) : base(width, height) { }
-			public MarginLayoutParams(LayoutParams source) : base(source) { }
-			public MarginLayoutParams(Context c, IAttributeSet attrs) : base(c, attrs)
+				public MarginLayoutParams(Context c, IAttributeSet attrs) : base(c, attrs)
 			{
 				var m = XmlAttributeSet.Dimension(attrs, "layout_margin", 0);
 				SetMargins(XmlAttributeSet.Dimension(attrs, "layout_marginLeft", m), XmlAttributeSet.Dimension(attrs, "layout_marginTop", m),
@@ -217,18 +192,7 @@ namespace Android.Views
 			public void SetMargins(int left, int top, int right, int bottom) { LeftMargin = left; TopMargin = top; RightMargin = right; BottomMargin = bottom; }
 		}
 
-		public class ChildViewAddedEventArgs : EventArgs
-		{
-			public ChildViewAddedEventArgs(View parent, View child) { Parent = parent; Child = child; }
-			public View Parent { get; }
-			public View Child { get; }
-		}
-		public class ChildViewRemovedEventArgs : EventArgs
-		{
-			public ChildViewRemovedEventArgs(View parent, View child) { Parent = parent; Child = child; }
-			public View Parent { get; }
-			public View Child { get; }
-		}
+		public class ChildViewAddedEventArgs : EventArgs { public ChildViewAddedEventArgs(View parent, View child) { Parent = parent; Child = child; } public View Parent { get; } public View Child { get; } }
 
 		readonly List<View> _children = new List<View>();
 		protected ViewGroup(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
@@ -239,7 +203,6 @@ namespace Android.Views
 
 		IViewParent IViewParent.Parent => Parent;
 		public event EventHandler<ChildViewAddedEventArgs> ChildViewAdded;
-		public event EventHandler<ChildViewRemovedEventArgs> ChildViewRemoved;
 		public int ChildCount => _children.Count;
 		public View GetChildAt(int index) => index >= 0 && index < _children.Count ? _children[index] : null;
 		public int IndexOfChild(View child) => _children.IndexOf(child);
@@ -250,7 +213,6 @@ namespace Android.Views
 		public void AddView(View child) => AddView(child, -1, child.LayoutParameters);
 		public void AddView(View child, int index) => AddView(child, index, child.LayoutParameters);
 		public void AddView(View child, LayoutParams @params) => AddView(child, -1, @params);
-		public void AddView(View child, int width, int height) => AddView(child, -1, new LayoutParams(width, height));
 		public virtual void AddView(View child, int index, LayoutParams @params)
 		{
 			if (child.Parent != null) throw new Java.Lang.IllegalStateException("The specified child already has a parent. You must call removeView() on the child's parent first.");
@@ -258,26 +220,19 @@ namespace Android.Views
 			child.Parent = this;
 			_children.Insert(index < 0 || index > _children.Count ? _children.Count : index, child);
 			if (Width > 0 || Height > 0) OnLayout(false, Left, Top, Right, Bottom);
-			OnViewAdded(child);
 			ChildViewAdded?.Invoke(this, new ChildViewAddedEventArgs(this, child));
 		}
 		public virtual void RemoveView(View view)
 		{
 			if (!_children.Remove(view)) return;
 			view.Parent = null;
-			OnViewRemoved(view);
-			ChildViewRemoved?.Invoke(this, new ChildViewRemovedEventArgs(this, view));
 		}
-		public void RemoveViewAt(int index) => RemoveView(GetChildAt(index));
 		public virtual void RemoveAllViews() { foreach (var c in _children.ToList()) RemoveView(c); }
-		public virtual void OnViewAdded(View child) { }
-		public virtual void OnViewRemoved(View child) { }
 
 		/// <summary>Whether a child would be on the screen (a closed drawer's or another pager page's is not); used to print the screen.</summary>
 		public virtual bool IsChildOnScreen(View child) => true;
 
 		public override View FindViewById(int id) => base.FindViewById(id) ?? _children.Select(c => c.FindViewById(id)).FirstOrDefault(v => v != null);
-		public override View FindViewWithTag(Java.Lang.Object tag) => base.FindViewWithTag(tag) ?? _children.Select(c => c.FindViewWithTag(tag)).FirstOrDefault(v => v != null);
 
 		/// <summary>Gives each child the group's size, so that the content view's size reaches what is inside it.</summary>
 		protected override void OnLayout(bool changed, int l, int t, int r, int b)
@@ -315,34 +270,23 @@ namespace Android.Views
 	public interface IMenuItem : IJavaObject
 	{
 		int ItemId { get; }
-		int GroupId { get; }
-		int Order { get; }
 		Java.Lang.ICharSequence TitleFormatted { get; }
-		IMenuItem SetTitle(string title);
-		Drawable Icon { get; }
 		IMenuItem SetIcon(Drawable icon);
 		IMenuItem SetIcon(int iconRes);
 		Intent Intent { get; }
 		IMenuItem SetIntent(Intent intent);
 		void SetShowAsAction(ShowAsAction actionEnum);
-		IMenuItem SetShowAsActionFlags(ShowAsAction actionEnum);
 		bool IsVisible { get; }
 		IMenuItem SetVisible(bool visible);
-		bool IsEnabled { get; }
-		IMenuItem SetEnabled(bool enabled);
 	}
 
 	public interface IMenu : IJavaObject
 	{
 		IMenuItem Add(string title);
-		IMenuItem Add(int titleRes);
 		IMenuItem Add(int groupId, int itemId, int order, string title);
 		IMenuItem FindItem(int id);
-		IMenuItem GetItem(int index);
 		int Size();
 		void Clear();
-		void RemoveItem(int id);
-		bool HasVisibleItems { get; }
 	}
 
 	/// <summary>The options menu the host builds for an activity and its fragments.</summary>
@@ -350,29 +294,22 @@ namespace Android.Views
 	{
 		public List<Item> Items { get; } = new List<Item>();
 		public IMenuItem Add(string title) => Add(0, 0, 0, title);
-		public IMenuItem Add(int titleRes) => Add(0, 0, 0, Application.Context.GetString(titleRes));
 		public IMenuItem Add(int groupId, int itemId, int order, string title)
 		{
-			var item = new Item(itemId, groupId, order, title);
+			var item = new Item(itemId, title);
 			Items.Add(item);
 			return item;
 		}
 		public IMenuItem FindItem(int id) => Items.FirstOrDefault(i => i.ItemId == id);
-		public IMenuItem GetItem(int index) => Items[index];
 		public int Size() => Items.Count;
 		public void Clear() => Items.Clear();
-		public void RemoveItem(int id) => Items.RemoveAll(i => i.ItemId == id);
-		public bool HasVisibleItems => Items.Any(i => i.IsVisible);
 
 		public class Item : Java.Lang.Object, IMenuItem
 		{
-			internal Item(int itemId, int groupId, int order, string title) { ItemId = itemId; GroupId = groupId; Order = order; Title = title; }
+			internal Item(int itemId, string title) { ItemId = itemId; Title = title; }
 			public int ItemId { get; }
-			public int GroupId { get; }
-			public int Order { get; }
-			public string Title { get; private set; }
+			public string Title { get; }
 			public Java.Lang.ICharSequence TitleFormatted => Title == null ? null : new Java.Lang.String(Title);
-			public IMenuItem SetTitle(string title) { Title = title; return this; }
 			public Drawable Icon { get; private set; }
 			public int IconResource { get; private set; }
 			public IMenuItem SetIcon(Drawable icon) { Icon = icon; return this; }
@@ -381,41 +318,17 @@ namespace Android.Views
 			public IMenuItem SetIntent(Intent intent) { Intent = intent; return this; }
 			public ShowAsAction ShowAsAction { get; private set; }
 			public void SetShowAsAction(ShowAsAction actionEnum) => ShowAsAction = actionEnum;
-			public IMenuItem SetShowAsActionFlags(ShowAsAction actionEnum) { ShowAsAction = actionEnum; return this; }
 			public bool IsVisible { get; private set; } = true;
 			public IMenuItem SetVisible(bool visible) { IsVisible = visible; return this; }
-			public bool IsEnabled { get; private set; } = true;
-			public IMenuItem SetEnabled(bool enabled) { IsEnabled = enabled; return this; }
 		}
 	}
 
-	/// <summary>Reads menu resources (Resources/menu/name.xml: item elements with id, title, icon, showAsAction).</summary>
-	public class MenuInflater : Java.Lang.Object
-	{
-		readonly Context _context;
-		public MenuInflater(Context context) { _context = context; }
-		public void Inflate(int menuRes, IMenu menu)
-		{
-			var name = ResourceTable.NameOf(menuRes);
-			var file = System.IO.Path.Combine(AndroidHost.ResourcesFolder ?? "", "menu", name?.Substring(name.IndexOf('/') + 1) + ".xml");
-			foreach (var e in XDocument.Load(file).Root.Descendants("item"))
-			{
-				var attrs = new XmlAttributeSet(e);
-				var item = menu.Add(0, XmlAttributeSet.ResourceId(attrs, "id"), 0, XmlAttributeSet.Text(attrs, "title"));
-				var icon = XmlAttributeSet.ResourceId(attrs, "icon");
-				if (icon != 0) item.SetIcon(icon);
-				var show = attrs.GetAttributeValue(XmlAttributeSet.AndroidNamespace, "showAsAction") ?? "";
-				item.SetShowAsAction((show.Contains("ifRoom") ? ShowAsAction.IfRoom : 0) | (show.Contains("always") ? ShowAsAction.Always : 0) | (show.Contains("withText") ? ShowAsAction.WithText : 0));
-			}
-		}
-	}
+	public class MenuInflater : Java.Lang.Object { public MenuInflater(Context context) { } }
 
 	public class WindowManagerLayoutParams : ViewGroup.LayoutParams
 	{
 		public WindowManagerLayoutParams() : base(MatchParent, MatchParent) { }
 		public GravityFlags Gravity { get; set; }
-		public int Flags { get; set; }
-		public float DimAmount { get; set; }
 	}
 
 	/// <summary>A window: its decor view holds the content view (android.R.id.content), sized to the screen.</summary>
@@ -435,7 +348,6 @@ namespace Android.Views
 		public ViewGroup ContentView => (ViewGroup)DecorView.FindViewById(Android.Resource.Id.Content);
 		public WindowManagerLayoutParams Attributes { get; set; } = new WindowManagerLayoutParams();
 		public View FindViewById(int id) => DecorView.FindViewById(id);
-		public void SetLayout(int width, int height) { Attributes.Width = width; Attributes.Height = height; }
 	}
 
 	public interface IWindowManager : IJavaObject { Display DefaultDisplay { get; } }
@@ -443,14 +355,6 @@ namespace Android.Views
 
 	public class Display : Java.Lang.Object
 	{
-		public int Width => AndroidHost.ScreenWidth;
-		public int Height => AndroidHost.ScreenHeight;
-		public void GetRectSize(Rect outSize) => outSize.Set(0, 0, Width, Height);
-		public void GetMetrics(DisplayMetrics outMetrics)
-		{
-			var m = AndroidHost.DisplayMetrics;
-			outMetrics.Density = m.Density; outMetrics.ScaledDensity = m.ScaledDensity; outMetrics.Xdpi = m.Xdpi; outMetrics.Ydpi = m.Ydpi;
-			outMetrics.WidthPixels = m.WidthPixels; outMetrics.HeightPixels = m.HeightPixels;
-		}
+		public void GetRectSize(Rect outSize) => outSize.Set(0, 0, AndroidHost.ScreenWidth, AndroidHost.ScreenHeight);
 	}
 }

@@ -58,11 +58,10 @@ namespace Android.Widget
 		}
 
 		public event EventHandler<TextChangedEventArgs> TextChanged;
-		public event EventHandler<AfterTextChangedEventArgs> AfterTextChanged;
 		public string Text { get => _text?.ToString(); set => SetText(new Java.Lang.String(value ?? ""), BufferType.Normal); }
 		public ICharSequence TextFormatted { get => _text; set => SetText(value, BufferType.Normal); }
 		public void SetText(int resid) => Text = Context.GetString(resid);
-		/// <summary>Raises TextChanged and AfterTextChanged when the text differs.</summary>
+		/// <summary>Raises TextChanged when the text differs.</summary>
 		public virtual void SetText(ICharSequence text, BufferType type)
 		{
 			var old = _text?.ToString() ?? "";
@@ -70,7 +69,6 @@ namespace Android.Widget
 			var now = _text.ToString();
 			if (old == now) return;
 			TextChanged?.Invoke(this, new TextChangedEventArgs(now, 0, old.Length, now.Length));
-			AfterTextChanged?.Invoke(this, new AfterTextChangedEventArgs(new SpannableStringBuilder(now)));
 		}
 		public string Hint { get; set; }
 		public int CurrentTextColor { get; private set; } = unchecked((int)0xFF000000);
@@ -84,10 +82,8 @@ namespace Android.Widget
 		}
 		/// <summary>Read in pixels; set in scaled pixels (sp).</summary>
 		public float TextSize { get => _textSizePx; set => _textSizePx = value * AndroidHost.DisplayMetrics.ScaledDensity; }
-		public void SetTextSize(ComplexUnitType unit, float size) => _textSizePx = TypedValue.ApplyDimension(unit, size, AndroidHost.DisplayMetrics);
 		public Typeface Typeface { get; set; }
 		public void SetTypeface(Typeface tf, TypefaceStyle style) => Typeface = Typeface.Create(tf, style);
-		public GravityFlags Gravity { get; set; }
 	}
 
 	public class EditText : TextView
@@ -97,7 +93,6 @@ namespace Android.Widget
 		public EditText(Context context, IAttributeSet attrs) : base(context, attrs) { }
 		public EditText(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
 	}
-	public class AutoCompleteTextView : EditText { public AutoCompleteTextView(Context context) : base(context) { } public AutoCompleteTextView(Context context, IAttributeSet attrs) : base(context, attrs) { } }
 
 	public class Button : TextView
 	{
@@ -127,13 +122,6 @@ namespace Android.Widget
 	}
 	public class CheckBox : CompoundButton { public CheckBox(Context context) : base(context) { } public CheckBox(Context context, IAttributeSet attrs) : base(context, attrs) { } }
 	public class Switch : CompoundButton { public Switch(Context context) : base(context) { } public Switch(Context context, IAttributeSet attrs) : base(context, attrs) { } }
-	public class ToggleButton : CompoundButton { public ToggleButton(Context context) : base(context) { } public ToggleButton(Context context, IAttributeSet attrs) : base(context, attrs) { } }
-	public class RadioButton : CompoundButton
-	{
-		public RadioButton(Context context) : base(context) { }
-		public RadioButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		public override void Toggle() { if (!Checked) Checked = true; }
-	}
 
 	public class ProgressBar : View
 	{
@@ -168,24 +156,6 @@ namespace Android.Widget
 		internal override void OnProgressSet() => ProgressChanged?.Invoke(this, new ProgressChangedEventArgs(this, Progress, false));
 	}
 
-	public class RatingBar : ProgressBar
-	{
-		public class RatingBarChangeEventArgs : EventArgs
-		{
-			public RatingBarChangeEventArgs(RatingBar ratingBar, float rating, bool fromUser) { RatingBar = ratingBar; Rating = rating; FromUser = fromUser; }
-			public RatingBar RatingBar { get; }
-			public float Rating { get; }
-			public bool FromUser { get; }
-		}
-		float _rating;
-		public RatingBar(Context context) : base(context) { }
-		public RatingBar(Context context, IAttributeSet attrs) : base(context, attrs) { NumStars = attrs?.GetAttributeIntValue(XmlAttributeSet.AndroidNamespace, "numStars", 5) ?? 5; }
-		public event EventHandler<RatingBarChangeEventArgs> RatingBarChange;
-		public int NumStars { get; set; } = 5;
-		public float StepSize { get; set; } = 0.5f;
-		public float Rating { get => _rating; set { var v = System.Math.Clamp(value, 0, NumStars); if (v == _rating) return; _rating = v; RatingBarChange?.Invoke(this, new RatingBarChangeEventArgs(this, v, false)); } }
-	}
-
 	public class ImageView : View
 	{
 		protected ImageView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
@@ -204,16 +174,8 @@ namespace Android.Widget
 	}
 	public class ImageButton : ImageView { public ImageButton(Context context) : base(context) { } public ImageButton(Context context, IAttributeSet attrs) : base(context, attrs) { } }
 
-	public class Space : View { public Space(Context context) : base(context) { } public Space(Context context, IAttributeSet attrs) : base(context, attrs) { } }
-
 	public class FrameLayout : ViewGroup
 	{
-		public new class LayoutParams : MarginLayoutParams
-		{
-			public LayoutParams(int width, int height) : base(width, height) { }
-			public LayoutParams(Context c, IAttributeSet attrs) : base(c, attrs) { }
-			public GravityFlags Gravity { get; set; }
-		}
 		protected FrameLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 		public FrameLayout(Context context) : base(context) { }
 		public FrameLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
@@ -222,18 +184,9 @@ namespace Android.Widget
 	}
 
 	public class ScrollView : FrameLayout { public ScrollView(Context context) : base(context) { } public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { } }
-	public class HorizontalScrollView : FrameLayout { public HorizontalScrollView(Context context) : base(context) { } public HorizontalScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { } }
 
 	public class LinearLayout : ViewGroup
 	{
-		public new class LayoutParams : MarginLayoutParams
-		{
-			public LayoutParams(int width, int height) : base(width, height) { }
-			public LayoutParams(int width, int height, float weight) : base(width, height) { Weight = weight; }
-			public LayoutParams(Context c, IAttributeSet attrs) : base(c, attrs) { }
-			public float Weight { get; set; }
-			public GravityFlags Gravity { get; set; }
-		}
 		protected LinearLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 		public LinearLayout(Context context) : this(context, null) { }
 		public LinearLayout(Context context, IAttributeSet attrs) : this(context, attrs, 0) { }
@@ -276,9 +229,8 @@ namespace Android.Widget
 		void UnregisterDataSetObserver(DataSetObserver observer);
 	}
 	public interface IListAdapter : IAdapter { bool AreAllItemsEnabled(); bool IsEnabled(int position); }
-	public interface ISpinnerAdapter : IAdapter { View GetDropDownView(int position, View convertView, ViewGroup parent); }
 
-	public abstract class BaseAdapter : Java.Lang.Object, IListAdapter, ISpinnerAdapter
+	public abstract class BaseAdapter : Java.Lang.Object, IListAdapter
 	{
 		readonly List<DataSetObserver> _observers = new List<DataSetObserver>();
 		protected BaseAdapter() { }
@@ -287,7 +239,6 @@ namespace Android.Widget
 		public abstract Java.Lang.Object GetItem(int position);
 		public abstract long GetItemId(int position);
 		public abstract View GetView(int position, View convertView, ViewGroup parent);
-		public virtual View GetDropDownView(int position, View convertView, ViewGroup parent) => GetView(position, convertView, parent);
 		public virtual int ViewTypeCount => 1;
 		public virtual int GetItemViewType(int position) => 0;
 		public virtual bool HasStableIds => false;
@@ -301,22 +252,15 @@ namespace Android.Widget
 		public virtual void NotifyDataSetInvalidated() { foreach (var o in Observers) o.OnInvalidated(); }
 	}
 
-	public class HeaderViewListAdapter : Java.Lang.Object, IListAdapter
+	/// <summary>What ListView puts around its adapter when it has header or footer views.</summary>
+	public class HeaderViewListAdapter : BaseAdapter
 	{
 		public HeaderViewListAdapter(IListAdapter adapter) { WrappedAdapter = adapter; }
 		public IListAdapter WrappedAdapter { get; }
-		public int Count => WrappedAdapter?.Count ?? 0;
-		public Java.Lang.Object GetItem(int position) => WrappedAdapter.GetItem(position);
-		public long GetItemId(int position) => WrappedAdapter.GetItemId(position);
-		public View GetView(int position, View convertView, ViewGroup parent) => WrappedAdapter.GetView(position, convertView, parent);
-		public int ViewTypeCount => WrappedAdapter.ViewTypeCount;
-		public int GetItemViewType(int position) => WrappedAdapter.GetItemViewType(position);
-		public bool HasStableIds => WrappedAdapter.HasStableIds;
-		public bool IsEmpty => Count == 0;
-		public bool AreAllItemsEnabled() => WrappedAdapter.AreAllItemsEnabled();
-		public bool IsEnabled(int position) => WrappedAdapter.IsEnabled(position);
-		public void RegisterDataSetObserver(DataSetObserver observer) => WrappedAdapter?.RegisterDataSetObserver(observer);
-		public void UnregisterDataSetObserver(DataSetObserver observer) => WrappedAdapter?.UnregisterDataSetObserver(observer);
+		public override int Count => WrappedAdapter.Count;
+		public override Java.Lang.Object GetItem(int position) => WrappedAdapter.GetItem(position);
+		public override long GetItemId(int position) => WrappedAdapter.GetItemId(position);
+		public override View GetView(int position, View convertView, ViewGroup parent) => WrappedAdapter.GetView(position, convertView, parent);
 	}
 
 	public abstract class AdapterView : ViewGroup
@@ -361,12 +305,7 @@ namespace Android.Widget
 			public int VisibleItemCount { get; }
 			public int TotalItemCount { get; }
 		}
-		public class ScrollStateChangedEventArgs : EventArgs
-		{
-			public ScrollStateChangedEventArgs(AbsListView view, ScrollState scrollState) { View = view; ScrollState = scrollState; }
-			public AbsListView View { get; }
-			public ScrollState ScrollState { get; }
-		}
+		public class ScrollStateChangedEventArgs : EventArgs { public ScrollStateChangedEventArgs(AbsListView view, ScrollState scrollState) { View = view; ScrollState = scrollState; } public AbsListView View { get; } public ScrollState ScrollState { get; } }
 		sealed class Observer : DataSetObserver
 		{
 			readonly AbsListView _list;
@@ -413,7 +352,6 @@ namespace Android.Widget
 
 		public void SetSelection(int position) => SetSelectionFromTop(position, 0);
 		public void SetSelectionFromTop(int position, int y) { FirstVisiblePosition = position; Populate(); }
-		public void SmoothScrollToPosition(int position) => SetSelectionFromTop(position, 0);
 		public void SmoothScrollToPositionFromTop(int position, int offset, int duration)
 		{
 			ScrollStateChanged?.Invoke(this, new ScrollStateChangedEventArgs(this, ScrollState.Fling));
@@ -487,12 +425,10 @@ namespace Android.Widget
 		}
 
 		public event EventHandler<DateChangeEventArgs> DateChange;
-		protected void OnDateChange(int year, int month, int dayOfMonth) => DateChange?.Invoke(this, new DateChangeEventArgs(this, year, month, dayOfMonth));
 		public long Date { get => _date; set => SetDate(value, false, false); }
 		public virtual void SetDate(long date, bool animate, bool center) => _date = System.Math.Clamp(date, _min, _max);
 		public virtual long MinDate { get => _min; set => _min = value; }
 		public virtual long MaxDate { get => _max; set => _max = value; }
-		public int FirstDayOfWeek { get; set; } = 1;
 	}
 
 	/// <summary>Shown toasts go to AndroidHost.Toasts.</summary>
@@ -515,11 +451,8 @@ namespace Android.Webkit
 	{
 		public bool JavaScriptEnabled { get; set; }
 		public bool BuiltInZoomControls { get; set; }
-		public bool DisplayZoomControls { get; set; } = true;
 		public bool LoadWithOverviewMode { get; set; }
 		public bool UseWideViewPort { get; set; }
-		public bool DomStorageEnabled { get; set; }
-		public void SetSupportZoom(bool support) { }
 	}
 
 	public class WebViewClient : Java.Lang.Object
@@ -558,12 +491,7 @@ namespace Android.Webkit
 			History.Add(url);
 			AndroidHost.Post(() => { _client.OnPageStarted(this, url, null); _chrome.OnProgressChanged(this, 100); _client.OnPageFinished(this, url); });
 		}
-		/// <summary>A tap on a link in the page: the client may take it, else the page loads.</summary>
-		public void FollowLink(string url) { if (!_client.ShouldOverrideUrlLoading(this, url)) LoadUrl(url); }
 		public bool CanGoBack() => History.Count > 1;
 		public void GoBack() { if (!CanGoBack()) return; History.RemoveAt(History.Count - 1); var url = History[History.Count - 1]; History.RemoveAt(History.Count - 1); LoadUrl(url); }
-		public void Reload() { if (Url != null) Load(Url, Data); }
-		public void StopLoading() { }
-		public void Destroy() { }
 	}
 }

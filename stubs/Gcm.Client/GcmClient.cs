@@ -12,12 +12,9 @@ namespace Gcm.Client
 {
 	public static class Constants
 	{
-		public const string INTENT_TO_GCM_REGISTRATION = "com.google.android.c2dm.intent.REGISTER";
-		public const string INTENT_TO_GCM_UNREGISTRATION = "com.google.android.c2dm.intent.UNREGISTER";
 		public const string INTENT_FROM_GCM_REGISTRATION_CALLBACK = "com.google.android.c2dm.intent.REGISTRATION";
 		public const string INTENT_FROM_GCM_LIBRARY_RETRY = "com.google.android.gcm.intent.RETRY";
 		public const string INTENT_FROM_GCM_MESSAGE = "com.google.android.c2dm.intent.RECEIVE";
-		public const string EXTRA_SENDER = "sender";
 		public const string EXTRA_UNREGISTERED = "unregistered";
 		public const string EXTRA_ERROR = "error";
 		public const string EXTRA_REGISTRATION_ID = "registration_id";

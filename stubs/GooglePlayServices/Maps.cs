@@ -19,33 +19,22 @@ namespace Android.Gms.Maps.Model
 		public override string ToString() => $"lat/lng: ({Latitude},{Longitude})";
 	}
 
-	public class CameraPosition : Java.Lang.Object
-	{
-		public CameraPosition(LatLng target, float zoom, float tilt, float bearing) { Target = target; Zoom = zoom; Tilt = tilt; Bearing = bearing; }
-		public LatLng Target { get; }
-		public float Zoom { get; }
-		public float Tilt { get; }
-		public float Bearing { get; }
-	}
+	public class CameraPosition : Java.Lang.Object { public CameraPosition(LatLng target, float zoom) { Target = target; Zoom = zoom; } public LatLng Target { get; } public float Zoom { get; } }
 
 	public class MarkerOptions : Java.Lang.Object
 	{
 		public LatLng Position { get; private set; }
 		public string Title { get; private set; }
-		public string Snippet { get; private set; }
 		public MarkerOptions SetPosition(LatLng position) { Position = position; return this; }
 		public MarkerOptions SetTitle(string title) { Title = title; return this; }
-		public MarkerOptions SetSnippet(string snippet) { Snippet = snippet; return this; }
 	}
 
 	public class Marker : Java.Lang.Object
 	{
 		readonly GoogleMap _map;
-		internal Marker(GoogleMap map, MarkerOptions options) { _map = map; Position = options.Position; Title = options.Title; Snippet = options.Snippet; }
-		public LatLng Position { get; set; }
-		public string Title { get; set; }
-		public string Snippet { get; set; }
-		public bool Visible { get; set; } = true;
+		internal Marker(GoogleMap map, MarkerOptions options) { _map = map; Position = options.Position; Title = options.Title; }
+		public LatLng Position { get; }
+		public string Title { get; }
 		public void Remove() => _map.Markers.Remove(this);
 	}
 }
@@ -54,40 +43,26 @@ namespace Android.Gms.Maps
 {
 	public class GoogleMapOptions : Java.Lang.Object { }
 
-	public sealed class CameraUpdate : Java.Lang.Object
-	{
-		internal LatLng Target;
-		internal float? Zoom;
-	}
+	public sealed class CameraUpdate : Java.Lang.Object { internal LatLng Target; internal float? Zoom; }
 
 	public static class CameraUpdateFactory
 	{
 		public static CameraUpdate NewLatLng(LatLng latLng) => new CameraUpdate { Target = latLng };
-		public static CameraUpdate NewLatLngZoom(LatLng latLng, float zoom) => new CameraUpdate { Target = latLng, Zoom = zoom };
 		public static CameraUpdate ZoomTo(float zoom) => new CameraUpdate { Zoom = zoom };
 	}
 
 	public sealed class GoogleMap : Java.Lang.Object
 	{
-		public const int MapTypeNormal = 1;
 		internal GoogleMap() { }
-		public CameraPosition CameraPosition { get; private set; } = new CameraPosition(new LatLng(0, 0), 2, 0, 0);
+		public CameraPosition CameraPosition { get; private set; } = new CameraPosition(new LatLng(0, 0), 2);
 		public List<Marker> Markers { get; } = new List<Marker>();
-		public int MapType { get; set; } = MapTypeNormal;
-		public bool MyLocationEnabled { get; set; }
-		public void MoveCamera(CameraUpdate update) =>
-			CameraPosition = new CameraPosition(update.Target ?? CameraPosition.Target, update.Zoom ?? CameraPosition.Zoom, CameraPosition.Tilt, CameraPosition.Bearing);
-		public void AnimateCamera(CameraUpdate update) => MoveCamera(update);
+		public void MoveCamera(CameraUpdate update) => CameraPosition = new CameraPosition(update.Target ?? CameraPosition.Target, update.Zoom ?? CameraPosition.Zoom);
 		public Marker AddMarker(MarkerOptions options) { var m = new Marker(this, options); Markers.Add(m); return m; }
-		public void Clear() => Markers.Clear();
 	}
 
 	public interface IOnMapReadyCallback : IJavaObject { void OnMapReady(GoogleMap googleMap); }
 
-	public static class MapsInitializer
-	{
-		public static int Initialize(Context context) => 0;
-	}
+	public static class MapsInitializer { public static int Initialize(Context context) => 0; }
 
 	/// <summary>Keeps its lifecycle state; GetMapAsync answers on the main thread once the view is created.</summary>
 	public class MapView : Android.Widget.FrameLayout

@@ -16,11 +16,9 @@ namespace Android.Gms.Common
 {
 	public class ConnectionResult : Java.Lang.Object
 	{
-		public const int Success = 0, ServiceMissing = 1, ServiceVersionUpdateRequired = 2, ServiceDisabled = 3, SignInRequired = 4,
-			InvalidAccount = 5, ResolutionRequired = 6, NetworkError = 7, InternalError = 8, ServiceInvalid = 9;
+		public const int Success = 0, ServiceMissing = 1, ServiceVersionUpdateRequired = 2, ServiceDisabled = 3, ServiceInvalid = 9;
 		public ConnectionResult(int errorCode) { ErrorCode = errorCode; }
 		public int ErrorCode { get; }
-		public bool IsSuccess => ErrorCode == Success;
 	}
 
 	public static class GooglePlayServicesUtil
@@ -39,19 +37,8 @@ namespace Android.Gms.Common
 
 namespace Android.Gms.Common.Apis
 {
-	public class Api : Java.Lang.Object
-	{
-		internal Api(string name) { Name = name; }
-		public string Name { get; }
-	}
-
-	public class Statuses : Java.Lang.Object
-	{
-		public Statuses(int statusCode, string statusMessage = null) { StatusCode = statusCode; StatusMessage = statusMessage; }
-		public int StatusCode { get; }
-		public string StatusMessage { get; }
-		public bool IsSuccess => StatusCode <= 0;
-	}
+	public class Api : Java.Lang.Object { internal Api() { } }
+	public class Statuses : Java.Lang.Object { public Statuses(int statusCode) { StatusCode = statusCode; } public int StatusCode { get; } public bool IsSuccess => StatusCode <= 0; }
 
 	/// <summary>Connect reports OnConnected from the main thread (or OnConnectionFailed when Play Services is
 	/// unavailable per GooglePlayServicesUtil.Availability).</summary>
@@ -62,8 +49,7 @@ namespace Android.Gms.Common.Apis
 
 		readonly List<IConnectionCallbacks> _callbacks;
 		readonly List<IOnConnectionFailedListener> _failed;
-		GoogleApiClient(Builder b) { _callbacks = b.Callbacks; _failed = b.Failed; Apis = b.Apis; }
-		public IList<Api> Apis { get; }
+		GoogleApiClient(Builder b) { _callbacks = b.Callbacks; _failed = b.Failed; }
 		public bool IsConnected { get; private set; }
 		public bool IsConnecting { get; private set; }
 
@@ -86,11 +72,10 @@ namespace Android.Gms.Common.Apis
 		{
 			internal readonly List<IConnectionCallbacks> Callbacks = new List<IConnectionCallbacks>();
 			internal readonly List<IOnConnectionFailedListener> Failed = new List<IOnConnectionFailedListener>();
-			internal readonly List<Api> Apis = new List<Api>();
 			public Builder(Context context) { }
 			public Builder AddConnectionCallbacks(IConnectionCallbacks listener) { Callbacks.Add(listener); return this; }
 			public Builder AddOnConnectionFailedListener(IOnConnectionFailedListener listener) { Failed.Add(listener); return this; }
-			public Builder AddApi(Api api) { Apis.Add(api); return this; }
+			public Builder AddApi(Api api) => this;
 			public GoogleApiClient Build() => new GoogleApiClient(this);
 		}
 	}
@@ -103,12 +88,11 @@ namespace Android.Gms.Location
 	public static class Geofence
 	{
 		public const int GeofenceTransitionEnter = 1, GeofenceTransitionExit = 2, GeofenceTransitionDwell = 4;
-		public const long NeverExpire = -1;
 	}
 
 	public static class GeofenceStatusCodes
 	{
-		public const int Success = 0, Error = 13, GeofenceNotAvailable = 1000, GeofenceTooManyGeofences = 1001, GeofenceTooManyPendingIntents = 1002;
+		public const int Success = 0, GeofenceNotAvailable = 1000, GeofenceTooManyGeofences = 1001, GeofenceTooManyPendingIntents = 1002;
 	}
 
 	public sealed class GeofenceBuilder : Java.Lang.Object
@@ -149,7 +133,6 @@ namespace Android.Gms.Location
 			readonly List<IGeofence> _fences = new List<IGeofence>();
 			int _trigger = InitialTriggerEnter | InitialTriggerDwell;
 			public Builder SetInitialTrigger(int initialTrigger) { _trigger = initialTrigger; return this; }
-			public Builder AddGeofence(IGeofence geofence) { _fences.Add(geofence); return this; }
 			public Builder AddGeofences(IList<IGeofence> geofences) { _fences.AddRange(geofences); return this; }
 			public GeofencingRequest Build() => _fences.Count == 0 ? throw new Java.Lang.IllegalArgumentException("No geofence has been added to this request.") : new GeofencingRequest { Geofences = _fences.ToList(), InitialTrigger = _trigger };
 		}
@@ -159,7 +142,6 @@ namespace Android.Gms.Location
 	{
 		Task<Statuses> AddGeofencesAsync(GoogleApiClient client, GeofencingRequest geofencingRequest, PendingIntent pendingIntent);
 		Task<Statuses> RemoveGeofencesAsync(GoogleApiClient client, IList<string> geofenceRequestIds);
-		Task<Statuses> RemoveGeofencesAsync(GoogleApiClient client, PendingIntent pendingIntent);
 	}
 
 	/// <summary>Keeps registered geofences with their pending intents. Trigger is the host's way of moving the device
@@ -190,13 +172,6 @@ namespace Android.Gms.Location
 			return Task.FromResult(new Statuses(GeofenceStatusCodes.Success));
 		}
 
-		public Task<Statuses> RemoveGeofencesAsync(GoogleApiClient client, PendingIntent pendingIntent)
-		{
-			Check(client);
-			lock (Registered) Registered.RemoveAll(r => r.Intent == pendingIntent);
-			return Task.FromResult(new Statuses(GeofenceStatusCodes.Success));
-		}
-
 		/// <summary>Sends each matching fence's pending intent with the transition, as Play Services does.</summary>
 		public void Trigger(string requestId, int transition)
 		{
@@ -211,7 +186,7 @@ namespace Android.Gms.Location
 
 	public static class LocationServices
 	{
-		public static Api API { get; } = new Api("LocationServices.API");
+		public static Api API { get; } = new Api();
 		public static IGeofencingApi GeofencingApi { get; } = new GeofencingApiStandIn();
 	}
 

@@ -28,6 +28,7 @@ using MelnoVia.Droid.Services;
 using MvvmCross.Plugins.Color.Droid;
 using MvvmCross.Platform.UI;
 using Type = System.Type;
+using Activity = Android.App.Activity;
 
 namespace CalriRa.Droid
 {

@@ -42,4 +42,15 @@ namespace MelnoVia.Droid.Services
 			get { return inner.FontName; }
 		}
 	}
+
+	public static class FontMixins
+	{
+		/// <summary>
+		/// The Android typeface and size behind a font handed out by DroidFontService.
+		/// </summary>
+		public static TypeFont ToNative (IZenritixFont font)
+		{
+			return ((ZenritixDroidFont)font).inner;
+		}
+	}
 }

@@ -9,6 +9,7 @@ using Android.Widget;
 using Android.OS;
 using Android.Support.V4.Widget;
 using Android.Support.V4.App;
+using Android.Support.V4.View;
 using Android.Util;
 using Java.Lang;
 using MvvmCross.Droid.Views;

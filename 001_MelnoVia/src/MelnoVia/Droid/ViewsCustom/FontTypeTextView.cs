@@ -73,7 +73,7 @@ namespace MelnoVia.Droid.ViewsCustom
 			try {
 				// 0 maps to Header, 1 to Base, 2 to TextEntry. A missing attribute yields 0. Other
 				// values leave Type unchanged.
-				var magicNumberOfDESTINY = styledAttributes.GetInt (Resource.Styleable.FontTypeTextView_FontType, 0);
+				var magicNumberOfDESTINY = styledAttributes.GetInt (Resource.Styleable.FontTypeTextView_viewType, 0);
 				switch (magicNumberOfDESTINY) {
 				case 0:
 					Type = FontTypes.HeaderFont;

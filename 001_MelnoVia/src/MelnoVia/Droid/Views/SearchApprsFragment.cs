@@ -1,0 +1,34 @@
+using Android.OS;
+using Android.Views;
+using MvvmCross.Binding.Droid.BindingContext;
+using MvvmCross.Binding.Droid.Views;
+using MvvmCross.Core.ViewModels;
+using MelnoVia.Core.Models;
+using MelnoVia.Core.ViewModels;
+
+namespace MelnoVia.Droid.Views
+{
+    /// <summary>
+    /// The search for mini-apps: the search button runs the search, and tapping a result selects
+    /// it, which opens its details.
+    /// </summary>
+    public class SearchApprsFragment : BaseFragment
+    {
+        public SearchApprsFragment()
+        {
+            IsInZenritix = false;
+        }
+
+        public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+        {
+            base.OnCreateView(inflater, container, savedInstanceState);
+
+            var model = ViewModel as SearchApprsViewModel;
+            var view = this.BindingInflate(Resource.Layout.fragment_search, null);
+            view.FindViewById(Resource.Id.search_button).Click += (sender, e) => model.DoSearchCommand();
+            view.FindViewById<MvxListView>(Resource.Id.search_results).ItemClick =
+                new MvxCommand<BindableZenritixSummary>(item => model.SelectedZenritix = item);
+            return view;
+        }
+    }
+}
