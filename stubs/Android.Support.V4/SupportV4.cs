@@ -43,7 +43,7 @@ namespace Android.Support.V4.View
 	public class ViewPager : ViewGroup
 	{
 		public class PageSelectedEventArgs : EventArgs { public PageSelectedEventArgs(int position) { Position = position; } public int Position { get; } }
-		sealed class Observer : DataSetObserver { readonly ViewPager _p; public Observer(ViewPager p) { _p = p; } public override void OnChanged() => _p.Populate(); }
+		sealed class Observer : DataSetObserver { readonly ViewPager _p; public Observer(ViewPager p) { _p = p; } public override void OnChanged() => _p.PostPopulate(); }
 
 		readonly List<Java.Lang.Object> _items = new List<Java.Lang.Object>();
 		readonly Observer _observer;
@@ -65,9 +65,13 @@ namespace Android.Support.V4.View
 				_adapter = value;
 				_current = 0;
 				_adapter?.RegisterDataSetObserver(_observer);
-				Populate();
+				PostPopulate();
 			}
 		}
+
+		bool _populatePosted;
+		/// <summary>The pages are built at layout time, as in Android: after the main thread's current work.</summary>
+		void PostPopulate() { if (_populatePosted) return; _populatePosted = true; Post(() => { _populatePosted = false; Populate(); }); }
 
 		public int CurrentItem { get => _current; set => SetCurrentItem(value, true); }
 		/// <summary>Ignored while there is no page, as in Android.</summary>

@@ -218,9 +218,9 @@ namespace Android.App
 			var inflater = _activity.LayoutInflater;
 			if (f is DialogFragment df && df.ShowsDialog)
 			{
-				var content = f.OnCreateView(inflater, null, null);
-				f.View = content;
-				df.MakeDialog(content);
+				df.MakeDialog(null);
+				f.View = f.OnCreateView(inflater, null, null);
+				if (f.View != null) df.Dialog.SetContentView(f.View);
 			}
 			else if (f.FromLayout) f.View = f.OnCreateView(inflater, layoutParent, null);
 			else

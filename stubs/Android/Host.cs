@@ -114,6 +114,7 @@ namespace Android.App
 		{
 			var t = new Thread(() =>
 			{
+				SynchronizationContext.SetSynchronizationContext(MainSynchronizationContext);
 				foreach (var action in Queue.GetConsumingEnumerable())
 				{
 					try { action(); }
@@ -231,10 +232,10 @@ namespace Android.App
 		/// <summary>For the host: starts the activity on the main thread and waits; returns the current activity.</summary>
 		public static Activity Start(Intent intent) => Invoke(() => { Transition(() => Launch(new Intent(intent))); return CurrentActivity; });
 
-		/// <summary>For the host: starts the activity marked MainLauncher = true.</summary>
-		public static Activity LaunchMainActivity()
+		/// <summary>For the host: starts the activity marked MainLauncher = true (the one of the head assembly, if given).</summary>
+		public static Activity LaunchMainActivity(Assembly head = null)
 		{
-			var main = AppTypes(typeof(Activity)).FirstOrDefault(t => ActivityInfo(t)?.MainLauncher == true) ?? throw new InvalidOperationException("No activity has MainLauncher = true");
+			var main = AppTypes(typeof(Activity)).FirstOrDefault(t => ActivityInfo(t)?.MainLauncher == true && (head == null || t.Assembly == head)) ?? throw new InvalidOperationException("No activity has MainLauncher = true");
 			return Start(new Intent(Intent.ActionMain).AddCategory(Intent.CategoryLauncher).SetComponent(new ComponentName(PackageName, main.FullName) { Type = main }));
 		}
 

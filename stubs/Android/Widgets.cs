@@ -310,8 +310,8 @@ namespace Android.Widget
 		{
 			readonly AbsListView _list;
 			public Observer(AbsListView list) { _list = list; }
-			public override void OnChanged() => _list.Populate();
-			public override void OnInvalidated() => _list.Populate();
+			public override void OnChanged() => _list.PostPopulate();
+			public override void OnInvalidated() => _list.PostPopulate();
 		}
 
 		IListAdapter _adapter;
@@ -330,9 +330,13 @@ namespace Android.Widget
 				_adapter = value;
 				_adapter?.RegisterDataSetObserver(_observer);
 				FirstVisiblePosition = 0;
-				Populate();
+				PostPopulate();
 			}
 		}
+
+		bool _populatePosted;
+		/// <summary>The rows are built at layout time, as in Android: after the main thread's current work.</summary>
+		void PostPopulate() { if (_populatePosted) return; _populatePosted = true; Post(() => { _populatePosted = false; Populate(); }); }
 
 		protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() => new LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent);
 

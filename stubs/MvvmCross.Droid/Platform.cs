@@ -55,7 +55,8 @@ namespace MvvmCross.Droid.Platform
 		protected virtual void InitializeLastChance() { }
 	}
 
-	/// <summary>Creates the app's Setup (the MvxAndroidSetup subclass named Setup) once and runs it once.</summary>
+	/// <summary>Creates the app's Setup (the MvxAndroidSetup subclass named Setup, preferably the one in the assembly of
+	/// the activity that starts the app) once and runs it once.</summary>
 	public class MvxAndroidSetupSingleton
 	{
 		private static readonly object Lock = new object();
@@ -80,7 +81,8 @@ namespace MvvmCross.Droid.Platform
 				if (_initialized) return;
 				_initialized = true;
 			}
-			var setupType = MvxViewTypes.LoadedTypes(typeof(MvxAndroidSetup)).FirstOrDefault(t => t.Name == "Setup" && t.GetConstructor(new[] { typeof(Context) }) != null)
+			var head = Android.App.AndroidHost.CurrentActivity?.GetType().Assembly;
+			var setupType = MvxViewTypes.LoadedTypes(typeof(MvxAndroidSetup)).Where(t => t.Name == "Setup" && t.GetConstructor(new[] { typeof(Context) }) != null).OrderBy(t => t.Assembly != head).FirstOrDefault()
 				?? throw new MvxException("Could not find a Setup class (an MvxAndroidSetup with a Context constructor) in the loaded assemblies");
 			((MvxAndroidSetup)Activator.CreateInstance(setupType, _applicationContext)).Initialize();
 		}

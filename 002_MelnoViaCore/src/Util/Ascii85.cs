@@ -11,6 +11,7 @@ namespace MelnoVia.Core.Util
         /// </summary>
         public static string EncodeGuidNoDashes(string guid)
         {
+            if (guid == null) return "";
             var bytes = Convert.FromHexString(Guid.Parse(guid).ToString("N"));
             var result = new StringBuilder();
             for (int i = 0; i < bytes.Length; i += 4)
