@@ -142,6 +142,29 @@ namespace MelnoVia.Tests
             Assert.True(report.ReportZenritixComplete);
         }
 
+        private string[] FlyoutCaptionsOnceCityGuideIsShown(StartupViewModel.StartupModes mode, string nativeConfig = "null")
+        {
+            TestApp.Reset();
+            Start(nativeConfig);
+            StartupViewModel.ZenritixStartupMode = mode;
+            var flyout = (ZenritixFlyoutViewModel)Show(new MvxViewModelRequest(typeof(ZenritixFlyoutViewModel)));
+            Mvx.Resolve<IMvxMessenger>().Publish(new InstallOrUpdateZenritixMessage(this, CityGuide));
+            WaitFor(() => LastRequest?.ViewModelType == typeof(RadialPageViewModel));
+            return flyout.MenuItems.Select(item => item.IconCaption).ToArray();
+        }
+
+        [Fact]
+        public void FlyoutMenuFollowsTheStartupMode()
+        {
+            var native = "{ 'apprguid': '" + CityGuide + "', 'version': 'v', 'profile': 'p' }";
+            Assert.Equal(new[] { "No New Messages", "Home", "Home", "Explore", "Contact", "Share" },
+                FlyoutCaptionsOnceCityGuideIsShown(StartupViewModel.StartupModes.DEFAULT, native));
+            Assert.Equal(new[] { "No New Messages", "Home", "Home", "Explore", "Contact", "Share", "Exit this preview" },
+                FlyoutCaptionsOnceCityGuideIsShown(StartupViewModel.StartupModes.PREVIEWER));
+            Assert.Equal(new[] { "No New Messages", "Home", "Home", "Explore", "Contact", "Exit this preview" },
+                FlyoutCaptionsOnceCityGuideIsShown(StartupViewModel.StartupModes.DRAFTSYNC));
+        }
+
         [Fact]
         public void MessagesOfInstalledMiniAppsAreFetchedAndRead()
         {

@@ -32,7 +32,8 @@ namespace MelnoVia.Tests
         public static string Folder { get; private set; }
         public static RecordingDispatcher Dispatcher { get; private set; }
 
-        public static void Reset()
+        /// <summary>What a new app process starts without: the IoC container and the core's static singletons.</summary>
+        public static void ResetStatics()
         {
             Mvx.Reset();
             MelnoVia.Core.ViewModels.StartupViewModel.ZenritixStartupMode = MelnoVia.Core.ViewModels.StartupViewModel.StartupModes.DEFAULT;
@@ -40,6 +41,11 @@ namespace MelnoVia.Tests
             foreach (var type in new[] { typeof(MelnoVia.Core.ZenritixSummaryDatabase), typeof(MelnoVia.Core.ActivityTrackingDatabase),
                 typeof(MelnoVia.Core.PushMessageDatabase), typeof(MelnoVia.Core.Services.ProfileManager) })
                 type.GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+        }
+
+        public static void Reset()
+        {
+            ResetStatics();
             Folder = Path.Combine(Path.GetTempPath(), "melnovia-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Folder);
             BlobCache.LocalMachine = new SQLitePersistentBlobCache(Path.Combine(Folder, "blobs.db"));
