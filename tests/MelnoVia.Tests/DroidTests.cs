@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using Akavache;
 using Android.App;
@@ -17,7 +18,7 @@ namespace MelnoVia.Tests
 
         public DroidTests(StandInService service) { _service = service; }
 
-        private string Launch(bool native, bool preinstall = true, Assembly head = null)
+        private void Launch(bool native, bool preinstall = true, Assembly head = null)
         {
             AndroidHost.Reset();
             MvxAndroidSetupSingleton.ClearSingleton();
@@ -41,61 +42,63 @@ namespace MelnoVia.Tests
             AndroidHost.HostAddresses["service-host.example"] = "127.0.0.1";
             AndroidHost.RegisterResources(typeof(CalriRa.Droid.Resource));
             AndroidHost.LaunchMainActivity(head);
-            return Screen();
         }
 
-        private static string Screen()
+        /// <summary>The screen once it shows the text (background work such as downloads may still be running).</summary>
+        private static string Screen(string text = null)
         {
-            AndroidHost.WaitIdle(500, 30000);
-            return AndroidHost.DescribeScreen();
+            var screen = "";
+            for (int i = 0; i < 60 && !screen.Contains(text ?? ""); i++)
+            {
+                AndroidHost.WaitIdle(300, 30000);
+                screen = AndroidHost.DescribeScreen();
+            }
+            return screen;
         }
 
         [Fact]
         public void NativeStartShowsTheBundledMiniAppsHomePage()
         {
-            var screen = Launch(native: true);
+            Launch(native: true);
+            Assert.Contains("Welcome to the city", Screen("Welcome to the city"));
             Assert.IsType<CalriRa.Droid.Views.NativeStartupView>(AndroidHost.CurrentActivity);
-            Assert.Contains("Welcome to the city", screen);
 
             // Without the preinstalled cache the bundled mini-app is downloaded.
-            screen = Launch(native: true, preinstall: false);
-            Assert.Contains("Welcome to the city", screen);
+            Launch(native: true, preinstall: false);
+            Assert.Contains("Welcome to the city", Screen("Welcome to the city"));
         }
 
         [Fact]
         public void PreviewerLoginOpensTheDirectoryInTheSameActivity()
         {
-            var screen = Launch(native: false);
+            Launch(native: false);
+            Assert.Contains("login_username", Screen("login_username"));
             var loginActivity = AndroidHost.CurrentActivity;
-            Assert.Contains("login_username", screen);
 
             AndroidHost.EnterText("login_username", "demo@example.com");
             AndroidHost.EnterText("login_password", "demo1234");
             AndroidHost.Tap("login_button");
-            AndroidHost.WaitIdle(500, 30000);
-            screen = Screen();
 
-            Assert.Contains("My APPrs", screen);
+            Assert.Contains("My APPrs", Screen("My APPrs"));
             Assert.Same(loginActivity, AndroidHost.CurrentActivity);
         }
 
         [Fact]
         public void DraftSyncHeadStartsOnItsLogin()
         {
-            var screen = Launch(native: false, head: typeof(DraftSync.Droid.Setup).Assembly);
-            Assert.Contains("Welcome to DraftSync", screen);
+            Launch(native: false, head: typeof(DraftSync.Droid.Setup).Assembly);
+            Assert.Contains("Welcome to DraftSync", Screen("Welcome to DraftSync"));
         }
 
         [Fact]
         public void PushMessageBecomesANotification()
         {
             Launch(native: true);
+            Screen("Welcome to the city");
             AndroidHost.SendBroadcast(new Intent(Gcm.Client.Constants.INTENT_FROM_GCM_MESSAGE)
                 .PutExtra("message", "Hello from the city").PutExtra("zenritix", "c17e0000-0000-4000-8000-000000000001"));
-            AndroidHost.WaitIdle(500, 30000);
 
-            lock (AndroidHost.Notifications)
-                Assert.Contains(AndroidHost.Notifications.Values, n => n.ContentText == "Hello from the city");
+            TestApp.WaitFor(() => { lock (AndroidHost.Notifications) return AndroidHost.Notifications.Values.Any(n => n.ContentText == "Hello from the city"); });
         }
     }
 }

@@ -43,6 +43,14 @@ namespace MelnoVia.Tests
                 type.GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         }
 
+        /// <summary>Waits up to ten seconds for background work to bring the condition about.</summary>
+        public static void WaitFor(Func<bool> condition)
+        {
+            for (int i = 0; i < 200 && !condition(); i++)
+                System.Threading.Thread.Sleep(50);
+            Assert.True(condition());
+        }
+
         public static void Reset()
         {
             ResetStatics();
