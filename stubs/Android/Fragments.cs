@@ -102,6 +102,7 @@ namespace Android.App
 		readonly List<FragmentTransaction> _backStack = new List<FragmentTransaction>();
 		readonly Queue<Action> _pending = new Queue<Action>();
 		bool _executing;
+		List<Fragment> _popped;
 		internal int State;
 
 		internal FragmentManager(Activity activity) { _activity = activity; }
@@ -162,12 +163,19 @@ namespace Android.App
 				}
 			}
 			if (index == _backStack.Count - 1) return false;
+			// As in Android, the popped records move their fragments' states once, at the end: a fragment put
+			// back and taken off again in the same pop gets no view.
+			_popped = new List<Fragment>();
 			for (int i = _backStack.Count - 1; i > index; i--)
 			{
 				var tx = _backStack[i];
 				_backStack.RemoveAt(i);
 				tx.Reverse();
 			}
+			var popped = _popped.Distinct().ToList();
+			_popped = null;
+			foreach (var f in popped.Where(f => !f.IsAdded)) MoveTo(f, 0);
+			foreach (var f in popped.Where(f => f.IsAdded)) MoveTo(f, State);
 			BackStackChanged?.Invoke(this, EventArgs.Empty);
 			return true;
 		}
@@ -180,7 +188,7 @@ namespace Android.App
 			f.IsAdded = true;
 			f.IsRemoving = false;
 			_added.Add(f);
-			MoveTo(f, State);
+			if (_popped != null) _popped.Add(f); else MoveTo(f, State);
 			_activity.InvalidateOptionsMenu();
 		}
 
@@ -190,7 +198,7 @@ namespace Android.App
 			if (!_added.Remove(f)) return;
 			f.IsAdded = false;
 			f.IsRemoving = true;
-			MoveTo(f, keep ? 1 : 0);
+			if (_popped != null) _popped.Add(f); else MoveTo(f, keep ? 1 : 0);
 			_activity.InvalidateOptionsMenu();
 		}
 

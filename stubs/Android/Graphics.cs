@@ -166,13 +166,15 @@ namespace Android.Graphics
 		public void SetStyle(Style style) => PaintStyle = style;
 	}
 
-	/// <summary>Records each drawing call as a line of text in Operations.</summary>
+	/// <summary>Records each drawing call as a line of text in Operations, and the texts and circles with their places.</summary>
 	public class Canvas : Java.Lang.Object
 	{
 		public List<string> Operations { get; } = new List<string>();
+		public List<(string Text, float X, float Y)> Texts { get; } = new List<(string, float, float)>();
+		public List<(float X, float Y)> Circles { get; } = new List<(float, float)>();
 		public void DrawRect(Rect r, Paint p) => Operations.Add($"rect {r.Left},{r.Top},{r.Right},{r.Bottom} {p.Color}");
-		public void DrawText(string text, float x, float y, Paint p) => Operations.Add($"text \"{text}\" {x},{y} {p.Color}");
-		public void DrawCircle(float cx, float cy, float radius, Paint p) => Operations.Add($"circle {cx},{cy} r{radius} {p.Color}");
+		public void DrawText(string text, float x, float y, Paint p) { Operations.Add($"text \"{text}\" {x},{y} {p.Color}"); Texts.Add((text, x, y)); }
+		public void DrawCircle(float cx, float cy, float radius, Paint p) { Operations.Add($"circle {cx},{cy} r{radius} {p.Color}"); Circles.Add((cx, cy)); }
 		public void DrawLine(float startX, float startY, float stopX, float stopY, Paint p) => Operations.Add($"line {startX},{startY},{stopX},{stopY} {p.Color}");
 	}
 }

@@ -10,6 +10,7 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Threading.Tasks;
 using Android.Content;
@@ -57,6 +58,8 @@ namespace Android.App
 		{
 			foreach (var t in types) if (!ResourceTypes.Contains(t)) ResourceTypes.Add(t);
 			Android.Runtime.ResourceIdManager.UpdateIdValues();
+			// Splat on Android loads a resource by its drawable name, with any file extension stripped.
+			Splat.PlatformBitmapLoader.ResourceOpener = name => ResourceTable.DrawableFile(Path.GetFileNameWithoutExtension(name)) is string file ? File.OpenRead(file) : null;
 		}
 
 		// ---- what the app asked for ----
@@ -440,6 +443,34 @@ namespace Android.App
 			view.PerformClick();
 		}));
 		public static void Tap(string idName) => Tap(FindView(idName) ?? throw new ArgumentException("No view @id/" + idName + " on the screen"));
+		/// <summary>For the host: a touch (down, up) on a text that a shown view draws itself (a calendar's day), where it is drawn.</summary>
+		public static void TapDrawnText(string text) => Invoke(() => Transition(() =>
+		{
+			bool TouchIn(View v)
+			{
+				if (v.Visibility != ViewStates.Visible) return false;
+				if (v is ViewGroup g) { for (int i = 0; i < g.ChildCount; i++) if (g.IsChildOnScreen(g.GetChildAt(i)) && TouchIn(g.GetChildAt(i))) return true; return false; }
+				foreach (var t in DrawnTexts(v).Where(t => t.Text == text))
+				{
+					v.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, t.X, t.Y, 0));
+					v.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, t.X, t.Y, 0));
+					return true;
+				}
+				return false;
+			}
+			if (CurrentActivity == null || !TouchIn(CurrentActivity.Window.ContentView)) throw new ArgumentException("Nothing named or showing \"" + text + "\"");
+		}));
+		/// <summary>For the host: a swipe on a list that moves it by the rows it shows, up (back) or down.</summary>
+		public static void Scroll(AbsListView list, bool up) => Invoke(() => Transition(() =>
+			list.SmoothScrollToPositionFromTop(Math.Max(0, list.FirstVisiblePosition + (up ? -1 : 1) * Math.Max(1, list.ChildCount)), 0, 250)));
+		/// <summary>The texts a view without children draws itself, with their places; Marked when a circle is drawn on it (a marked day).</summary>
+		static List<(string Text, float X, float Y, bool Marked)> DrawnTexts(View v)
+		{
+			var canvas = new Android.Graphics.Canvas();
+			v.Draw(canvas);
+			var marked = canvas.Circles.Select(c => canvas.Texts.OrderBy(t => Math.Abs(t.X - c.X) + Math.Abs(t.Y - c.Y)).FirstOrDefault()).ToList();
+			return canvas.Texts.Where(t => t.Text.Length > 0).Select(t => (t.Text, t.X, t.Y, marked.Contains(t))).ToList();
+		}
 		/// <summary>For the host: types text into a field (replacing its text, which raises TextChanged).</summary>
 		public static void EnterText(string idName, string text) => Invoke(() => ((TextView)(FindView(idName) ?? throw new ArgumentException("No view @id/" + idName))).Text = text);
 
@@ -476,8 +507,10 @@ namespace Android.App
 				case TextView t: if (!string.IsNullOrEmpty(t.Text)) sb.Append(" \"").Append(t.Text).Append('"'); break;
 				case ImageView i: if (i.Drawable != null) sb.Append(" (image)"); break;
 				case ProgressBar p: sb.Append(p.Indeterminate ? " (busy)" : " " + p.Progress + "/" + p.Max); break;
-				case Android.Webkit.WebView w: sb.Append(" ").Append(w.Url); break;
+				case Android.Webkit.WebView w: sb.Append(" ").Append(w.Url).Append(w.Data == null ? "" : " \"" + Regex.Replace(Regex.Replace(w.Data, "<style.*?</style>|<[^>]*>", " "), @"\s+", " ").Trim() + "\""); break;
 				case AbsListView l: sb.Append(" (").Append(l.Adapter?.Count ?? 0).Append(" items)"); break;
+				case View d when !(v is ViewGroup) && DrawnTexts(d) is var texts && texts.Count > 0:
+					sb.Append(" \"").Append(string.Join(" ", texts.Select(t => t.Text + (t.Marked ? "*" : "")))).Append('"'); break;
 			}
 			sb.AppendLine();
 			if (v is ViewGroup g)

@@ -1,6 +1,6 @@
 // Stand-in for Google Play Services base and location (Android.Gms.Common, .Common.Apis, .Location): availability
 // as AndroidHost-side settings, a client that connects on the main thread, and geofencing that keeps the fences
-// and sends their pending intent when the host reports a transition (GeofencingApiStandIn.Trigger).
+// and sends their pending intent when the host reports a transition (GeofencingApiStandIn.Trigger) before they expire.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -117,6 +117,8 @@ namespace Android.Gms.Location
 		public double Longitude { get; internal set; }
 		public float Radius { get; internal set; }
 		public long ExpirationDuration { get; internal set; }
+		/// <summary>When the fence was added plus ExpirationDuration (a negative duration never expires).</summary>
+		internal DateTime ExpiresAt { get; set; }
 		public int TransitionTypes { get; internal set; }
 		internal object Copy() => MemberwiseClone();
 	}
@@ -160,6 +162,8 @@ namespace Android.Gms.Location
 				foreach (var g in request.Geofences)
 				{
 					Registered.RemoveAll(r => r.Geofence.RequestId == g.RequestId);
+					var fence = (Fence)g;
+					fence.ExpiresAt = fence.ExpirationDuration < 0 ? DateTime.MaxValue : DateTime.Now.AddMilliseconds(fence.ExpirationDuration);
 					Registered.Add((g, pendingIntent));
 				}
 			return Task.FromResult(new Statuses(GeofenceStatusCodes.Success));
@@ -176,7 +180,11 @@ namespace Android.Gms.Location
 		public void Trigger(string requestId, int transition)
 		{
 			List<(IGeofence Geofence, PendingIntent Intent)> hits;
-			lock (Registered) hits = Registered.Where(r => r.Geofence.RequestId == requestId && (((Fence)r.Geofence).TransitionTypes & transition) != 0).ToList();
+			lock (Registered)
+			{
+				Registered.RemoveAll(r => ((Fence)r.Geofence).ExpiresAt <= DateTime.Now);
+				hits = Registered.Where(r => r.Geofence.RequestId == requestId && (((Fence)r.Geofence).TransitionTypes & transition) != 0).ToList();
+			}
 			foreach (var group in hits.GroupBy(h => h.Intent))
 				group.Key.Send(Application.Context, 0, new Intent().PutExtra(ExtraTransition, transition).PutExtra(ExtraIds, group.Select(h => h.Geofence.RequestId).ToArray()));
 		}

@@ -81,6 +81,10 @@ namespace MelnoVia.Tests
 
             Assert.Contains("My APPrs", Screen("My APPrs"));
             Assert.Same(loginActivity, AndroidHost.CurrentActivity);
+
+            // The login leaves no history: back from the directory leaves the app.
+            AndroidHost.PressBack();
+            Assert.True(loginActivity.IsFinishing);
         }
 
         [Fact]

@@ -162,6 +162,12 @@ namespace CalriRa.Droid
 			
 			// aapt resource value: 0x7f090133
 			public const int web_content = 2131296563;
+			
+			// aapt resource value: 0x7f090134
+			public const int search_by_tags = 2131296564;
+			
+			// aapt resource value: 0x7f090135
+			public const int search_categories = 2131296565;
 		}
 		
 		public partial class Layout
@@ -217,6 +223,9 @@ namespace CalriRa.Droid
 			
 			// aapt resource value: 0x7f030090
 			public const int item_zenritix_summary = 2130903184;
+			
+			// aapt resource value: 0x7f030091
+			public const int item_search_category = 2130903185;
 		}
 	}
 }

@@ -55,6 +55,10 @@ namespace MelnoVia.Droid.App
 
 		public override void Show (MvxViewModelRequest request)
 		{
+			// The page of a view model that leaves no history is dropped when the next one is shown.
+			var activity = _presenterDelegate as BaseActivity;
+			if (activity?.CurrentFragment?.ViewModel is IRemoveFromNavigationHistory && activity.FragmentManager.BackStackEntryCount > 0)
+				activity.FragmentManager.PopBackStack ();
 			if (_presenterDelegate != null && _presenterDelegate.Show (request))
 				return;
 

@@ -218,6 +218,14 @@ namespace MelnoVia.Droid.Views
         {
             base.OnResume();
             (Mvx.Resolve<IZenritixExternalService>() as DroidZenritixExternalService).CleanTempFiles();
+            // The landing view leaves a shared link's or a notification's mini-app id here.
+            var prefs = GetSharedPreferences(PackageName, FileCreationMode.Private);
+            var sharedGuid = prefs.GetString(PrefsKey, null);
+            if (!string.IsNullOrEmpty(sharedGuid))
+            {
+                prefs.Edit().Remove(PrefsKey).Commit();
+                Mvx.Resolve<IMvxMessenger>().Publish(new ZenritixShareMessage(this, sharedGuid));
+            }
         }
 
         public override void OnConfigurationChanged (Android.Content.Res.Configuration newConfig)

@@ -159,7 +159,7 @@ namespace SharedProject.Droid.App
 
 			return new global::Android.Gms.Location.GeofenceBuilder().SetRequestId(record.Identifier)
 				.SetCircularRegion(record.latitude, record.longitude, (float)record.distance)
-				.SetExpirationDuration(record.Expiration.ToMillis())
+				.SetExpirationDuration(record.Expiration.ToMillis() - DateTime.Now.ToMillis())
 				.SetTransitionTypes(global::Android.Gms.Location.Geofence.GeofenceTransitionEnter)
 				.Build();
 		}
@@ -172,7 +172,7 @@ namespace SharedProject.Droid.App
 			var record = locationBundle.ToRecord();
 			return new global::Android.Gms.Location.GeofenceBuilder().SetRequestId(record.Identifier)
 				.SetCircularRegion(record.latitude, record.longitude, (float)record.distance)
-				.SetExpirationDuration(record.Expiration.ToMillis())
+				.SetExpirationDuration(record.Expiration.ToMillis() - DateTime.Now.ToMillis())
 				.SetTransitionTypes(global::Android.Gms.Location.Geofence.GeofenceTransitionEnter)
 				.Build();
 		}
