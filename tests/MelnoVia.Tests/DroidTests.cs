@@ -94,15 +94,53 @@ namespace MelnoVia.Tests
             Assert.Contains("Welcome to DraftSync", Screen("Welcome to DraftSync"));
         }
 
+        private static int NotificationWith(string text)
+        {
+            TestApp.WaitFor(() => { lock (AndroidHost.Notifications) return AndroidHost.Notifications.Values.Any(n => n.ContentText == text); });
+            lock (AndroidHost.Notifications) return AndroidHost.Notifications.First(n => n.Value.ContentText == text).Key;
+        }
+
         [Fact]
-        public void PushMessageBecomesANotification()
+        public void PushMessageBecomesANotificationThatOpensItsMiniApp()
         {
             Launch(native: true);
             Screen("Welcome to the city");
             AndroidHost.SendBroadcast(new Intent(Gcm.Client.Constants.INTENT_FROM_GCM_MESSAGE)
                 .PutExtra("message", "Hello from the city").PutExtra("zenritix", "c17e0000-0000-4000-8000-000000000001"));
+            var id = NotificationWith("Hello from the city");
 
-            TestApp.WaitFor(() => { lock (AndroidHost.Notifications) return AndroidHost.Notifications.Values.Any(n => n.ContentText == "Hello from the city"); });
+            AndroidHost.PressBack();
+            AndroidHost.TapNotification(id);
+            Assert.Contains("Welcome to the city", Screen("Welcome to the city"));
+        }
+
+        [Fact]
+        public void LocationPushSetsAGeofenceThatNotifiesOnEntering()
+        {
+            Launch(native: true);
+            Screen("Welcome to the city");
+            AndroidHost.SendBroadcast(new Intent(Gcm.Client.Constants.INTENT_FROM_GCM_MESSAGE)
+                .PutExtra("message", "Welcome to the old town").PutExtra("zenritix", "c17e0000-0000-4000-8000-000000000001")
+                .PutExtra("lat", "48.2082").PutExtra("lng", "16.3738").PutExtra("distance", "300")
+                .PutExtra("StartTime", DateTime.Now.ToString("yyyy-MM-ddTHH:mm:ss")).PutExtra("Duration", "60"));
+            var fences = (Android.Gms.Location.GeofencingApiStandIn)Android.Gms.Location.LocationServices.GeofencingApi;
+            TestApp.WaitFor(() => { lock (fences.Registered) return fences.Registered.Any(); });
+
+            string requestId;
+            lock (fences.Registered) requestId = fences.Registered.First().Geofence.RequestId;
+            fences.Trigger(requestId, Android.Gms.Location.Geofence.GeofenceTransitionEnter);
+            NotificationWith("Welcome to the old town");
+        }
+
+        [Fact]
+        public void SharedLinkOpensTheMiniAppsDetails()
+        {
+            Launch(native: true);
+            Screen("Welcome to the city");
+
+            AndroidHost.Start(new Intent(Intent.ActionView, Android.Net.Uri.Parse("http://www.sharelink.example/home/share/e7e70000-0000-4000-8000-000000000002"))
+                .AddCategory(Intent.CategoryBrowsable));
+            Assert.Contains("Event Hub", Screen("Event Hub"));
         }
     }
 }
