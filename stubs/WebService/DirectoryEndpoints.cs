@@ -1,7 +1,8 @@
 // Stand-in for the app's own web service, part two: the directory (config "categoryapi", "searchapi",
 // "featuredapi", "dynsearchapi"), the login beside the search API, the push messages
-// ("pushconfig.messageapi"), and the Twitter timeline the BoxKite.Twitter stand-in asks for.
-// Answers come from data/apps/<guid>/info.json and data/{categories,searches,accounts,messages,tweets}.json.
+// ("pushconfig.messageapi"), the Twitter timeline the BoxKite.Twitter stand-in asks for, and the Facebook
+// Graph page feed ("facebookapi").
+// Answers come from data/apps/<guid>/info.json and data/{categories,searches,accounts,messages,tweets,facebook}.json.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -110,6 +111,25 @@ namespace StandInWebService
                 var tweets = account.Value["tweets"].AsArray().OrderByDescending(t => (long)t["id"]).Take(count ?? 20)
                     .Select(t => (JsonNode)new JsonObject { ["id"] = (long)t["id"], ["text"] = (string)t["text"], ["created_at"] = (string)t["created_at"], ["user"] = user.DeepClone() });
                 return Json(new JsonArray(tweets.ToArray()));
+            });
+
+            // The Graph v1.0 feed of a page id in facebook.json, newest first; "id" is "<page>_<post>", and
+            // a post's picture is an image of the blob store.
+            app.MapGet("/facebook/v1.0/{id}/feed", (HttpRequest request, string id, int? limit) =>
+            {
+                var page = Data(dataDir, "facebook.json")[id];
+                if (page == null) return Results.NotFound();
+                var from = new JsonObject { ["id"] = id, ["name"] = (string)page["name"] };
+                var posts = page["posts"].AsArray().OrderByDescending(p => (long)p["id"]).Take(limit ?? 25)
+                    .Select(p => (JsonNode)new JsonObject
+                    {
+                        ["id"] = id + "_" + (long)p["id"],
+                        ["created_time"] = (string)p["created_time"],
+                        ["from"] = from.DeepClone(),
+                        ["message"] = (string)p["message"],
+                        ["picture"] = p["picture"] == null ? null : request.Scheme + "://" + request.Host + "/blobs/" + (string)p["picture"] + ".png",
+                    });
+                return Json(new JsonObject { ["data"] = new JsonArray(posts.ToArray()) });
             });
         }
 

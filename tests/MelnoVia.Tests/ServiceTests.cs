@@ -28,6 +28,7 @@ namespace MelnoVia.Tests
     public class ServiceTests : IClassFixture<StandInService>
     {
         private const string CityGuide = "c17e0000-0000-4000-8000-000000000001";
+        private const string EventHub = "e7e70000-0000-4000-8000-000000000002";
         private const string SpringPromo = "01d00000-0000-4000-8000-000000000003";
         private readonly StandInService _service;
 
@@ -68,7 +69,26 @@ namespace MelnoVia.Tests
 
             Mvx.Resolve<IMvxMessenger>().Publish(new NavigationRequest(this, "c17e0000-0000-4000-8000-000000000107"));
             var contact = (ContactPageViewModel)Show(LastRequest);
-            Assert.Equal("+1 555 0100", contact.PhoneNumber);
+            Assert.Equal("+1-555-0100", contact.PhoneNumber);
+        }
+
+        [Fact]
+        public void FeedPagesLoadTweetsAndPostsFromTheirServices()
+        {
+            Start();
+            Mvx.Resolve<IMvxMessenger>().Publish(new InstallOrUpdateZenritixMessage(this, EventHub));
+            TestApp.WaitFor(() => LastRequest?.ViewModelType == typeof(IconGridViewModel));
+
+            Mvx.Resolve<IMvxMessenger>().Publish(new NavigationRequest(this, "e7e70000-0000-4000-8000-000000000203"));
+            var twitter = (TwitterViewModel)Show(LastRequest);
+            twitter.LoadTweets();
+            TestApp.WaitFor(() => twitter.Tweets?.Any() == true);
+            Assert.Equal("springconf", twitter.Tweets.First().ScreenName);
+
+            Mvx.Resolve<IMvxMessenger>().Publish(new NavigationRequest(this, "e7e70000-0000-4000-8000-000000000204"));
+            var facebook = (FacebookViewModel)Show(LastRequest);
+            facebook.LoadPosts();
+            TestApp.WaitFor(() => facebook.Posts?.Any() == true);
         }
 
         [Fact]

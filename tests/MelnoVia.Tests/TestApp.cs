@@ -106,6 +106,7 @@ namespace MelnoVia.Tests
             ["dynsearchapi"] = baseUrl + "/api/dynsearch/{0}",
             ["featuredapi"] = baseUrl + "/api/featured",
             ["twitterapi"] = baseUrl + "/twitter/1.1",
+            ["facebookapi"] = baseUrl + "/facebook",
             ["nativeconfig"] = JToken.Parse(nativeConfig),
         }.ToString();
     }

@@ -24,6 +24,7 @@ namespace MelnoVia.Core.Services
         string CustomSearchApi { get; }
         string FeaturedApi { get; }
         string TwitterApi { get; }
+        string FacebookApi { get; }
 		string TrackingKey { get; }
 
         // Native means melnoVia builtin vs a downloaded one

@@ -30,6 +30,7 @@ namespace MelnoVia.Core.Services
         public string CustomSearchApi { get; protected set; }
         public string FeaturedApi { get; protected set; }
         public string TwitterApi { get; protected set; }
+        public string FacebookApi { get; protected set; }
         public string TrackingKey { get; protected set; }
         public bool IsNative { get; protected set; }
         public string CalriRaGuid { get; protected set; }
@@ -57,6 +58,7 @@ namespace MelnoVia.Core.Services
                 CustomSearchApi = (string)setupData["dynsearchapi"];
                 FeaturedApi = (string)setupData["featuredapi"];
                 TwitterApi = (string)setupData["twitterapi"];
+                FacebookApi = (string)setupData["facebookapi"];
 
                 // This text is not read from the setup file. TrackingKey has a protected setter,
                 // so a subclass can set it after ParseJson runs.

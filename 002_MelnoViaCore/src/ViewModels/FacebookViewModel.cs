@@ -270,7 +270,7 @@ namespace MelnoVia.Core.ViewModels
                 myAccessToken = myAccessToken.Substring(18, 43);
 
                 // Requests at most 20 feed entries for the configured page id.
-                var uri = string.Format("https://graph.facebook.com/v1.0/{0}/feed?limit=20&access_token={1}", FacebookId, myAccessToken);
+                var uri = string.Format("{0}/v1.0/{1}/feed?limit=20&access_token={2}", Mvx.Resolve<IZenritixSetupService>().FacebookApi, FacebookId, myAccessToken);
 
                 string fbStream;
                 try

@@ -226,6 +226,9 @@ namespace CalriRa.Droid
 			
 			// aapt resource value: 0x7f030091
 			public const int item_search_category = 2130903185;
+			
+			// aapt resource value: 0x7f030092
+			public const int getFacebookPosts = 2130903186;
 		}
 	}
 }

@@ -29,5 +29,37 @@ namespace MelnoVia.Droid.Views
       private ProgressBar _progressBar;
 
       protected override MvxListView List { get; set; }
+
+      public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+      {
+         base.OnCreateView(inflater, container, savedInstanceState);
+
+         View rootView = this.BindingInflate(Resource.Layout.getFacebookPosts, null);
+         List = rootView.FindViewById(Resource.Id.list) as MvxListView;
+         _statusLabel = rootView.FindViewById<TextView>(Resource.Id.statusText);
+         _progressBar = rootView.FindViewById<ProgressBar>(Resource.Id.progressBar);
+
+         var model = ViewModel as FacebookViewModel;
+         if (model == null)
+         {
+            return rootView;
+         }
+
+         model.LoadPosts();
+         return rootView;
+      }
+
+      protected override void OnWarning(string message)
+      {
+         _statusLabel.Text = message;
+         _progressBar.Visibility = ViewStates.Invisible;
+      }
+
+      protected override void OnError(string message)
+      {
+         ShowAlert(message);
+         _statusLabel.Text = "Unable to load";
+         _progressBar.Visibility = ViewStates.Invisible;
+      }
    }
 }
