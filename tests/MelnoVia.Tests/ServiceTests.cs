@@ -45,7 +45,12 @@ namespace MelnoVia.Tests
             Mvx.GetSingleton<IZenritixDownloaderService>();
         }
 
-        private static MvxViewModelRequest LastRequest => TestApp.Dispatcher.Requests.LastOrDefault();
+        /// <summary>The last request to show a T, once there is one.</summary>
+        private static MvxViewModelRequest Requested<T>()
+        {
+            TestApp.WaitFor(() => TestApp.Dispatcher.Shown().Any(r => r.ViewModelType == typeof(T)));
+            return TestApp.Dispatcher.Shown().Last(r => r.ViewModelType == typeof(T));
+        }
 
         private static IMvxViewModel Show(MvxViewModelRequest request)
             => Mvx.Resolve<IMvxViewModelLoader>().LoadViewModel(request, null);
@@ -56,11 +61,11 @@ namespace MelnoVia.Tests
             Start();
             var controller = Mvx.Resolve<ZenritixController>();
             controller.ShowSelectedZenritix(new ZenritixSummary { ZenritixGuid = CityGuide, ZenritixName = "City Guide" });
-            var details = (ZenritixDetailsViewModel)Show(LastRequest);
+            var details = (ZenritixDetailsViewModel)Show(Requested<ZenritixDetailsViewModel>());
 
             details.DownloadOrOpenCommand.Execute(null);
 
-            TestApp.WaitFor(() => LastRequest.ViewModelType == typeof(RadialPageViewModel));
+            Requested<RadialPageViewModel>();
             Assert.True(Mvx.Resolve<IZenritixRepositoryService>().IsInstalled(CityGuide));
             Assert.Equal(CityGuide, Mvx.Resolve<IZenritixConfigurationService>().CurrentZenritixGuid);
             var keys = BlobCache.LocalMachine.GetAllKeys().Wait();
@@ -68,7 +73,7 @@ namespace MelnoVia.Tests
             Assert.Contains("1a6e0001-0000-4000-8000-000000000002", keys);
 
             Mvx.Resolve<IMvxMessenger>().Publish(new NavigationRequest(this, "c17e0000-0000-4000-8000-000000000107"));
-            var contact = (ContactPageViewModel)Show(LastRequest);
+            var contact = (ContactPageViewModel)Show(Requested<ContactPageViewModel>());
             Assert.Equal("+1-555-0100", contact.PhoneNumber);
         }
 
@@ -77,16 +82,16 @@ namespace MelnoVia.Tests
         {
             Start();
             Mvx.Resolve<IMvxMessenger>().Publish(new InstallOrUpdateZenritixMessage(this, EventHub));
-            TestApp.WaitFor(() => LastRequest?.ViewModelType == typeof(IconGridViewModel));
+            Requested<IconGridViewModel>();
 
             Mvx.Resolve<IMvxMessenger>().Publish(new NavigationRequest(this, "e7e70000-0000-4000-8000-000000000203"));
-            var twitter = (TwitterViewModel)Show(LastRequest);
+            var twitter = (TwitterViewModel)Show(Requested<TwitterViewModel>());
             twitter.LoadTweets();
             TestApp.WaitFor(() => twitter.Tweets?.Any() == true);
             Assert.Equal("springconf", twitter.Tweets.First().ScreenName);
 
             Mvx.Resolve<IMvxMessenger>().Publish(new NavigationRequest(this, "e7e70000-0000-4000-8000-000000000204"));
-            var facebook = (FacebookViewModel)Show(LastRequest);
+            var facebook = (FacebookViewModel)Show(Requested<FacebookViewModel>());
             facebook.LoadPosts();
             TestApp.WaitFor(() => facebook.Posts?.Any() == true);
         }
@@ -127,11 +132,11 @@ namespace MelnoVia.Tests
             login.LoginCommand.Execute(null);
             TestApp.WaitFor(() => !login.IsBusy);
             Assert.Null(login.Password);
-            Assert.DoesNotContain(TestApp.Dispatcher.Requests, r => r.ViewModelType == typeof(PreviewDirectoryViewModel));
+            Assert.DoesNotContain(TestApp.Dispatcher.Shown(), r => r.ViewModelType == typeof(PreviewDirectoryViewModel));
 
             login.Password = "demo1234";
             login.LoginCommand.Execute(null);
-            TestApp.WaitFor(() => LastRequest?.ViewModelType == typeof(PreviewDirectoryViewModel));
+            Requested<PreviewDirectoryViewModel>();
             Assert.True(ProfileManager.Instance.AlreadyLoggedIn);
         }
 
@@ -143,10 +148,10 @@ namespace MelnoVia.Tests
             StartupViewModel.ZenritixStartupMode = StartupViewModel.StartupModes.DEFAULT;
             var flyout = (ZenritixFlyoutViewModel)Show(new MvxViewModelRequest(typeof(ZenritixFlyoutViewModel)));
             Mvx.Resolve<IMvxMessenger>().Publish(new InstallOrUpdateZenritixMessage(this, CityGuide));
-            TestApp.WaitFor(() => LastRequest?.ViewModelType == typeof(RadialPageViewModel));
+            Requested<RadialPageViewModel>();
 
             flyout.MenuItems.Single(item => item.IconCaption == "Report").ClickCommand.Execute();
-            var report = (ReportZenritixViewModel)Show(LastRequest);
+            var report = (ReportZenritixViewModel)Show(Requested<ReportZenritixViewModel>());
             Assert.Equal("City Guide", report.ZenritixToReport.ZenritixName);
 
             report.ReporterEmail = "someone@example.com";
@@ -162,7 +167,7 @@ namespace MelnoVia.Tests
             StartupViewModel.ZenritixStartupMode = mode;
             var flyout = (ZenritixFlyoutViewModel)Show(new MvxViewModelRequest(typeof(ZenritixFlyoutViewModel)));
             Mvx.Resolve<IMvxMessenger>().Publish(new InstallOrUpdateZenritixMessage(this, CityGuide));
-            TestApp.WaitFor(() => LastRequest?.ViewModelType == typeof(RadialPageViewModel));
+            Requested<RadialPageViewModel>();
             // The first item tells whether messages arrived, which races with the message check of the shown app.
             return flyout.MenuItems.Skip(1).Select(item => item.IconCaption).ToArray();
         }
@@ -187,6 +192,8 @@ namespace MelnoVia.Tests
             var token = Mvx.Resolve<IMvxMessenger>().Subscribe<ZenritixReadyMessage>(m => ready = m);
             Mvx.Resolve<IMvxMessenger>().Publish(new InstallOrUpdateZenritixMessage(this, CityGuide));
             TestApp.WaitFor(() => ready != null);
+            // The controller then reads the mini-app from the cache and shows it.
+            Requested<RadialPageViewModel>();
             var push = Mvx.Resolve<IPushMessageService>();
 
             push.CheckCloudForMessages();

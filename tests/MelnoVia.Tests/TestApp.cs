@@ -18,12 +18,33 @@ namespace MelnoVia.Tests
     /// <summary>Records what the view models ask the views to show, as the Android presenter would receive it.</summary>
     public class RecordingDispatcher : IMvxViewDispatcher
     {
-        public readonly List<MvxViewModelRequest> Requests = new List<MvxViewModelRequest>();
-        public readonly List<MvxPresentationHint> Hints = new List<MvxPresentationHint>();
+        private readonly List<MvxViewModelRequest> _requests = new List<MvxViewModelRequest>();
 
+        public MvxViewModelRequest[] Shown() { lock (_requests) return _requests.ToArray(); }
         public bool RequestMainThreadAction(Action action) { action(); return true; }
-        public bool ShowViewModel(MvxViewModelRequest request) { Requests.Add(request); return true; }
-        public bool ChangePresentation(MvxPresentationHint hint) { Hints.Add(hint); return true; }
+        public bool ShowViewModel(MvxViewModelRequest request) { lock (_requests) _requests.Add(request); return true; }
+        public bool ChangePresentation(MvxPresentationHint hint) => true;
+    }
+
+    /// <summary>Runs posted work on the pool and keeps what it throws (async void methods post their exceptions here).</summary>
+    public class CatchingContext : System.Threading.SynchronizationContext
+    {
+        public static readonly CatchingContext Instance = new CatchingContext();
+        public readonly List<Exception> Errors = new List<Exception>();
+
+        public override void Post(System.Threading.SendOrPostCallback d, object state)
+            => System.Threading.ThreadPool.QueueUserWorkItem(_ => Send(d, state));
+
+        public override void Send(System.Threading.SendOrPostCallback d, object state)
+        {
+            var previous = Current;
+            SetSynchronizationContext(this);
+            try { d(state); }
+            catch (Exception e) { lock (Errors) Errors.Add(e); }
+            finally { SetSynchronizationContext(previous); }
+        }
+
+        public override System.Threading.SynchronizationContext CreateCopy() => this;
     }
 
     /// <summary>A fresh IoC container, messenger, JSON converter, view model loader and cache file per test.</summary>
@@ -35,6 +56,9 @@ namespace MelnoVia.Tests
         /// <summary>What a new app process starts without: the IoC container and the core's static singletons.</summary>
         public static void ResetStatics()
         {
+            // Work that an earlier test's app left running ends in this context, as work of the Android main thread
+            // does, instead of ending the test process when it fails.
+            System.Threading.SynchronizationContext.SetSynchronizationContext(CatchingContext.Instance);
             Mvx.Reset();
             MelnoVia.Core.ViewModels.StartupViewModel.ZenritixStartupMode = MelnoVia.Core.ViewModels.StartupViewModel.StartupModes.DEFAULT;
             // Each test is a fresh app process: the core's cached singletons are read again from the new cache file.
