@@ -22,9 +22,12 @@ namespace MelnoVia.Tests
         {
             AndroidHost.Reset();
             MvxAndroidSetupSingleton.ClearSingleton();
-            TestApp.ResetStatics();
             CalriRa.Droid.SplashScreen.Started = false;
             var data = Directory.CreateTempSubdirectory("melnovia-droid-").FullName;
+            // The new cache comes first, so that no singleton is read again from the last test's cache.
+            BlobCache.CacheDirectory = Path.Combine(data, "cache");
+            BlobCache.LocalMachine = null;
+            TestApp.ResetStatics();
             var assets = Directory.CreateDirectory(Path.Combine(data, "assets")).FullName;
             foreach (var file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Assets")))
                 if (preinstall || !file.EndsWith(".blobs.db"))
@@ -37,8 +40,6 @@ namespace MelnoVia.Tests
             AndroidHost.DataFolder = data;
             AndroidHost.AssetsFolder = assets;
             AndroidHost.ResourcesFolder = Path.Combine(AppContext.BaseDirectory, "Resources");
-            BlobCache.LocalMachine = null;
-            BlobCache.CacheDirectory = Path.Combine(data, "cache");
             AndroidHost.HostAddresses["service-host.example"] = "127.0.0.1";
             AndroidHost.RegisterResources(typeof(CalriRa.Droid.Resource));
             AndroidHost.LaunchMainActivity(head);

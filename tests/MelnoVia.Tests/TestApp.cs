@@ -77,10 +77,11 @@ namespace MelnoVia.Tests
 
         public static void Reset()
         {
-            ResetStatics();
+            // The new cache comes first, so that no singleton is read again from the last test's cache.
             Folder = Path.Combine(Path.GetTempPath(), "melnovia-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Folder);
             BlobCache.LocalMachine = new SQLitePersistentBlobCache(Path.Combine(Folder, "blobs.db"));
+            ResetStatics();
             Mvx.RegisterSingleton<IMvxMessenger>(new MvxMessenger());
             Mvx.RegisterSingleton<IMvxJsonConverter>(new MvxJsonConverter());
             Mvx.RegisterSingleton<IMvxViewModelLoader>(new MvxDefaultViewModelLoader());
