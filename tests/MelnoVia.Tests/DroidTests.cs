@@ -63,6 +63,8 @@ namespace MelnoVia.Tests
             Launch(native: true);
             Assert.Contains("Welcome to the city", Screen("Welcome to the city"));
             Assert.IsType<CalriRa.Droid.Views.NativeStartupView>(AndroidHost.CurrentActivity);
+            // Installed from the preinstalled cache that setup extracted, so the repository found its manifest.
+            lock (AndroidHost.Errors) Assert.Empty(AndroidHost.Errors);
 
             // Without the preinstalled cache the bundled mini-app is downloaded.
             Launch(native: true, preinstall: false);
