@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reactive.Linq;
-using System.Threading;
 using Akavache;
 using MelnoVia.Core.Messages;
 using MelnoVia.Core.Models;
