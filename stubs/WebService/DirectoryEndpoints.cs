@@ -113,8 +113,8 @@ namespace StandInWebService
                 return Json(new JsonArray(tweets.ToArray()));
             });
 
-            // The Graph v1.0 feed of a page id in facebook.json, newest first; "id" is "<page>_<post>", and
-            // a post's picture is an image of the blob store.
+            // The Graph v1.0 feed of a page id in facebook.json, newest first; "id" is "<page>_<post>", a post
+            // is from the page unless it names a visitor in "from", and its picture is an image of the blob store.
             app.MapGet("/facebook/v1.0/{id}/feed", (HttpRequest request, string id, int? limit) =>
             {
                 var page = Data(dataDir, "facebook.json")[id];
@@ -125,7 +125,7 @@ namespace StandInWebService
                     {
                         ["id"] = id + "_" + (long)p["id"],
                         ["created_time"] = (string)p["created_time"],
-                        ["from"] = from.DeepClone(),
+                        ["from"] = (p["from"] ?? from).DeepClone(),
                         ["message"] = (string)p["message"],
                         ["picture"] = p["picture"] == null ? null : request.Scheme + "://" + request.Host + "/blobs/" + (string)p["picture"] + ".png",
                     });

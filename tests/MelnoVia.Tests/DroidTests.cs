@@ -5,7 +5,11 @@ using System.Reflection;
 using Akavache;
 using Android.App;
 using Android.Content;
+using Android.Widget;
+using MelnoVia.Core.Messages;
 using MvvmCross.Droid.Platform;
+using MvvmCross.Platform;
+using MvvmCross.Plugins.Messenger;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -144,6 +148,29 @@ namespace MelnoVia.Tests
             AndroidHost.Start(new Intent(Intent.ActionView, Android.Net.Uri.Parse("http://www.sharelink.example/home/share/e7e70000-0000-4000-8000-000000000002"))
                 .AddCategory(Intent.CategoryBrowsable));
             Assert.Contains("Event Hub", Screen("Event Hub"));
+        }
+
+        [Fact]
+        public void TappedFacebookPostOpensThatPostsAuthor()
+        {
+            Launch(native: true);
+            Screen("Welcome to the city");
+            AndroidHost.Start(new Intent(Intent.ActionView, Android.Net.Uri.Parse("http://www.sharelink.example/home/share/e7e70000-0000-4000-8000-000000000002"))
+                .AddCategory(Intent.CategoryBrowsable));
+            Screen("details_button");
+            AndroidHost.Tap("details_button");
+            Screen("Facebook");
+            Mvx.Resolve<IMvxMessenger>().Publish(new NavigationRequest(this, "e7e70000-0000-4000-8000-000000000204"));
+            Screen("Great keynote line-up");
+
+            // The newest post is a visitor's, the next one the page's own.
+            var posts = (AdapterView)AndroidHost.FindView("list");
+            AndroidHost.Tap(AndroidHost.Invoke(() => posts.GetChildAt(0)));
+            AndroidHost.Tap(AndroidHost.Invoke(() => posts.GetChildAt(1)));
+            AndroidHost.WaitIdle(300, 30000);
+            lock (AndroidHost.ExternalIntents)
+                Assert.Equal(new[] { "fb://profile/100000000000077", "fb://profile/100000000000002" },
+                    AndroidHost.ExternalIntents.Select(i => i.DataString).TakeLast(2));
         }
     }
 }

@@ -10,6 +10,7 @@ using Android.Content;
 
 using MvvmCross.Binding.Droid.BindingContext;
 using MvvmCross.Binding.Droid.Views;
+using MvvmCross.Core.ViewModels;
 using MvvmCross.Droid.FullFragging.Fragments;
 
 using MelnoVia.Core.Models;
@@ -45,6 +46,8 @@ namespace MelnoVia.Droid.Views
             return rootView;
          }
 
+         // The rows are BindableFbPosts; a tapped row hands its post to the model's command.
+         List.ItemClick = new MvxCommand<BindableFbPost>(item => model.LaunchUrlCommand.Execute(item.Post));
          model.LoadPosts();
          return rootView;
       }
