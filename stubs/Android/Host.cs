@@ -416,15 +416,26 @@ namespace Android.App
 		/// <summary>The id's name ("id/title", "layout/list", "android:id/list"), or null.</summary>
 		public static string ResourceName(int id) => ResourceTable.NameOf(id);
 
-		/// <summary>For the host: the view with this id name ("title" for @+id/title) in the top dialog or the current activity.</summary>
+		/// <summary>For the host: the view with this id name ("title" for @+id/title) in the top dialog or the current activity,
+		/// the shown one first (a pager's other pages hold the same ids).</summary>
 		public static View FindView(string idName) => Invoke(() =>
 		{
 			var id = ResourceTable.IdOf("id", idName);
 			if (id == 0) return null;
 			Dialog dialog;
 			lock (Dialogs) dialog = Dialogs.LastOrDefault();
-			return dialog?.FindViewById(id) ?? CurrentActivity?.FindViewById(id);
+			View In(Window w) => w == null ? null : Shown(w.DecorView, id) ?? w.FindViewById(id);
+			return In(dialog?.Window) ?? In(CurrentActivity?.Window);
 		});
+		static View Shown(View v, int id)
+		{
+			if (v.Visibility != ViewStates.Visible) return null;
+			if (v.Id == id) return v;
+			if (v is ViewGroup g)
+				for (int i = 0; i < g.ChildCount; i++)
+					if (g.IsChildOnScreen(g.GetChildAt(i)) && Shown(g.GetChildAt(i), id) is View found) return found;
+			return null;
+		}
 
 		/// <summary>For the host: a tap. The view, or its nearest ancestor, that handles clicks gets it; a row of a list
 		/// gets an item click.</summary>

@@ -151,6 +151,26 @@ namespace MelnoVia.Tests
         }
 
         [Fact]
+        public void TappedThumbnailOpensThePagerOnThatImage()
+        {
+            Launch(native: true);
+            Screen("Welcome to the city");
+            Mvx.Resolve<IMvxMessenger>().Publish(new NavigationRequest(this, "c17e0000-0000-4000-8000-000000000108"));
+            Screen("@pager");
+            var activity = (MelnoVia.Droid.Views.BaseActivity)AndroidHost.CurrentActivity;
+            var gallery = (MelnoVia.Core.ViewModels.ImageGalleryViewModel)activity.CurrentFragment.ViewModel;
+
+            // The same gallery in its thumbnail layout.
+            gallery.LayoutMode = MelnoVia.Core.ViewModels.ImageGalleryViewModel.LayoutTypes.PhotoView;
+            AndroidHost.Invoke(() => activity.AttachFragments(MelnoVia.Droid.Utils.ViewModelExtensions.GetFragment(gallery)));
+            Screen("@thumbnailView");
+            var thumbnails = (AdapterView)AndroidHost.FindView("thumbnailView");
+            AndroidHost.Tap(AndroidHost.Invoke(() => thumbnails.GetChildAt(1)));
+            Screen("@pager");
+            Assert.Equal(1, AndroidHost.Invoke(() => ((Android.Support.V4.View.ViewPager)AndroidHost.FindView("pager")).CurrentItem));
+        }
+
+        [Fact]
         public void TappedFacebookPostOpensThatPostsAuthor()
         {
             Launch(native: true);

@@ -427,7 +427,7 @@ namespace MelnoVia.Droid.Views
             if (fragment.HeaderStyle != HeaderStyles.None)
             {
                 header = fragment.ViewModel.GetHeaderFragment();
-                fragment.Arguments = new Bundle();
+                fragment.Arguments = fragment.Arguments ?? new Bundle();
                 fragment.Arguments.PutInt(HeaderHeight, GetHeaderHeight(fragment.HeaderStyle));
             }
             return AttachFragments(fragment, header, addToBackstack, animIn, animOut);
