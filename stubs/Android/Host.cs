@@ -424,16 +424,17 @@ namespace Android.App
 			if (id == 0) return null;
 			Dialog dialog;
 			lock (Dialogs) dialog = Dialogs.LastOrDefault();
-			View In(Window w) => w == null ? null : Shown(w.DecorView, id) ?? w.FindViewById(id);
+			View In(Window w) => w == null ? null : FindShown(w.DecorView, v => v.Id == id) ?? w.FindViewById(id);
 			return In(dialog?.Window) ?? In(CurrentActivity?.Window);
 		});
-		static View Shown(View v, int id)
+		/// <summary>For the host, on the main thread: the first shown view (visible, and on screen in its parent) under v that matches.</summary>
+		public static View FindShown(View v, Func<View, bool> match)
 		{
 			if (v.Visibility != ViewStates.Visible) return null;
-			if (v.Id == id) return v;
+			if (match(v)) return v;
 			if (v is ViewGroup g)
 				for (int i = 0; i < g.ChildCount; i++)
-					if (g.IsChildOnScreen(g.GetChildAt(i)) && Shown(g.GetChildAt(i), id) is View found) return found;
+					if (g.IsChildOnScreen(g.GetChildAt(i)) && FindShown(g.GetChildAt(i), match) is View found) return found;
 			return null;
 		}
 
@@ -453,6 +454,9 @@ namespace Android.App
 			}
 			view.PerformClick();
 		}));
+		/// <summary>For the host: taps the shown row at that item position (from 0) of a list.</summary>
+		public static void TapRow(AdapterView list, int position) =>
+			Tap(Invoke(() => list.GetChildAt(position - list.FirstVisiblePosition)) ?? throw new ArgumentException("Row " + (position + 1) + " of the list is not shown"));
 		public static void Tap(string idName) => Tap(FindView(idName) ?? throw new ArgumentException("No view @id/" + idName + " on the screen"));
 		/// <summary>For the host: a touch (down, up) on a text that a shown view draws itself (a calendar's day), where it is drawn.</summary>
 		public static void TapDrawnText(string text) => Invoke(() => Transition(() =>

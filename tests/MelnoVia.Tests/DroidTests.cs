@@ -165,7 +165,7 @@ namespace MelnoVia.Tests
             AndroidHost.Invoke(() => activity.AttachFragments(MelnoVia.Droid.Utils.ViewModelExtensions.GetFragment(gallery)));
             Screen("@thumbnailView");
             var thumbnails = (AdapterView)AndroidHost.FindView("thumbnailView");
-            AndroidHost.Tap(AndroidHost.Invoke(() => thumbnails.GetChildAt(1)));
+            AndroidHost.TapRow(thumbnails, 1);
             Screen("@pager");
             Assert.Equal(1, AndroidHost.Invoke(() => ((Android.Support.V4.View.ViewPager)AndroidHost.FindView("pager")).CurrentItem));
         }
@@ -185,8 +185,8 @@ namespace MelnoVia.Tests
 
             // The newest post is a visitor's, the next one the page's own.
             var posts = (AdapterView)AndroidHost.FindView("list");
-            AndroidHost.Tap(AndroidHost.Invoke(() => posts.GetChildAt(0)));
-            AndroidHost.Tap(AndroidHost.Invoke(() => posts.GetChildAt(1)));
+            AndroidHost.TapRow(posts, 0);
+            AndroidHost.TapRow(posts, 1);
             AndroidHost.WaitIdle(300, 30000);
             lock (AndroidHost.ExternalIntents)
                 Assert.Equal(new[] { "fb://profile/100000000000077", "fb://profile/100000000000002" },
