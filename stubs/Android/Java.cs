@@ -232,8 +232,13 @@ namespace Java.Util.Concurrent
 		{
 			var f = new Future();
 			f.Timer = new Timer(_ => { try { command.Run(); } catch (System.Exception) { f.Cancel(false); } }, null, unit.ToMillis(initialDelay), unit.ToMillis(period));
+			lock (_futures) _futures.Add(f);
 			return f;
 		}
+
+		readonly System.Collections.Generic.List<Future> _futures = new System.Collections.Generic.List<Future>();
+		/// <summary>Its periodic tasks stop, as in Java.</summary>
+		public void Shutdown() { lock (_futures) foreach (var f in _futures) f.Cancel(false); }
 
 		class Future : Java.Lang.Object, IScheduledFuture
 		{

@@ -70,6 +70,14 @@ namespace MelnoVia.Tests
             // Installed from the preinstalled cache that setup extracted, so the repository found its manifest.
             lock (AndroidHost.Errors) Assert.Empty(AndroidHost.Errors);
 
+            // A radial page without icons lays out its centre alone.
+            var activity = (MelnoVia.Droid.Views.BaseActivity)AndroidHost.CurrentActivity;
+            var home = (MelnoVia.Core.ViewModels.RadialPageViewModel)activity.CurrentFragment.ViewModel;
+            home.AllIcons.Clear();
+            AndroidHost.Invoke(() => activity.AttachFragments(MelnoVia.Droid.Utils.ViewModelExtensions.GetFragment(home)));
+            Screen("Welcome to the city");
+            lock (AndroidHost.Errors) Assert.Empty(AndroidHost.Errors);
+
             // Without the preinstalled cache the bundled mini-app is downloaded.
             Launch(native: true, preinstall: false);
             Assert.Contains("Welcome to the city", Screen("Welcome to the city"));
@@ -81,6 +89,7 @@ namespace MelnoVia.Tests
             Launch(native: false);
             Assert.Contains("login_username", Screen("login_username"));
             var loginActivity = AndroidHost.CurrentActivity;
+            var login = (MelnoVia.Core.ViewModels.ZenritixViewModelCanError)((MelnoVia.Droid.Views.BaseActivity)loginActivity).CurrentFragment.ViewModel;
 
             AndroidHost.EnterText("login_username", "demo@example.com");
             AndroidHost.EnterText("login_password", "demo1234");
@@ -92,6 +101,9 @@ namespace MelnoVia.Tests
             // The login leaves no history: back from the directory leaves the app.
             AndroidHost.PressBack();
             Assert.True(loginActivity.IsFinishing);
+
+            // An error that background work reports after the user has left the page is not thrown at it.
+            login.OnError(MelnoVia.Core.ViewModels.Level.Error, "Please check your username and password.");
         }
 
         [Fact]
@@ -168,6 +180,43 @@ namespace MelnoVia.Tests
             AndroidHost.TapRow(thumbnails, 1);
             Screen("@pager");
             Assert.Equal(1, AndroidHost.Invoke(() => ((Android.Support.V4.View.ViewPager)AndroidHost.FindView("pager")).CurrentItem));
+        }
+
+        /// <summary>The intent of the menu item, once the page (opened first, unless null) shows the text.</summary>
+        private static Intent MenuIntent(string page, string text, string title)
+        {
+            if (page != null)
+                Mvx.Resolve<IMvxMessenger>().Publish(new NavigationRequest(new object(), page));
+            Screen(text);
+            AndroidHost.Invoke(() => AndroidHost.CurrentActivity.InvalidateOptionsMenu());
+            return AndroidHost.GetOptionsMenu().Items.First(i => i.Title == title).Intent;
+        }
+
+        [Fact]
+        public void PageMenusWriteWellFormedMailAndNavigationLinks()
+        {
+            Launch(native: true);
+            Screen("Welcome to the city");
+            Assert.Equal("mailto:info@example.com?subject=City Guide question&body=Hello,",
+                MenuIntent("c17e0000-0000-4000-8000-000000000107", "Tourist office", "Email").DataString);
+
+            // A body without a subject starts the query itself.
+            var activity = (MelnoVia.Droid.Views.BaseActivity)AndroidHost.CurrentActivity;
+            ((MelnoVia.Core.ViewModels.ContactPageViewModel)activity.CurrentFragment.ViewModel).EmailSubject = "";
+            Assert.Equal("mailto:info@example.com?body=Hello,", MenuIntent(null, "Tourist office", "Email").DataString);
+
+            // Coordinates keep their decimal point in a culture that writes a comma.
+            MenuIntent("c17e0000-0000-4000-8000-000000000106", "Old Harbour", "Navigate");
+            var culture = AndroidHost.Invoke(() => System.Globalization.CultureInfo.CurrentCulture);
+            AndroidHost.Invoke(() => System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE"));
+            try
+            {
+                Assert.EndsWith("daddr=52.3791,4.9003", MenuIntent(null, "Old Harbour", "Navigate").DataString);
+            }
+            finally
+            {
+                AndroidHost.Invoke(() => System.Globalization.CultureInfo.CurrentCulture = culture);
+            }
         }
 
         [Fact]

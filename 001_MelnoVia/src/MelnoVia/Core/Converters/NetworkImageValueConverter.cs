@@ -49,16 +49,22 @@ namespace MelnoVia.Core.Converters
             //construct full URL
             var pathService = Mvx.Resolve<IZenritixPathService>() as ZenritixPathServiceBase;
             var completeUri = pathService.GetZenritixPath(ZenritixPathServiceBase.ContentType.Image, ZenritixPathServiceBase.PathType.Content, value);
-            // The guid is appended to the base path returned for image content.
-            completeUri += value.IconGuid;
             if (string.IsNullOrEmpty(completeUri))
             {
                 return null;
             }
+            // The guid is appended to the base path returned for image content.
+            completeUri += value.IconGuid;
 
-            // Downloads and caches the image for two days, blocking until it arrives. Failures are
-            // not caught here.
-            imageContent = BlobCache.LocalMachine.DownloadUrl(completeUri, absoluteExpiration: DateTime.Now.AddDays(2)).ToTask().Result;
+            // Downloads and caches the image for two days without blocking the UI thread: until it
+            // arrives there is no image, and a later conversion finds it in the cache. A failure
+            // that is already known is not caught here.
+            var download = BlobCache.LocalMachine.DownloadUrl(completeUri, absoluteExpiration: DateTime.Now.AddDays(2)).ToTask();
+            if (!download.IsCompleted)
+            {
+                return null;
+            }
+            imageContent = download.Result;
 
             return Task<IBitmap>.Run(() => BitmapLoader.Current.Load(new MemoryStream(imageContent), null, null)).Result;
         }//Convert()  

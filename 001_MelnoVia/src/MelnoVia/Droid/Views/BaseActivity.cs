@@ -63,6 +63,7 @@ namespace MelnoVia.Droid.Views
         public const string PrefsKey = "prefsKey";
 
         private ICustomPresenter _presenter;
+        private static BaseActivity _startedActivity;
         
         private readonly MvxSubscriptionToken _subTokenDisplay;
         private readonly MvxSubscriptionToken _progressToken;
@@ -200,7 +201,10 @@ namespace MelnoVia.Droid.Views
         protected override void OnStop ()
         {
             base.OnStop ();
-            // The presenter only sends requests to the activity that is currently started.
+            // The presenter only sends requests to the activity that is currently started; one
+            // started before this one stopped has registered itself already.
+            if (_startedActivity != this) return;
+            _startedActivity = null;
             _presenter.Register(null);
             SplashScreen.Started = false;
         }
@@ -211,6 +215,7 @@ namespace MelnoVia.Droid.Views
             InvalidateOptionsMenu ();
 
             this._presenter.Register (this);
+            _startedActivity = this;
             SplashScreen.Started = true;
         }
 
@@ -361,8 +366,9 @@ namespace MelnoVia.Droid.Views
         {
             if (headerStyle == HeaderStyles.None) return 0;
 
-            float dimen = ObtainStyledAttributes(headerStyle.ResId(), Resource.Styleable.HeaderStyles)
-                .GetString(1).ParseDimen(0);
+            var attributes = ObtainStyledAttributes(headerStyle.ResId(), Resource.Styleable.HeaderStyles);
+            float dimen = attributes.GetString(1).ParseDimen(0);
+            attributes.Recycle();
             return Java.Lang.Math.Round(TypedValue.ApplyDimension(ComplexUnitType.Dip, dimen, Resources.DisplayMetrics));
         }
 
@@ -683,6 +689,7 @@ namespace MelnoVia.Droid.Views
                 if (value) {
                     NavDrawerToggle.DrawerIndicatorEnabled = true;
                     ActionBar.SetHomeButtonEnabled (true);
+                    ActionBar.SetDisplayHomeAsUpEnabled (true);
                     _navDrawer.SetDrawerLockMode (DrawerLayout.LockModeUnlocked);
                 } else {
                     NavDrawerToggle.DrawerIndicatorEnabled = false;
@@ -798,10 +805,17 @@ namespace MelnoVia.Droid.Views
             var viewModel = ViewModel as ZenritixViewModelCanError;
             if (viewModel != null)
             {
-                viewModel.OnError = viewModel.OnError + OnError;
+                viewModel.OnError = viewModel.OnError - OnError + OnError;
                 if (viewModel.CachedError != null)
                     OnError (viewModel.CachedError.Level, viewModel.CachedError.Message);
             }
+        }
+        public override void OnDestroy()
+        {
+            base.OnDestroy();
+            var viewModel = ViewModel as ZenritixViewModelCanError;
+            if (viewModel != null)
+                viewModel.OnError -= OnError;
         }
         void OnError(Level level, string message)
         {

@@ -283,8 +283,18 @@ namespace MelnoVia.Droid.Views
          try
          {
             // Posted to the UI thread because warnings and errors may be raised from background
-            // work.
-            Activity.RunOnUiThread(() => _dialog.Show(FragmentManager, null));
+            // work, even after the fragment has detached or its activity has saved its state.
+            var dialog = _dialog;
+            Activity?.RunOnUiThread(() =>
+            {
+               try
+               {
+                  dialog.Show(FragmentManager, null);
+               }
+               catch (Java.Lang.Exception)
+               {
+               }
+            });
          }
          catch (Java.Lang.Exception)
          {
@@ -343,12 +353,15 @@ namespace MelnoVia.Droid.Views
             var data = Controller.PageDataFromGuid(PageGuid);
             try
             {
-               // Needs a public parameterless constructor; without one the page is left without a
-               // restored view model.
+               // Needs a type that still resolves to a view model base with a public parameterless
+               // constructor; without one the page is left without a restored view model.
                ViewModel = Activator.CreateInstance(type) as ZenritixViewModelBase;
-               (ViewModel as MelnoVia.Core.ViewModels.ZenritixViewModelBase).Init(data);
+               (ViewModel as MelnoVia.Core.ViewModels.ZenritixViewModelBase)?.Init(data);
             }
             catch (MissingMethodException)
+            {
+            }
+            catch (ArgumentNullException)
             {
             }
          }

@@ -33,14 +33,14 @@ namespace MelnoVia.Droid.Views
             var uriString = "mailto:" + model.EmailAddress;
             if (!string.IsNullOrEmpty (model.EmailSubject))
             {
-               // The subject and body go in without escaping, and a body without a subject still
-               // gets an "&" separator.
+               // The subject and body go in without escaping; a body without a subject starts the
+               // query itself.
                uriString += "?subject=" + model.EmailSubject;
             }
 
             if (!string.IsNullOrEmpty(model.EmailBody))
             {
-               uriString += "&body=" + model.EmailBody;
+               uriString += (string.IsNullOrEmpty (model.EmailSubject) ? "?" : "&") + "body=" + model.EmailBody;
             }
 
             var intent = new Intent (Intent.ActionSendto);

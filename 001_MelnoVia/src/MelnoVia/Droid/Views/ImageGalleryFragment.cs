@@ -45,12 +45,12 @@ namespace MelnoVia.Droid.Views
                 pager.SetCurrentItem(position, false);
             }
 
-            // Each page is tagged with the image guid of the item at ChildCount-1, which assumes
-            // children are added in list order, one per image.
+            // Each page is tagged with the image guid of the item it shows; the pager adds and
+            // removes pages as the user swipes.
             pager.ChildViewAdded += (sender, args) =>
             {
                 var view = args.Child.FindViewById<SquareImageView>(Resource.Id.image) as View;
-				view.Tag = (ViewModel as ImageGalleryViewModel).AllImages[pager.ChildCount-1].ImageGuid;
+				view.Tag = ((ImageDescription)((MvxListItemView)args.Child).DataContext).ImageGuid;
 					view.SetOnClickListener(this);
             };
 

@@ -77,10 +77,17 @@ namespace MelnoVia.Droid.Views
             _scrollPhone.Cancel(true);
         }
 
+        public override void OnDestroy()
+        {
+            base.OnDestroy();
+            _autoPager.Shutdown();
+        }
+
         void PageHeader()
         {
             // Wraps to the first page after the last, e.g. with 4 pages, 3 becomes (3+1)%4 = 0. An
-            // empty adapter makes this divide by zero.
+            // empty adapter has no page to go to.
+            if (_headerPager.Adapter.Count == 0) return;
             int newPosition = (_headerPager.CurrentItem + 1) % _headerPager.Adapter.Count;
             // Runs on a pool thread, so the page change is posted to the UI thread.
             Activity.RunOnUiThread(() => { _headerPager.SetCurrentItem(newPosition, true); });
@@ -88,6 +95,7 @@ namespace MelnoVia.Droid.Views
 
         void PagePhone()
         {
+            if (_phonePager.Adapter.Count == 0) return;
             int newPosition = (_phonePager.CurrentItem + 1) % _phonePager.Adapter.Count;
             Activity.RunOnUiThread(() => { _phonePager.SetCurrentItem(newPosition, true); });
         }

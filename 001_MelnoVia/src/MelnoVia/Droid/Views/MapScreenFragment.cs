@@ -101,8 +101,8 @@ namespace MelnoVia.Droid.Views
                 menu.Add("Share Location").SetIcon(Resource.Drawable.icn_menu_send).SetIntent(share_intent).SetShowAsAction(ShowAsAction.IfRoom);
             }
 
-            // Coordinates are concatenated with the current culture's number format.
-            var uriString = "http://maps.google.com/maps?f=d&hl=en&daddr=" + thisScreenViewModel.Latitude + "," + thisScreenViewModel.Longitude;
+            // Coordinates are written with a decimal point, whatever the current culture.
+            var uriString = "http://maps.google.com/maps?f=d&hl=en&daddr=" + thisScreenViewModel.Latitude.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + thisScreenViewModel.Longitude.ToString(System.Globalization.CultureInfo.InvariantCulture);
             var navigation_intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(uriString));
             navigation_intent.SetClassName("com.google.android.apps.maps", "com.google.android.maps.MapsActivity"); // If Google Maps not on device, resolving destination fails.
             menu.Add("Navigate").SetIcon(Resource.Drawable.icn_menu_directions).SetIntent(navigation_intent).SetShowAsAction(ShowAsAction.IfRoom);

@@ -11,7 +11,8 @@ using MelnoVia.Droid.ViewsCustom;
 namespace MelnoVia.Droid.Views
 {
     /// <summary>
-    /// Shared progress dialog; Create always returns the same static instance.
+    /// Shared progress dialog; Create returns the same static instance, the one created last (by
+    /// Create, or by Android when it recreates the activity).
     /// </summary>
     public class ProgressDialogFragment : MvxDialogFragment
     {
@@ -28,6 +29,7 @@ namespace MelnoVia.Droid.Views
         public override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
+            _instance = this;
             // Frameless and not cancellable, so the user cannot dismiss it while work is running.
             SetStyle(DialogFragmentStyle.NoFrame, 0);
             Cancelable = false;

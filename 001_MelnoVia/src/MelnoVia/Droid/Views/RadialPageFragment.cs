@@ -200,8 +200,8 @@ namespace MelnoVia.Droid.Views
 			// circle.
 			if (layoutMode == 2) { count = -count; }
 
-			// Integer division; zero icons divide by zero here.
-			var angularSep = 360 / count;
+			// Integer division; zero icons have no separation.
+			var angularSep = count == 0 ? 0 : 360 / count;
 
 			List<Icon> list = new List<Icon>();
 			for (var i = 0; i < icons.Count; i++)

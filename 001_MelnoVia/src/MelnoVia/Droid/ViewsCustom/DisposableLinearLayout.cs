@@ -36,10 +36,11 @@ namespace MelnoVia.Droid.ViewsCustom
 
     protected override void Dispose(bool disposing)
     {
+      // Runs before the base disposal, while the native peer is still there, and only on an
+      // explicit dispose: the finalizer thread must not touch the views.
+      if (disposing)
+        Garbage.DisposeViewAndChildren(this);
       base.Dispose(disposing);
-      // Runs after the base disposal and for either disposing value, so the finalizer path reaches
-      // it too.
-      Garbage.DisposeViewAndChildren(this);
     }
   }
 }

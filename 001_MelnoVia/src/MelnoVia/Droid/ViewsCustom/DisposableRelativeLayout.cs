@@ -36,9 +36,10 @@ namespace MelnoVia.Droid.ViewsCustom
 
     protected override void Dispose(bool disposing)
     {
-      base.Dispose(disposing);
       // As in DisposableLinearLayout: the children go with the layout.
-      Garbage.DisposeViewAndChildren(this);
+      if (disposing)
+        Garbage.DisposeViewAndChildren(this);
+      base.Dispose(disposing);
     }
   }
 }
