@@ -31,8 +31,9 @@ namespace MelnoVia.Core.Converters
             // Wraps the downloaded bytes so BitmapLoader can read them as a stream.
             var memoryStream = new System.IO.MemoryStream(imageResult);
 
-            // NB: this could result in deadlock, use ConfigureAwait(false)
-            var result = BitmapLoader.Current.Load(memoryStream, null, null).Result;
+            // Loaded on the thread pool, so waiting here does not hold up a load that resumes on
+            // the calling (UI) thread.
+            var result = System.Threading.Tasks.Task.Run(() => BitmapLoader.Current.Load(memoryStream, null, null)).Result;
             return result;
         }
     }

@@ -14,10 +14,10 @@ namespace MelnoVia.Core.Converters
             // space after it.
             if (value.StartsWith ("RT"))
             {
-                // With no colon, IndexOf gives -1 and the index becomes 1, which drops only the
-                // first character.
+                // With no colon, IndexOf gives -1 and the index becomes 1, and the text is kept
+                // whole; a colon at the very end leaves nothing.
                 var index = value.IndexOf (':') + 2;
-                return (value.Substring (index));
+                return index < 2 ? value : (value.Substring (Math.Min (index, value.Length)));
             } else
             {
                 return value;

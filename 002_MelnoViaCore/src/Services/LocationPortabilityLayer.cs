@@ -46,7 +46,7 @@ namespace MelnoVia.Core.Services
 				this.LocationServiceState = await BlobCache.LocalMachine.GetOrCreateObject<AppLocationState>(LocationStateKey, () => AppLocationState.NotRequired);
 			}
 
-			LoadRegionData();
+			await LoadRegionData();
 		}
 
 		public virtual bool AddLocation(PushRegionRecord theLocation)
@@ -117,14 +117,13 @@ namespace MelnoVia.Core.Services
 			this.SaveRegionData();
 		}
 
-		protected virtual async void LoadRegionData()
+		protected virtual async Task LoadRegionData()
 		{
 			try
 			{
 				_regionList = await BlobCache.LocalMachine.GetObject<IList<PushRegionRecord>>("regioncache");
-				// LoadRegionData is async void and Init does not await it, so the list may still
-				// be the old one when Init returns. A missing cache key lands in the empty catch
-				// and keeps the current list.
+				// Init awaits this, so the loaded list is in place when Init returns. A missing
+				// cache key lands in the empty catch and keeps the current list.
 				RemoveExpiredLocations();	// NB: Will save the list if needed.
 			}
 			catch (Exception)

@@ -108,7 +108,7 @@ namespace MelnoVia.Core.Services
         /// <summary>
         /// The removal order is: push messages, then the images named in the manifest, then the
         /// manifest, style and main blobs, and finally the summary. If the manifest can't be read,
-        /// this returns early and leaves the summary and all blobs in place.
+        /// its images are left in place and the rest is still removed.
         /// </summary>
         async void DoUninstall(string whichGuid)
         {
@@ -128,8 +128,8 @@ namespace MelnoVia.Core.Services
                 }
                 catch
                 {
-                	return;
                 }
+                if (json != null)
                 {
                     var zenritix = jsonConverter.DeserializeObject<ZenritixManifest>(json);
                     foreach (var imgRef in zenritix.UserImageReferences)

@@ -125,11 +125,18 @@ namespace MelnoVia.Core.ViewModels
 
         /// <summary>
         /// This is async void, so an exception thrown by DoLogin is not observed by the command
-        /// that started it.
+        /// that started it; it is caught here and counts as a failed login.
         /// </summary>
         protected async void AsyncLogin()
         {
-            bool loggedIn = await DoLogin();
+            bool loggedIn = false;
+            try
+            {
+                loggedIn = await DoLogin();
+            }
+            catch (Exception)
+            {
+            }
             if (loggedIn)
             {
                 this.ShowViewModel<DraftSyncDirectoryViewModel>();
@@ -203,14 +210,14 @@ namespace MelnoVia.Core.ViewModels
             if (_verificationInProgress) return;
             _verificationInProgress = true;
             ISearchService searchService = Mvx.Resolve<ISearchService>();
-            // Social logins send an empty password; the stored login method tells the service
-            // which provider to check.
-            string zenritixId = await searchService.AuthenticateZenritixUser(ProfileManager.Instance.ProfileUserID, ProfileManager.Instance.LoginMethod, "");
-            //valid guid?
             try
             {
+                // Social logins send an empty password; the stored login method tells the service
+                // which provider to check.
+                string zenritixId = await searchService.AuthenticateZenritixUser(ProfileManager.Instance.ProfileUserID, ProfileManager.Instance.LoginMethod, "");
+                //valid guid?
                 // Any reply that is not a GUID, including null or "null", throws here and is
-                // treated as an unknown account.
+                // treated as an unknown account, and so is a failed call.
                 var testGuid = new Guid(zenritixId.ToUpper());
                 ProfileManager.Instance.AlreadyLoggedIn = true;
                 ProfileManager.Instance.ZenritixID = zenritixId;

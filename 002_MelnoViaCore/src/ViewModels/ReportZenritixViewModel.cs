@@ -287,6 +287,8 @@ For your convenience, tap the button below to quickly remove this ZenriTix from 
 					               .ConfigureAwait (false);
 
 					var responseBody = await response.Content.ReadAsStringAsync().ConfigureAwait(false );
+					// A rejected report goes to the catch below like a failed post.
+					response.EnsureSuccessStatusCode ();
 
 
 
