@@ -16,6 +16,7 @@ namespace MelnoVia.Core
     public class ActivityTrackingDatabase
     {
         private static ActivityTrackingDatabase _instance;
+        private static readonly object _instanceLock = new object();
         const string ACTIVITYDATAKEY="activitydatabase";
         protected List<ZenritixActivityTracking> _activityData;
 
@@ -23,9 +24,12 @@ namespace MelnoVia.Core
         public static ActivityTrackingDatabase Instance
         {
             get { 
-                if (_instance == null)
+                lock (_instanceLock)
                 {
-                    _instance = new ActivityTrackingDatabase();
+                    if (_instance == null)
+                    {
+                        _instance = new ActivityTrackingDatabase();
+                    }
                 }
                 return _instance;
             }
@@ -102,7 +106,7 @@ namespace MelnoVia.Core
         {
             lock (_instance)
             {
-                return _activityData.Where (ad => ad.HasUnreadMessages && !ad.IsDeleted);
+                return _activityData.Where (ad => ad.HasUnreadMessages && !ad.IsDeleted).ToList ();
             }
         }
 

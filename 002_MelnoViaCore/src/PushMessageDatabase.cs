@@ -17,6 +17,7 @@ namespace MelnoVia.Core
     public class PushMessageDatabase
     {
         private static PushMessageDatabase _instance;
+        private static readonly object _instanceLock = new object();
         /// <summary>
         /// Counted from when a message was received, not from when it was stored.
         /// </summary>
@@ -27,7 +28,7 @@ namespace MelnoVia.Core
 
         public static PushMessageDatabase Instance
         {
-            get { return _instance??(_instance = new PushMessageDatabase()); }
+            get { lock (_instanceLock) return _instance??(_instance = new PushMessageDatabase()); }
         }
 
         public PushMessageDatabase()
@@ -88,7 +89,8 @@ namespace MelnoVia.Core
         public List<PushMessageEntry> GetMessages(string whichZenritixGuid)
         {
             var currentZenritix = ZenritixSummaryDatabase.Instance.GetSummary(whichZenritixGuid);
-            var zenritixId = currentZenritix.DatabaseId;
+            // A guid with no stored summary matches no message, so it gets the placeholder below.
+            int? zenritixId = currentZenritix?.DatabaseId;
 
             // Expired messages are filtered out here but remain in the stored list; the result is
             // newest first.

@@ -16,6 +16,7 @@ namespace MelnoVia.Core
     public class ZenritixSummaryDatabase
     {
         private static ZenritixSummaryDatabase _instance;
+        private static readonly object _instanceLock = new object();
         const string SUMMARYDATAKEY = "summarydatabase";
 		protected List<ZenritixSummary> _summaryData;
         protected int _nextDBIndex;
@@ -24,9 +25,12 @@ namespace MelnoVia.Core
 		{
 			get
 			{
-				if (_instance == null)
+				lock (_instanceLock)
 				{
-                    _instance = new ZenritixSummaryDatabase();
+					if (_instance == null)
+					{
+						_instance = new ZenritixSummaryDatabase();
+					}
 				}
 				return _instance;
 			}
@@ -92,8 +96,8 @@ namespace MelnoVia.Core
 				_summaryData.AddRange(oldZenritixSummaries);
 				ThreadsafeWrite();
                 // Imported summaries keep their own DatabaseId. The next id comes from the highest
-                // in the merged list, or is reset to 1 when nothing was imported.
-                if (oldZenritixSummaries.Any())
+                // in the merged list, or is reset to 1 when the merged list is empty.
+                if (_summaryData.Any())
                 {
                     _nextDBIndex = (from sum in _summaryData select sum.DatabaseId).Max() + 1;
                 }
@@ -152,9 +156,9 @@ namespace MelnoVia.Core
         {
 			lock (_instance)
 			{
-                // Returns the live list itself, not a copy, so callers see later inserts and
-                // removals.
-                return _summaryData;
+                // Returns a copy taken under the lock, so later inserts and removals do not
+                // change it.
+                return _summaryData.ToList();
 			}
         }
 	}

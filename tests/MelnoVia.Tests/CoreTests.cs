@@ -1,8 +1,11 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
+using System.Linq;
 using Akavache;
 using Akavache.Sqlite3;
 using MelnoVia.Core;
+using MelnoVia.Core.JSONClasses;
 using MelnoVia.Core.Models;
 using MelnoVia.Core.Services;
 using MelnoVia.Core.Util;
@@ -23,6 +26,10 @@ namespace MelnoVia.Tests
         {
             TestApp.Reset();
             ZenritixSummaryDatabase.Instance.AddSummary(new ZenritixSummary { ZenritixGuid = CityGuide, ZenritixName = "City Guide" });
+            ZenritixSummaryDatabase.Instance.MigrateSummaryDataFromSqlite(new ZenritixSummary[0]);
+            var second = new ZenritixSummary { ZenritixGuid = "e7e70000-0000-4000-8000-000000000002" };
+            ZenritixSummaryDatabase.Instance.AddSummary(second);
+            Assert.Equal(2, second.DatabaseId);
 
             BlobCache.LocalMachine = new SQLitePersistentBlobCache(Path.Combine(TestApp.Folder, "blobs.db"));
             var reopened = new ZenritixSummaryDatabase();
@@ -61,6 +68,30 @@ namespace MelnoVia.Tests
             theme.SetStyleData(noFlyOut.ToString());
             Assert.Equal(MvxColors.White.ARGB, theme.GetFlyOutSettings().TextColor.ARGB);
             Assert.Equal(63, theme.GetFlyOutSettings().BackgroundColor.R);
+        }
+
+        [Fact]
+        public void CalendarPutsAnEventOnEachDayItSpans()
+        {
+            TestApp.Reset();
+            var calendar = new CalendarViewModel();
+            calendar.Init(new ZenritixPage { PageData = "{ 'Events': [ { 'Title': 'Fair', 'start': '2030-04-10T10:00:00', 'end': '2030-04-12T16:00:00' } ] }" });
+            Assert.Equal(new[] { 10, 11, 12 }, calendar.DayList.Where(d => d.DayEvents != null).Select(d => d.BaseDate.LocalDateTime.Day));
+        }
+
+        [Fact]
+        public void MapCentreIsReadWithADotWhateverTheLanguage()
+        {
+            TestApp.Reset();
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                var map = new MapScreenViewModel();
+                map.Init(new ZenritixPage { PageData = "{ 'MapCenter': '52.3791,4.9003', 'MapText': 'Harbour' }", HeaderData = "{}" });
+                Assert.Equal(new System.Drawing.PointF(52.3791f, 4.9003f), map.LatLong);
+            }
+            finally { CultureInfo.CurrentCulture = culture; }
         }
     }
 }

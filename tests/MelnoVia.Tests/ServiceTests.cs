@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Reactive.Linq;
 using Akavache;
+using MelnoVia.Core;
 using MelnoVia.Core.Messages;
 using MelnoVia.Core.Models;
 using MelnoVia.Core.Services;
@@ -58,6 +59,12 @@ namespace MelnoVia.Tests
         public void DetailsDownloadOpensTheMiniAppAndNavigatesItsPages()
         {
             Start();
+            // Tapped while the details of a shared link are still on their way: nothing happens yet.
+            var pending = new ZenritixDetailsViewModel(Mvx.Resolve<IZenritixSetupService>());
+            pending.Init(EventHub);
+            pending.DownloadOrOpenCommand.Execute(null);
+            Assert.False(pending.PreventUserInput);
+
             var controller = Mvx.Resolve<ZenritixController>();
             controller.ShowSelectedZenritix(new ZenritixSummary { ZenritixGuid = CityGuide, ZenritixName = "City Guide" });
             var details = (ZenritixDetailsViewModel)Show(Requested<ZenritixDetailsViewModel>());
@@ -74,6 +81,10 @@ namespace MelnoVia.Tests
             Mvx.Resolve<IMvxMessenger>().Publish(new NavigationRequest(this, "c17e0000-0000-4000-8000-000000000107"));
             var contact = (ContactPageViewModel)Show(Requested<ContactPageViewModel>());
             Assert.Equal("+1-555-0100", contact.PhoneNumber);
+
+            // A link to a page the mini-app lacks leaves the current page.
+            Mvx.Resolve<IMvxMessenger>().Publish(new NavigationRequest(this, "c17e0000-0000-4000-8000-000000000199"));
+            Assert.Equal("c17e0000-0000-4000-8000-000000000107", controller.CurrentPageGuid);
         }
 
         [Fact]
@@ -107,6 +118,30 @@ namespace MelnoVia.Tests
             TestApp.WaitFor(() => failed != null);
             Assert.Equal(ZenritixSummary.AppStatus.Suspended, failed.AppStatus);
             Assert.False(Mvx.Resolve<IZenritixRepositoryService>().IsInstalled(SpringPromo));
+        }
+
+        [Fact]
+        public void StartWithANewerDataSchemaStillShowsTheLogin()
+        {
+            Start();
+            BlobCache.LocalMachine.InsertObject("DataSchemaVersion", 2).Wait();
+            Show(new MvxViewModelRequest(typeof(StartupViewModel)));
+            Requested<LoginViewModel>();
+        }
+
+        [Fact]
+        public void IconReplacedWhileLoadingShowsTheNewIcon()
+        {
+            Start();
+            string Blob(int n) => Path.Combine(AppContext.BaseDirectory, "data", "apps", CityGuide, "images", "1a6e0001-0000-4000-8000-00000000000" + n + ".png");
+            var image = new BindableImageContainer("loading", _service.Url + "/blobs/" + Path.GetFileName(Blob(1)));
+            var changes = 0;
+            image.PropertyChanged += (sender, e) => changes++;
+            _ = image.Icon;
+            image.NetworkPath = _service.Url + "/blobs/" + Path.GetFileName(Blob(2));
+            // Once the first load has ended, the icon shown is the second one.
+            TestApp.WaitFor(() => changes > 1);
+            TestApp.WaitFor(() => (image.Icon as Splat.EncodedBitmap)?.Data.SequenceEqual(File.ReadAllBytes(Blob(2))) == true);
         }
 
         [Fact]
@@ -198,7 +233,11 @@ namespace MelnoVia.Tests
             push.CheckCloudForMessages();
 
             TestApp.WaitFor(() => push.HasUnreadMessages(CityGuide));
+            // A record added while the unread list is read leaves that list as it was.
+            foreach (var unread in ActivityTrackingDatabase.Instance.GetApprsWithUnreadMessages())
+                ActivityTrackingDatabase.Instance.GetTracking(EventHub, true);
             Assert.NotEmpty(push.GetMessages(CityGuide));
+            Assert.Equal("No messages.", push.GetMessages(EventHub).Single().MessageContent);
             Assert.False(push.HasUnreadMessages(CityGuide));
         }
     }

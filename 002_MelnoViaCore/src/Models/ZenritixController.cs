@@ -200,10 +200,16 @@ namespace MelnoVia.Core.Models
 			if (string.IsNullOrEmpty (msg.TargetPageGuid))
 				return;
 
-			// Updated before the lookup, even when no view model ends up shown.
+			ZenritixPage whichPage = _zenritixContent.ZenritixPages.FirstOrDefault (s => s.Guid == msg.TargetPageGuid);
+			// A target missing from the content leaves the current page unchanged as well.
+			if (whichPage == null)
+				return;
+
+			// Updated before showing, even when no view model ends up shown; a show that throws
+			// puts the previous page back.
+			var previousPageGuid = _currentPageGuid;
 			_currentPageGuid = msg.TargetPageGuid;
 
-			ZenritixPage whichPage = _zenritixContent.ZenritixPages.FirstOrDefault (s => s.Guid == msg.TargetPageGuid);
 			System.Type type = _pageFactory.GetTypeOfViewModel(whichPage.PageType.ToLower());
 
 			try
@@ -212,6 +218,7 @@ namespace MelnoVia.Core.Models
 				if (type != null)
 					ShowViewModel(type, whichPage);
 			}catch(Exception){
+				_currentPageGuid = previousPageGuid;
 			}
 		}//nav
 

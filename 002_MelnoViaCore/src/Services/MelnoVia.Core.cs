@@ -261,11 +261,20 @@ namespace MelnoVia.Core.Models
         }
         /// <summary>
         /// async void means any exception escaping here cannot be awaited by the getter. Run
-        /// catches its own failures and returns the Broken bitmap instead.
+        /// catches its own failures and returns the Broken bitmap instead. If the data is replaced
+        /// while the load runs, its result is dropped and the next read of Icon loads anew.
         /// </summary>
         private async void LoadIcon()
         {
-            Icon = await Run(GetNetworkPath(), GetLocalPath());
+            string networkPath = GetNetworkPath(), localPath = GetLocalPath();
+            Splat.IBitmap icon = await Run(networkPath, localPath);
+            if (IsDataNull() || networkPath != GetNetworkPath() || localPath != GetLocalPath())
+            {
+                LoadingState = ImageLoadingState.LazyLoad;
+                RaisePropertyChanged(() => Icon);
+                return;
+            }
+            Icon = icon;
         }
         protected async System.Threading.Tasks.Task<Splat.IBitmap> Run(string networkPath, string localPath)
         {

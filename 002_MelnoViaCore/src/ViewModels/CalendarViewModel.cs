@@ -139,7 +139,6 @@ namespace MelnoVia.Core.ViewModels
                     }
 
                     eventDurationInDays--;
-                    start++;
                     range++;
                 }
             }

@@ -9,6 +9,7 @@ using System.Drawing;
 using MelnoVia.Core.JSONClasses;
 using MvvmCross.Platform.Platform;
 using System.Text.RegularExpressions;
+using System.Globalization;
 
 namespace MelnoVia.Core.ViewModels
 {
@@ -75,13 +76,14 @@ namespace MelnoVia.Core.ViewModels
 
 			float test; 
 
-			// TryParse leaves 0 in test on failure, so an unparsable latitude is stored as 0.
-			bool zeroIsFloat = float.TryParse(latlng[0],out test);
+			// TryParse leaves 0 in test on failure, so an unparsable latitude is stored as 0. The
+			// setting always uses a dot for decimals, whatever the device's language.
+			bool zeroIsFloat = float.TryParse(latlng[0], NumberStyles.Float, CultureInfo.InvariantCulture, out test);
 		
 				Latitude = test;
 				// Longitude is parsed only if the latitude parsed and a second field exists.
-				bool oneIsFloat = zeroIsFloat && latlng.Length > 1 && float.TryParse(latlng[1],out test);
-				Longitude = test;
+				bool oneIsFloat = zeroIsFloat && latlng.Length > 1 && float.TryParse(latlng[1], NumberStyles.Float, CultureInfo.InvariantCulture, out test);
+				Longitude = oneIsFloat ? test : 0;
 
 			if (oneIsFloat) {
 				LatLong = new PointF (Latitude, Longitude);

@@ -82,8 +82,17 @@ namespace MelnoVia.Core.ViewModels
             // Clean up vesions number (X+1)
             if (dataVersionOnDisk != currentDataSchemaVersion)
             {
-                // Move, delete and clean existing database
-                if (await ConvertOldData(dataVersionOnDisk))
+                // Move, delete and clean existing database; a conversion that throws counts as
+                // failed, and the start still goes on to the navigation below.
+                var converted = false;
+                try
+                {
+                    converted = await ConvertOldData(dataVersionOnDisk);
+                }
+                catch (Exception)
+                {
+                }
+                if (converted)
                 {
                     // The version is stored only after conversion reports success, so a failed or
                     // thrown conversion leaves the old version and conversion runs again on the

@@ -110,12 +110,15 @@ namespace MelnoVia.Core.ViewModels
 
 		public void DoDownloadOrOpenCommand()
 		{
+            // Nothing to open until a summary has been loaded, for example while the fetch is
+            // pending or after it failed.
+            if (SelectedZenritix == null)
+                return;
+
             // Input stays blocked after publishing, and nothing in this class sets it back to
             // false.
             PreventUserInput = true;
 
-            // Throws if no summary has been loaded, for example while the fetch is pending or
-            // after it failed.
             var hint = new BusyPresentationHint("Opening " + SelectedZenritix.ZenritixName, SelectedZenritix.ZenritixGuid) {
                 IsBusy = true,
                 ShouldDismissCurrentView = true
