@@ -71,7 +71,15 @@ namespace MelnoVia.Core.ViewModels
 
         protected async void AsyncLogin()
         {
-            bool loggedIn = await DoLogin();
+            // A DoLogin that throws counts as a failed login.
+            bool loggedIn = false;
+            try
+            {
+                loggedIn = await DoLogin();
+            }
+            catch (Exception)
+            {
+            }
             if (loggedIn)
             {
                 this.ShowViewModel<PreviewDirectoryViewModel>();
@@ -141,12 +149,12 @@ namespace MelnoVia.Core.ViewModels
             if (_verificationInProgress) return;
             _verificationInProgress = true;
             ISearchService searchService = Mvx.Resolve<ISearchService>();
-            string zenritixId = await searchService.AuthenticateZenritixUser(ProfileManager.Instance.ProfileUserID, ProfileManager.Instance.LoginMethod, "");
-            //valid guid?
             try
             {
+                string zenritixId = await searchService.AuthenticateZenritixUser(ProfileManager.Instance.ProfileUserID, ProfileManager.Instance.LoginMethod, "");
+                //valid guid?
                 // A reply that cannot be parsed as a GUID, or a null reply, goes to the catch
-                // below as an unknown account.
+                // below as an unknown account, and so does a failed call.
                 var testGuid = new Guid(zenritixId.ToUpper());
                 ProfileManager.Instance.AlreadyLoggedIn = true;
                 ProfileManager.Instance.ZenritixID = zenritixId;
