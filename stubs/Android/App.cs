@@ -308,11 +308,12 @@ namespace Android.App
 			public ComponentName TopActivity { get; internal set; }
 			public int NumActivities { get; internal set; }
 		}
-		/// <summary>One task: this application's when it has an activity, otherwise the home screen's.</summary>
+		/// <summary>This application's task when it has an activity, otherwise none: since Android 5 the list
+		/// holds only the caller's own tasks.</summary>
 		public IList<RunningTaskInfo> GetRunningTasks(int maxNum)
 		{
 			var stack = AndroidHost.Activities;
-			if (stack.Count == 0) return new List<RunningTaskInfo> { new RunningTaskInfo { TopActivity = new ComponentName("com.android.launcher", "com.android.launcher2.Launcher"), BaseActivity = new ComponentName("com.android.launcher", "com.android.launcher2.Launcher"), NumActivities = 1 } };
+			if (stack.Count == 0) return new List<RunningTaskInfo>();
 			return new List<RunningTaskInfo> { new RunningTaskInfo { TopActivity = new ComponentName(stack.Last(), stack.Last().GetType()), BaseActivity = new ComponentName(stack[0], stack[0].GetType()), NumActivities = stack.Count } }.Take(maxNum).ToList();
 		}
 	}

@@ -107,16 +107,28 @@ namespace MelnoVia.Tests
             lock (AndroidHost.Notifications) return AndroidHost.Notifications.First(n => n.Value.ContentText == text).Key;
         }
 
+        private static int Push(string text, string zenritix = null)
+        {
+            var intent = new Intent(Gcm.Client.Constants.INTENT_FROM_GCM_MESSAGE).PutExtra("message", text);
+            AndroidHost.SendBroadcast(zenritix == null ? intent : intent.PutExtra("zenritix", zenritix));
+            return NotificationWith(text);
+        }
+
         [Fact]
         public void PushMessageBecomesANotificationThatOpensItsMiniApp()
         {
             Launch(native: true);
             Screen("Welcome to the city");
-            AndroidHost.SendBroadcast(new Intent(Gcm.Client.Constants.INTENT_FROM_GCM_MESSAGE)
-                .PutExtra("message", "Hello from the city").PutExtra("zenritix", "c17e0000-0000-4000-8000-000000000001"));
-            var id = NotificationWith("Hello from the city");
+            var id = Push("Hello from the city", "c17e0000-0000-4000-8000-000000000001");
+            Push("A message for no mini-app");
 
             AndroidHost.PressBack();
+            // With no task of the app left, and for another mini-app, messages still become notifications,
+            // and the first one keeps opening its own mini-app.
+            Push("Hello again", "c17e0000-0000-4000-8000-000000000001");
+            Push("News from the hub", "e7e70000-0000-4000-8000-000000000002");
+            lock (AndroidHost.Notifications)
+                Assert.Equal("c17e0000-0000-4000-8000-000000000001", AndroidHost.Notifications[id].ContentIntent.Intent.GetStringExtra("prefsKey"));
             AndroidHost.TapNotification(id);
             Assert.Contains("Welcome to the city", Screen("Welcome to the city"));
         }

@@ -62,7 +62,7 @@ namespace SharedProject.Droid.App
             var pkgExtras = new Bundle();
             // The landing view reads this extra to find which entry the notification refers to.
             pkgExtras.PutString("prefsKey", zenritixContext);
-            var notificationPendingIntent = GetNotificationPendingIntent(pkgExtras);
+            var notificationPendingIntent = GetNotificationPendingIntent(pkgdInfo.ZenritixIntId, pkgExtras);
 
             //create out notification
             var builder = Create(context, messageText);
@@ -87,7 +87,7 @@ namespace SharedProject.Droid.App
         {
             var messageText = extras.GetString("message", null);
             // Carries no extras, so the landing view opens without a particular entry.
-            var notificationPendingIntent = GetNotificationPendingIntent();
+            var notificationPendingIntent = GetNotificationPendingIntent(GEO_NOTIFICATION_ID);
 
             //create notification
             var builder = Create(context, messageText);
@@ -121,7 +121,7 @@ namespace SharedProject.Droid.App
             return builder;
         }
 
-        private static PendingIntent GetNotificationPendingIntent(Bundle extras = null)
+        private static PendingIntent GetNotificationPendingIntent(int notificationId, Bundle extras = null)
         {
             var intent = new Intent(Application.Context, typeof(ZenritixIntentLandingView));
 
@@ -131,9 +131,9 @@ namespace SharedProject.Droid.App
                 intent.PutExtras(extras);
             }
 
-            // All notifications use request code 0 with UpdateCurrent, so one pending intent is
-            // shared and its extras are replaced by the latest notification.
-            var pendingIntent = PendingIntent.GetActivity(Application.Context, 0, intent, PendingIntentFlags.UpdateCurrent);
+            // The notification id is the request code, so each notification keeps its own pending
+            // intent and UpdateCurrent replaces only the extras of the notification it replaces.
+            var pendingIntent = PendingIntent.GetActivity(Application.Context, notificationId, intent, PendingIntentFlags.UpdateCurrent);
 
             return pendingIntent;
         }
@@ -152,7 +152,7 @@ namespace SharedProject.Droid.App
         {
             if (string.IsNullOrEmpty(zenritixGuid))
             {
-                return null;
+                return new CondensedZenritixSummary();
             }
 
             if (_repoService == null && isRunning)
@@ -266,12 +266,12 @@ namespace SharedProject.Droid.App
         {
           try
           {
-              // Reports running only when the top task belongs to this package. Any Java failure,
-              // such as an empty task list, counts as not running.
+              // Reports running only when the top task belongs to this package. An empty task list
+              // or any Java failure counts as not running.
               var tasks = (Application.Context.GetSystemService(Context.ActivityService) as ActivityManager).GetRunningTasks(int.MaxValue);
 
               //check for foreground app as source of this reference
-              if (tasks[0].TopActivity.PackageName.Equals(Application.Context.PackageName))
+              if (tasks.Count > 0 && tasks[0].TopActivity.PackageName.Equals(Application.Context.PackageName))
               {                        
                    return true;
               }
