@@ -138,15 +138,24 @@ namespace MelnoVia.Tests
         {
             Launch(native: true);
             Screen("Welcome to the city");
-            AndroidHost.SendBroadcast(new Intent(Gcm.Client.Constants.INTENT_FROM_GCM_MESSAGE)
-                .PutExtra("message", "Welcome to the old town").PutExtra("zenritix", "c17e0000-0000-4000-8000-000000000001")
-                .PutExtra("lat", "48.2082").PutExtra("lng", "16.3738").PutExtra("distance", "300")
-                .PutExtra("StartTime", DateTime.Now.ToString("yyyy-MM-ddTHH:mm:ss")).PutExtra("Duration", "60"));
             var fences = (Android.Gms.Location.GeofencingApiStandIn)Android.Gms.Location.LocationServices.GeofencingApi;
-            TestApp.WaitFor(() => { lock (fences.Registered) return fences.Registered.Any(); });
+            // On a device whose locale writes a decimal comma.
+            var culture = System.Globalization.CultureInfo.DefaultThreadCurrentCulture;
+            System.Globalization.CultureInfo.DefaultThreadCurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                AndroidHost.SendBroadcast(new Intent(Gcm.Client.Constants.INTENT_FROM_GCM_MESSAGE)
+                    .PutExtra("message", "Welcome to the old town").PutExtra("zenritix", "c17e0000-0000-4000-8000-000000000001")
+                    .PutExtra("lat", "48.2082").PutExtra("lng", "16.3738").PutExtra("distance", "300")
+                    .PutExtra("StartTime", DateTime.Now.ToString("yyyy-MM-ddTHH:mm:ss")).PutExtra("Duration", "60"));
+                TestApp.WaitFor(() => { lock (fences.Registered) return fences.Registered.Any(); });
+            }
+            finally { System.Globalization.CultureInfo.DefaultThreadCurrentCulture = culture; }
 
-            string requestId;
-            lock (fences.Registered) requestId = fences.Registered.First().Geofence.RequestId;
+            Android.Gms.Location.Fence fence;
+            lock (fences.Registered) fence = (Android.Gms.Location.Fence)fences.Registered.First().Geofence;
+            Assert.Equal(48.2082, fence.Latitude, 3);
+            var requestId = fence.RequestId;
             fences.Trigger(requestId, Android.Gms.Location.Geofence.GeofenceTransitionEnter);
             NotificationWith("Welcome to the old town");
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Android.Content;
 using Android.OS;
 using MelnoVia.Core.Models;
@@ -32,18 +33,18 @@ namespace SharedProject.Droid.Extensions
         }//ParseOutInt()
 
         /// <summary>
-        /// float.Parse uses the current culture, so decimal separators follow the device locale.
+        /// float.Parse uses the invariant culture, as the Java float text does, whatever the device locale.
         /// </summary>
         public static float ParseOutFloat(this Bundle value, string key, string defvalue = "0")
         {
             if (!value.ContainsKey(key))
             {
-                return float.Parse(defvalue);
+                return float.Parse(defvalue, CultureInfo.InvariantCulture);
             }
 
             var workVal = value.Get(key) + string.Empty;
 
-            return float.Parse(string.IsNullOrEmpty(workVal) ? defvalue : workVal);
+            return float.Parse(string.IsNullOrEmpty(workVal) ? defvalue : workVal, CultureInfo.InvariantCulture);
         }//ParseOutFloat()
 
         public static long ParseOutLong(this Bundle value, string key, string defvalue = "0")
