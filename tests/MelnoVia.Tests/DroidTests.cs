@@ -73,6 +73,14 @@ namespace MelnoVia.Tests
             // Without the preinstalled cache the bundled mini-app is downloaded.
             Launch(native: true, preinstall: false);
             Assert.Contains("Welcome to the city", Screen("Welcome to the city"));
+
+            // Without external storage, starting again cleans the temporary files but keeps the repository database.
+            var repository = Path.Combine(Application.Context.FilesDir.AbsolutePath, "apprs.sql");
+            File.WriteAllText(repository, "");
+            AndroidHost.ExternalStorageState = "unmounted";
+            try { AndroidHost.PressBack(); AndroidHost.LaunchMainActivity(); Screen("Welcome to the city"); }
+            finally { AndroidHost.ExternalStorageState = "mounted"; }
+            Assert.True(File.Exists(repository));
         }
 
         [Fact]

@@ -60,7 +60,7 @@ namespace MelnoVia.Droid.Services
 			if (Environment.ExternalStorageState.Equals ("mounted")) {
 				externalFolder = Path.Combine (Environment.ExternalStorageDirectory.AbsolutePath, string.Format ("Android/data/{0}", packageName));
 			} else {
-				externalFolder = Application.Context.FilesDir.AbsolutePath;
+				externalFolder = Path.Combine (Application.Context.FilesDir.AbsolutePath, "temp");
 			}
 			System.IO.Directory.CreateDirectory (externalFolder);
 			System.IO.File.WriteAllBytes (Path.Combine (externalFolder, filename), bytes);
@@ -83,7 +83,7 @@ namespace MelnoVia.Droid.Services
 			if (Environment.ExternalStorageState.Equals ("mounted")) {
 				directory = new File (Path.Combine (Environment.ExternalStorageDirectory.AbsolutePath, string.Format ("Android/data/{0}", packageName)));
 			} else {
-				directory = new File (Application.Context.FilesDir.AbsolutePath);
+				directory = new File (Path.Combine (Application.Context.FilesDir.AbsolutePath, "temp"));
 			}
 
 			if (directory.Exists()) {
