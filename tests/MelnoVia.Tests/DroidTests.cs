@@ -180,6 +180,22 @@ namespace MelnoVia.Tests
         }
 
         [Fact]
+        public void SharedMiniAppGoesOutWithItsIconAsAnImage()
+        {
+            Launch(native: true);
+            Screen("Welcome to the city");
+            var drawer = (Android.Support.V4.Widget.DrawerLayout)AndroidHost.FindView("drawer_layout");
+            AndroidHost.Invoke(() => drawer.OpenDrawer(Android.Support.V4.View.GravityCompat.Start));
+            Screen("Share");
+            AndroidHost.Tap(AndroidHost.Invoke(() => AndroidHost.FindShown(drawer, v => v is TextView t && t.Text == "Share")));
+            TestApp.WaitFor(() => { lock (AndroidHost.ExternalIntents) return AndroidHost.ExternalIntents.Any(i => i.Action == Intent.ActionSend); });
+            Intent share;
+            lock (AndroidHost.ExternalIntents) share = AndroidHost.ExternalIntents.Last(i => i.Action == Intent.ActionSend);
+            Assert.True(share.HasExtra(Intent.ExtraStream));
+            Assert.Equal("image/png", share.Type);
+        }
+
+        [Fact]
         public void TappedThumbnailOpensThePagerOnThatImage()
         {
             Launch(native: true);

@@ -73,11 +73,12 @@ namespace MelnoVia.Droid.Services
 					Uri uri = Uri.FromFile (file);
 					intent.PutExtra (Intent.ExtraStream, (Android.OS.IParcelable)uri);
 				} catch (System.Exception) {
+					stream.Close ();
 				}
 			}
 
-			// The type stays text/plain even when an image stream is attached.
-			intent.SetType ("text/plain");
+			// An attached image stream makes the type the image's, so receiving apps take the image.
+			intent.SetType (intent.HasExtra (Intent.ExtraStream) ? "image/png" : "text/plain");
 			intent.AddFlags (ActivityFlags.NewTask);  
 			Application.Context.StartActivity (intent);
 		}
