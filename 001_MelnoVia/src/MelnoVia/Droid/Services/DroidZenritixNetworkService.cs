@@ -48,6 +48,11 @@ namespace MelnoVia.Droid.Services
         /// </summary>
         private int _address = -1;
 
+        /// <summary>
+        /// The registered receiver, while monitoring.
+        /// </summary>
+        private NetworkStateChangedReceiver _receiver;
+
         public bool IsReachableBy(ZenritixNetworkConnectionTypes connectionType)
         {
             throw new NotSupportedException();
@@ -118,19 +123,30 @@ namespace MelnoVia.Droid.Services
             // current state without waiting for the first broadcast.
             this.NetworkStateChanged();
 
-            Application.Context.RegisterReceiver(
-                new NetworkStateChangedReceiver
-                    {NetworkService = this},
+            if (this._receiver == null)
+            {
+                this._receiver = new NetworkStateChangedReceiver
+                    {NetworkService = this};
 
-                new IntentFilter (ConnectivityManager.ConnectivityAction));
+                Application.Context.RegisterReceiver(
+                    this._receiver,
+
+                    new IntentFilter (ConnectivityManager.ConnectivityAction));
+            }
         }
 
         /// <summary>
         /// Stop monitoring network connection.
-        /// This currently sets the connectivity manager reference to null.
+        /// This unregisters the receiver and sets the connectivity manager reference to null.
         /// </summary>
         public void StopMonitoring()
         {
+            if (this._receiver != null)
+            {
+                Application.Context.UnregisterReceiver(this._receiver);
+                this._receiver = null;
+            }
+
             // With the manager null, NetworkStateChanged returns early, so later broadcasts
             // neither update IsReachable nor invoke the callback.
             this._connectivityManager = null;

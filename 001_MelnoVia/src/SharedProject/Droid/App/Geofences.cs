@@ -79,7 +79,7 @@ namespace SharedProject.Droid.App
 			{
 				if (Instance.IsConnecting)
 				{
-					Instance.PendingActionsNeedConnection.Add(() => Remove(geofenceId));
+					lock (Instance.PendingActionsNeedConnection) Instance.PendingActionsNeedConnection.Add(() => Remove(geofenceId));
 				}
 				return;
 			}
@@ -113,7 +113,7 @@ namespace SharedProject.Droid.App
 				// they are dropped.
 				if (Instance.IsConnecting)
 				{
-					Instance.PendingActionsNeedConnection.Add(() => SetGeofence(geofence, intent));
+					lock (Instance.PendingActionsNeedConnection) Instance.PendingActionsNeedConnection.Add(() => SetGeofence(geofence, intent));
 				}
 				return;
 			}
@@ -181,25 +181,29 @@ namespace SharedProject.Droid.App
 		public void OnConnected(Bundle connectionHint)
 		{
 			IsConnecting = false;
-			// Queued actions run in the order they were added, and now see a live connection.
-			foreach (var action in PendingActionsNeedConnection)
+			// Queued actions run in the order they were added, and now see a live connection. The
+			// lock keeps an action queued from a worker thread from being cleared without running.
+			lock (PendingActionsNeedConnection)
 			{
-				action();
+				foreach (var action in PendingActionsNeedConnection)
+				{
+					action();
+				}
+				PendingActionsNeedConnection.Clear();
 			}
-			PendingActionsNeedConnection.Clear();
 		}
 
 		public void OnConnectionSuspended(int cause)
 		{
 			// Requests still waiting are discarded; they are not retried on a later connect.
 			IsConnecting = false;
-			PendingActionsNeedConnection.Clear();
+			lock (PendingActionsNeedConnection) PendingActionsNeedConnection.Clear();
 		}
 
 		public void OnConnectionFailed(global::Android.Gms.Common.ConnectionResult result)
 		{
 			IsConnecting = false;
-			PendingActionsNeedConnection.Clear();
+			lock (PendingActionsNeedConnection) PendingActionsNeedConnection.Clear();
 		}
 
 		[Service]
