@@ -81,6 +81,14 @@ namespace MelnoVia.Tests
             // Without the preinstalled cache the bundled mini-app is downloaded.
             Launch(native: true, preinstall: false);
             Assert.Contains("Welcome to the city", Screen("Welcome to the city"));
+
+            // Without external storage, starting again cleans the temporary files but keeps the repository database.
+            var repository = Path.Combine(Application.Context.FilesDir.AbsolutePath, "apprs.sql");
+            File.WriteAllText(repository, "");
+            AndroidHost.ExternalStorageState = "unmounted";
+            try { AndroidHost.PressBack(); AndroidHost.LaunchMainActivity(); Screen("Welcome to the city"); }
+            finally { AndroidHost.ExternalStorageState = "mounted"; }
+            Assert.True(File.Exists(repository));
         }
 
         [Fact]
@@ -119,16 +127,28 @@ namespace MelnoVia.Tests
             lock (AndroidHost.Notifications) return AndroidHost.Notifications.First(n => n.Value.ContentText == text).Key;
         }
 
+        private static int Push(string text, string zenritix = null)
+        {
+            var intent = new Intent(Gcm.Client.Constants.INTENT_FROM_GCM_MESSAGE).PutExtra("message", text);
+            AndroidHost.SendBroadcast(zenritix == null ? intent : intent.PutExtra("zenritix", zenritix));
+            return NotificationWith(text);
+        }
+
         [Fact]
         public void PushMessageBecomesANotificationThatOpensItsMiniApp()
         {
             Launch(native: true);
             Screen("Welcome to the city");
-            AndroidHost.SendBroadcast(new Intent(Gcm.Client.Constants.INTENT_FROM_GCM_MESSAGE)
-                .PutExtra("message", "Hello from the city").PutExtra("zenritix", "c17e0000-0000-4000-8000-000000000001"));
-            var id = NotificationWith("Hello from the city");
+            var id = Push("Hello from the city", "c17e0000-0000-4000-8000-000000000001");
+            Push("A message for no mini-app");
 
             AndroidHost.PressBack();
+            // With no task of the app left, and for another mini-app, messages still become notifications,
+            // and the first one keeps opening its own mini-app.
+            Push("Hello again", "c17e0000-0000-4000-8000-000000000001");
+            Push("News from the hub", "e7e70000-0000-4000-8000-000000000002");
+            lock (AndroidHost.Notifications)
+                Assert.Equal("c17e0000-0000-4000-8000-000000000001", AndroidHost.Notifications[id].ContentIntent.Intent.GetStringExtra("prefsKey"));
             AndroidHost.TapNotification(id);
             Assert.Contains("Welcome to the city", Screen("Welcome to the city"));
         }
@@ -138,15 +158,24 @@ namespace MelnoVia.Tests
         {
             Launch(native: true);
             Screen("Welcome to the city");
-            AndroidHost.SendBroadcast(new Intent(Gcm.Client.Constants.INTENT_FROM_GCM_MESSAGE)
-                .PutExtra("message", "Welcome to the old town").PutExtra("zenritix", "c17e0000-0000-4000-8000-000000000001")
-                .PutExtra("lat", "48.2082").PutExtra("lng", "16.3738").PutExtra("distance", "300")
-                .PutExtra("StartTime", DateTime.Now.ToString("yyyy-MM-ddTHH:mm:ss")).PutExtra("Duration", "60"));
             var fences = (Android.Gms.Location.GeofencingApiStandIn)Android.Gms.Location.LocationServices.GeofencingApi;
-            TestApp.WaitFor(() => { lock (fences.Registered) return fences.Registered.Any(); });
+            // On a device whose locale writes a decimal comma.
+            var culture = System.Globalization.CultureInfo.DefaultThreadCurrentCulture;
+            System.Globalization.CultureInfo.DefaultThreadCurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                AndroidHost.SendBroadcast(new Intent(Gcm.Client.Constants.INTENT_FROM_GCM_MESSAGE)
+                    .PutExtra("message", "Welcome to the old town").PutExtra("zenritix", "c17e0000-0000-4000-8000-000000000001")
+                    .PutExtra("lat", "48.2082").PutExtra("lng", "16.3738").PutExtra("distance", "300")
+                    .PutExtra("StartTime", DateTime.Now.ToString("yyyy-MM-ddTHH:mm:ss")).PutExtra("Duration", "60"));
+                TestApp.WaitFor(() => { lock (fences.Registered) return fences.Registered.Any(); });
+            }
+            finally { System.Globalization.CultureInfo.DefaultThreadCurrentCulture = culture; }
 
-            string requestId;
-            lock (fences.Registered) requestId = fences.Registered.First().Geofence.RequestId;
+            Android.Gms.Location.Fence fence;
+            lock (fences.Registered) fence = (Android.Gms.Location.Fence)fences.Registered.First().Geofence;
+            Assert.Equal(48.2082, fence.Latitude, 3);
+            var requestId = fence.RequestId;
             fences.Trigger(requestId, Android.Gms.Location.Geofence.GeofenceTransitionEnter);
             NotificationWith("Welcome to the old town");
         }
@@ -160,6 +189,22 @@ namespace MelnoVia.Tests
             AndroidHost.Start(new Intent(Intent.ActionView, Android.Net.Uri.Parse("http://www.sharelink.example/home/share/e7e70000-0000-4000-8000-000000000002"))
                 .AddCategory(Intent.CategoryBrowsable));
             Assert.Contains("Event Hub", Screen("Event Hub"));
+        }
+
+        [Fact]
+        public void SharedMiniAppGoesOutWithItsIconAsAnImage()
+        {
+            Launch(native: true);
+            Screen("Welcome to the city");
+            var drawer = (Android.Support.V4.Widget.DrawerLayout)AndroidHost.FindView("drawer_layout");
+            AndroidHost.Invoke(() => drawer.OpenDrawer(Android.Support.V4.View.GravityCompat.Start));
+            Screen("Share");
+            AndroidHost.Tap(AndroidHost.Invoke(() => AndroidHost.FindShown(drawer, v => v is TextView t && t.Text == "Share")));
+            TestApp.WaitFor(() => { lock (AndroidHost.ExternalIntents) return AndroidHost.ExternalIntents.Any(i => i.Action == Intent.ActionSend); });
+            Intent share;
+            lock (AndroidHost.ExternalIntents) share = AndroidHost.ExternalIntents.Last(i => i.Action == Intent.ActionSend);
+            Assert.True(share.HasExtra(Intent.ExtraStream));
+            Assert.Equal("image/png", share.Type);
         }
 
         [Fact]
