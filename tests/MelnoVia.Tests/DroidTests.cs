@@ -192,5 +192,39 @@ namespace MelnoVia.Tests
                 Assert.Equal(new[] { "fb://profile/100000000000077", "fb://profile/100000000000002" },
                     AndroidHost.ExternalIntents.Select(i => i.DataString).TakeLast(2));
         }
+
+        [Fact]
+        public void ListPageInTwoColumnsShowsEachItemOnceAndRecycledRowsStayTappable()
+        {
+            Launch(native: true);
+            Screen("Welcome to the city");
+            Mvx.Resolve<IMvxMessenger>().Publish(new NavigationRequest(this, "c17e0000-0000-4000-8000-000000000102"));
+            Screen("Old Harbour");
+            var activity = (MelnoVia.Droid.Views.BaseActivity)AndroidHost.CurrentActivity;
+            var sights = (MelnoVia.Core.ViewModels.ListViewModel)activity.CurrentFragment.ViewModel;
+            void Show(int layoutMode)
+            {
+                sights.LayoutMode = layoutMode;
+                AndroidHost.Invoke(() => activity.AttachFragments(MelnoVia.Droid.Utils.ViewModelExtensions.GetFragment(sights)));
+                Screen("@header_fragment_text");
+            }
+
+            // Below the header, one row of two cells holds the two items.
+            Show(4);
+            Assert.Equal(2, AndroidHost.Invoke(() => ((Android.Views.ViewGroup)((ListView)AndroidHost.FindView("list")).GetChildAt(1)).ChildCount));
+
+            // The first item's row reused for the second, whose template differs, still opens it.
+            Show(2);
+            var list = (ListView)AndroidHost.FindView("list");
+            var row = AndroidHost.Invoke(() => list.Adapter.GetView(2, list.GetChildAt(1), list));
+            AndroidHost.Tap(AndroidHost.Invoke(() => ((Android.Views.ViewGroup)row).GetChildAt(0)));
+            Assert.Contains("title: Old Harbour", Screen("title: Old Harbour"));
+
+            // A list page without items shows its header.
+            AndroidHost.PressBack();
+            Screen("title: Sights");
+            sights.AllItems = null;
+            Show(4);
+        }
     }
 }

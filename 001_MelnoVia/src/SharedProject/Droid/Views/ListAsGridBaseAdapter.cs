@@ -41,8 +41,8 @@ namespace SharedProject.Droid.Views
         /// </summary>
         public Color[] BackgroundColors { get; set; }
         /// <summary>
-        /// Number of real data items, excluding the header placeholder; GetView and GetItemViewType
-        /// compare item indexes against this value.
+        /// Number of entries in ItemsSource, including the header placeholder; GetView and
+        /// GetItemViewType compare item indexes against this value.
         /// </summary>
         public abstract int ItemCount { get; }
         protected Context _context;
@@ -99,7 +99,7 @@ namespace SharedProject.Droid.Views
 
                 // Assigning ItemsSource to itself runs its setter again, which inserts the null
                 // placeholder that the new header occupies.
-                if (Header != null && ItemsSource.Cast<object>().FirstOrDefault() != null)
+                if (Header != null && ItemsSource != null && ItemsSource.Cast<object>().FirstOrDefault() != null)
                 {
                     ItemsSource = ItemsSource;
                 }
@@ -236,7 +236,7 @@ namespace SharedProject.Droid.Views
             // the last row is row 2.
             var lastLine = internalCount / _numColumns;
 
-            if (position / _numColumns != lastLine)
+            if (position - offset != lastLine)
             {
                 return offset;
             }
@@ -259,12 +259,13 @@ namespace SharedProject.Droid.Views
 
             rowView.Orientation = Orientation.Horizontal;
        
-            // With a header in grid mode the loop starts at -1, shifting item indexes back by one
-            // to skip the header placeholder. This loop then adds one more child than there are
-            // columns.
-            for (var count = (Header == null || _numColumns == 1 ? 0 : -1); count < _numColumns; count++)
+            // With a header, item indexes shift back by one row less the header placeholder, so
+            // row 1 starts at the first item after the placeholder.
+            var columnOffset = (Header == null ? 0 : 1 - _numColumns);
+
+            for (var count = 0; count < _numColumns; count++)
             {
-                var itemRow = position * _numColumns + count;
+                var itemRow = position * _numColumns + (count + columnOffset);
 
                 View child;
                 // Cells past the last item get an invisible placeholder, so a partial last row
@@ -309,8 +310,8 @@ namespace SharedProject.Droid.Views
         {
             var maxWidth = columnWidth - (layout.PaddingLeft + layout.PaddingRight) / _numColumns;
 
-            // Uses the same header offset as CreateItemRow, but the loop itself starts at 0.
-            var columnOffset = (Header == null || _numColumns == 1 ? 0 : -1);
+            // Uses the same header offset as CreateItemRow.
+            var columnOffset = (Header == null ? 0 : 1 - _numColumns);
         
             for (var count = 0; count < _numColumns; count++)
             {
@@ -337,12 +338,12 @@ namespace SharedProject.Droid.Views
                     var item = GetItemView(itemRow, child, viewGroup);
 
                     // When GetItemView returns a new view instead of reusing the old one, the new
-                    // view replaces the old one. It is added at the end of the row, not at the old
-                    // index.
+                    // view replaces the old one at the old index, with its width and click handler.
                     if (!item.Equals(child))
                     {
                         layout.RemoveView(child);
-                        layout.AddView(item);
+                        item.Click += RowClickRouter;
+                        layout.AddView(item, count, param);
                     }
                 }
                 else
