@@ -194,6 +194,57 @@ namespace MelnoVia.Tests
         }
 
         [Fact]
+        public void ScheduleMarksEventDaysAndAddsATappedEventToTheDeviceCalendar()
+        {
+            Launch(native: true);
+            Screen("Welcome to the city");
+            AndroidHost.Start(new Intent(Intent.ActionView, Android.Net.Uri.Parse("http://www.sharelink.example/home/share/e7e70000-0000-4000-8000-000000000002"))
+                .AddCategory(Intent.CategoryBrowsable));
+            Screen("details_button");
+            AndroidHost.Tap("details_button");
+            Screen("Facebook");
+            Mvx.Resolve<IMvxMessenger>().Publish(new NavigationRequest(this, "e7e70000-0000-4000-8000-000000000202"));
+            // The selection is clamped to the range's first day, a month before the events.
+            Assert.Contains("\"March 2030\"", Screen("@eventsCalendar"));
+            var calendar = (MelnoVia.Droid.ViewsCustom.EventsCalendarView)AndroidHost.FindView("eventsCalendar");
+            var schedule = (MelnoVia.Core.ViewModels.CalendarViewModel)((MelnoVia.Droid.Views.BaseActivity)AndroidHost.CurrentActivity).CurrentFragment.ViewModel;
+            long Millis(int year, int month, int day) => new DateTimeOffset(new DateTime(year, month, day)).ToUnixTimeMilliseconds();
+
+            // Events bound after the rows are shown mark their days.
+            AndroidHost.Invoke(() => schedule.DayList2 = new System.Collections.Generic.Dictionary<DateTime, System.Collections.Generic.IList<MelnoVia.Core.Models.CalendarEvent>>(schedule.DayList2)
+                { [new DateTime(2030, 3, 20)] = schedule.DayList2[new DateTime(2030, 4, 10)] });
+            Assert.Contains("20*", Screen("20*"));
+
+            // An earlier first day keeps the selected day, and its week stays the highlighted one.
+            AndroidHost.Invoke(() => calendar.MinDate = Millis(2030, 2, 1));
+            Screen();
+            var weeks = calendar.FindViewById<ListView>(Android.Resource.Id.List);
+            Assert.Equal("24 25 26 27 28 1 2", AndroidHost.Invoke(() => Enumerable.Range(0, weeks.ChildCount)
+                .Select(i => { var canvas = new Android.Graphics.Canvas(); weeks.GetChildAt(i).Draw(canvas); return canvas; })
+                .Where(c => c.Operations.Any(o => o.StartsWith("rect"))).Select(c => string.Join(" ", c.Texts.Select(t => t.Text).Where(t => t != ""))).Single()));
+
+            // The same month a year later is named with its year.
+            AndroidHost.Invoke(() => { calendar.MaxDate = Millis(2031, 3, 31); calendar.SetDate(Millis(2031, 3, 10), false, false); });
+            Assert.Contains("\"March 2031\"", Screen("March 2031"));
+
+            // The day with events opens them; a row the list re-adds in another place adds its own event, once.
+            AndroidHost.Invoke(() => calendar.SetDate(Millis(2030, 3, 20), false, false));
+            Screen("Workshops");
+            var list = (ListView)AndroidHost.FindView("event_row_starter").Parent.Parent.Parent;
+            AndroidHost.Invoke(() =>
+            {
+                Android.Views.View first = list.GetChildAt(0), second = list.GetChildAt(1);
+                list.RemoveView(first);
+                list.RemoveView(second);
+                list.AddView(list.Adapter.GetView(0, second, list));
+                list.AddView(list.Adapter.GetView(1, first, list));
+            });
+            AndroidHost.Tap(AndroidHost.Invoke(() => list.GetChildAt(1).FindViewById(CalriRa.Droid.Resource.Id.event_row_starter)));
+            lock (AndroidHost.ExternalIntents)
+                Assert.Equal(new[] { "Workshops" }, AndroidHost.ExternalIntents.Where(i => i.Action == Intent.ActionInsert).Select(i => i.GetStringExtra("title")));
+        }
+
+        [Fact]
         public void ListPageInTwoColumnsShowsEachItemOnceAndRecycledRowsStayTappable()
         {
             Launch(native: true);

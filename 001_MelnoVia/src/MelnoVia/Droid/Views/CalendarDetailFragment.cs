@@ -54,21 +54,26 @@ namespace MelnoVia.Droid.Views
             BackgroundColors = new Android.Graphics.Color[] { back, fore }
          };
 
-         // The handler runs whenever a row view is added, so a recycled row can gain another click
-         // handler each time.
+         // The handler runs whenever a row view is added, so a recycled row that already has its
+         // click handler is skipped.
          _listView.ChildViewAdded += (object sender, ViewGroup.ChildViewAddedEventArgs args) =>
          {
             Android.Util.Log.Debug("child", "click listener set");
-            var position = _listView.GetPositionForView(args.Child);
-
-            // The position comes from the list itself, so the event matches the row as it is
-            // shown.
-            var sourceElement = _listView.ItemsSource.ElementAt(position) as CalendarEvent;
-
             var starter = args.Child.FindViewById<ImageView>(Resource.Id.event_row_starter);
+
+            if (starter.HasOnClickListeners)
+            {
+               return;
+            }
 
             starter.Click += (object o, EventArgs eventArgs) =>
             {
+               var position = _listView.GetPositionForView(args.Child);
+
+               // The position comes from the list itself at the tap, so the event matches the row
+               // as it is shown.
+               var sourceElement = _listView.ItemsSource.ElementAt(position) as CalendarEvent;
+
                // If no app can handle the insert intent, StartActivity throws; the tap then does
                // nothing.
                try
@@ -107,16 +112,16 @@ namespace MelnoVia.Droid.Views
       public Color[] BackgroundColors { get; set; }
 
       /// <summary>
-      /// The colour cycles on each GetView call, not by position, so after scrolling a row's colour
-      /// depends on the order views were requested.
+      /// The colour follows the row position, so a row keeps its colour whatever the order views
+      /// are requested in.
       /// </summary>
       private int _colorMarker = 0;
       public override View GetView(int position, View convertView, ViewGroup parent)
       {
          var view = base.GetView(position, convertView, parent);
+         // With two colours rows go 0, 1, 0, 1, …
+         _colorMarker = position % BackgroundColors.Length;
          view.SetBackgroundColor(BackgroundColors[_colorMarker]);
-         // With two colours this goes 0, 1, 0, 1, …
-         _colorMarker = (_colorMarker + 1) % BackgroundColors.Length;
          return view;
       }
    }

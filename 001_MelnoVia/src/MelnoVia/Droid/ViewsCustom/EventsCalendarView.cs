@@ -44,6 +44,7 @@ namespace MelnoVia.Droid.ViewsCustom
         private long mPreviousScrollPosition;
         private bool mIsScrollingUp;
         private int mCurrentMonthDisplayed;
+        private int mCurrentYearDisplayed;
         private ScrollState mPreviousScrollState;
         private ScrollState mCurrentScrollState;
         private TextView mMonthName;
@@ -91,7 +92,7 @@ namespace MelnoVia.Droid.ViewsCustom
         [MvxSetToNullAfterBinding]
         public Dictionary<DateTime, IList<CalendarEvent>> ItemsSource {
             get { return mAdapter.ItemsSource;}
-            set { mAdapter.ItemsSource = value; }
+            set { mAdapter.ItemsSource = value; mAdapter.NotifyDataSetChanged(); }
         }
 
         public List<Calendar> Events { get; set; }
@@ -308,9 +309,11 @@ namespace MelnoVia.Droid.ViewsCustom
                     return;
 
                 base.MinDate = value;
-                mAdapter.updateWeekCount();
                 if (mAdapter.SelectedDate.BeforeDate(mMinDate))
-                    mAdapter.SetSelectedDay(mMaxDate);
+                    mAdapter.SetSelectedDay(mMinDate);
+                // The selected week is recounted from the new minimum, so the selection must not
+                // precede it.
+                mAdapter.updateWeekCount();
 
                 if (mAdapter.SelectedDate.BeforeDate(mMinDate)){
                     SetDate(mTempDate.TimeInMillis, false, false);
@@ -333,9 +336,11 @@ namespace MelnoVia.Droid.ViewsCustom
 		private void SetMonthDisplayed(Calendar calendar)
 		{
             var newMonthDisplayed = calendar.Get(CalendarField.Month);
-            // Only a change of the month field relabels the header and refocuses the rows.
-            if (mCurrentMonthDisplayed != newMonthDisplayed) {
+            var newYearDisplayed = calendar.Get(CalendarField.Year);
+            // Only a change of the month or the year relabels the header and refocuses the rows.
+            if (mCurrentMonthDisplayed != newMonthDisplayed || mCurrentYearDisplayed != newYearDisplayed) {
                 mCurrentMonthDisplayed = newMonthDisplayed;
+                mCurrentYearDisplayed = newYearDisplayed;
                 mAdapter.SetFocusMonth(mCurrentMonthDisplayed);
                 var millis = calendar.TimeInMillis;
                 var newMonthName = DateUtils.FormatDateRange(Context, millis, millis,
@@ -442,9 +447,9 @@ namespace MelnoVia.Droid.ViewsCustom
 				 this.mNewState = scrollState;
 				 this.mCalView = calendarView;
 
-                // Each state change is handled on a newly started thread, and the fields above are
-                // overwritten by the next call.
-                new System.Threading.Thread(new System.Threading.ThreadStart(Run)).Start();
+                // Each state change is handled on the UI thread after SCROLL_CHANGE_DELAY, and the
+                // fields above are overwritten by the next call.
+                view.PostDelayed(Run, SCROLL_CHANGE_DELAY);
             }
 
 			 private void Run()
@@ -508,6 +513,7 @@ namespace MelnoVia.Droid.ViewsCustom
 
 			public void updateWeekCount()
 			{
+                mSelectedWeek = mCalView.GetWeeksSinceMinDate(SelectedDate);
                 // The count starts as the week index of mMaxDate and gains one row when either end
                 // of the range falls mid-week.
                 mTotalWeekCount = mCalView.GetWeeksSinceMinDate(mCalView.mMaxDate);
@@ -515,6 +521,7 @@ namespace MelnoVia.Droid.ViewsCustom
                 || mCalView.mMaxDate.Get(CalendarField.DayOfWeek) != mFirstDayOfWeek) {
                     mTotalWeekCount++;
                 }
+                NotifyDataSetChanged();
 			}
 
 			public void SetSelectedDay(Calendar selectedDay)
