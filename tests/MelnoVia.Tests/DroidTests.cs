@@ -271,7 +271,8 @@ namespace MelnoVia.Tests
             Screen("Welcome to the city");
             AndroidHost.Start(new Intent(Intent.ActionView, Android.Net.Uri.Parse("http://www.sharelink.example/home/share/e7e70000-0000-4000-8000-000000000002"))
                 .AddCategory(Intent.CategoryBrowsable));
-            Screen("details_button");
+            // The button opens the mini-app once its details have loaded.
+            Screen("Programme, speakers");
             AndroidHost.Tap("details_button");
             Screen("Facebook");
             Mvx.Resolve<IMvxMessenger>().Publish(new NavigationRequest(this, "e7e70000-0000-4000-8000-000000000204"));
@@ -294,7 +295,8 @@ namespace MelnoVia.Tests
             Screen("Welcome to the city");
             AndroidHost.Start(new Intent(Intent.ActionView, Android.Net.Uri.Parse("http://www.sharelink.example/home/share/e7e70000-0000-4000-8000-000000000002"))
                 .AddCategory(Intent.CategoryBrowsable));
-            Screen("details_button");
+            // The button opens the mini-app once its details have loaded.
+            Screen("Programme, speakers");
             AndroidHost.Tap("details_button");
             Screen("Facebook");
             Mvx.Resolve<IMvxMessenger>().Publish(new NavigationRequest(this, "e7e70000-0000-4000-8000-000000000202"));
