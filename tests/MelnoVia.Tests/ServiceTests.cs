@@ -230,9 +230,9 @@ namespace MelnoVia.Tests
             Requested<RadialPageViewModel>();
             var push = Mvx.Resolve<IPushMessageService>();
 
-            push.CheckCloudForMessages();
-
-            TestApp.WaitFor(() => push.HasUnreadMessages(CityGuide));
+            // Loading the mini-app checks the cloud for its messages; the check ends by noting its time.
+            TestApp.WaitFor(() => BlobCache.LocalMachine.GetAllKeys().Wait().Contains("LastMessageCheck"));
+            Assert.True(push.HasUnreadMessages(CityGuide));
             // A record added while the unread list is read leaves that list as it was.
             foreach (var unread in ActivityTrackingDatabase.Instance.GetApprsWithUnreadMessages())
                 ActivityTrackingDatabase.Instance.GetTracking(EventHub, true);
