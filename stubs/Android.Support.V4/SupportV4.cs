@@ -14,7 +14,21 @@ using Android.Util;
 using Android.Views;
 using AView = Android.Views.View;
 
-namespace Android.Support.V4.Content { }
+namespace Android.Support.V4.Content
+{
+	/// <summary>A content URI for a file under the app's files folder ("files") or the external storage ("external"),
+	/// the roots that the app's res/xml/file_paths.xml names.</summary>
+	public class FileProvider
+	{
+		public static Android.Net.Uri GetUriForFile(Android.Content.Context context, string authority, Java.IO.File file)
+		{
+			string path = file.AbsolutePath, files = context.FilesDir.AbsolutePath, external = Android.OS.Environment.ExternalStorageDirectory.AbsolutePath;
+			var (name, root) = path.StartsWith(files + "/") ? ("files", files) : path.StartsWith(external + "/") ? ("external", external)
+				: throw new Java.Lang.IllegalArgumentException("Failed to find configured root that contains " + path);
+			return Android.Net.Uri.Parse("content://" + authority + "/" + name + path.Substring(root.Length));
+		}
+	}
+}
 
 namespace Android.Support.V4.View
 {

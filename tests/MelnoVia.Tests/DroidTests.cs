@@ -225,6 +225,16 @@ namespace MelnoVia.Tests
             AndroidHost.TapRow(thumbnails, 1);
             Screen("@pager");
             Assert.Equal(1, AndroidHost.Invoke(() => ((Android.Support.V4.View.ViewPager)AndroidHost.FindView("pager")).CurrentItem));
+
+            // The viewer gets the picture through the app's file provider, with the right to read it.
+            AndroidHost.Tap("image");
+            AndroidHost.WaitIdle(300, 30000);
+            lock (AndroidHost.ExternalIntents)
+            {
+                var view = AndroidHost.ExternalIntents.Last();
+                Assert.StartsWith("content://calrira.droid.fileprovider/external/", view.DataString);
+                Assert.True((view.Flags & ActivityFlags.GrantReadUriPermission) != 0);
+            }
         }
 
         /// <summary>The intent of the menu item, once the page (opened first, unless null) shows the text.</summary>

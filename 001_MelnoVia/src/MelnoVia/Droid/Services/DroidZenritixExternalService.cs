@@ -69,9 +69,11 @@ namespace MelnoVia.Droid.Services
 			var folder = new File (externalFolder, filename);
 
 			var intent = new Intent (Intent.ActionView);
-			var uriFromFile = Uri.FromFile (folder);
+			// The app's file provider hands the viewer a content URI that it is allowed to read,
+			// from either folder; newer versions refuse a raw file URI.
+			var uriFromFile = Android.Support.V4.Content.FileProvider.GetUriForFile (Application.Context, packageName + ".fileprovider", folder);
 			intent.SetDataAndType (uriFromFile, "image/*");
-			intent.AddFlags (ActivityFlags.NewTask);  
+			intent.AddFlags (ActivityFlags.NewTask | ActivityFlags.GrantReadUriPermission);  
 			Application.Context.StartActivity (intent);
 		}
 
