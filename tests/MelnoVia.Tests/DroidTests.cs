@@ -274,8 +274,8 @@ namespace MelnoVia.Tests
             }
         }
 
-        [Fact]
-        public void TappedFacebookPostOpensThatPostsAuthor()
+        /// <summary>Installs Event Hub from its shared link's details and opens one of its pages.</summary>
+        private void OpenEventHubPage(string page)
         {
             Launch(native: true);
             Screen("Welcome to the city");
@@ -285,7 +285,13 @@ namespace MelnoVia.Tests
             Screen("Programme, speakers");
             AndroidHost.Tap("details_button");
             Screen("Facebook");
-            Mvx.Resolve<IMvxMessenger>().Publish(new NavigationRequest(this, "e7e70000-0000-4000-8000-000000000204"));
+            Mvx.Resolve<IMvxMessenger>().Publish(new NavigationRequest(this, page));
+        }
+
+        [Fact]
+        public void TappedFacebookPostOpensThatPostsAuthor()
+        {
+            OpenEventHubPage("e7e70000-0000-4000-8000-000000000204");
             Screen("Great keynote line-up");
 
             // The newest post is a visitor's, the next one the page's own.
@@ -301,15 +307,7 @@ namespace MelnoVia.Tests
         [Fact]
         public void ScheduleMarksEventDaysAndAddsATappedEventToTheDeviceCalendar()
         {
-            Launch(native: true);
-            Screen("Welcome to the city");
-            AndroidHost.Start(new Intent(Intent.ActionView, Android.Net.Uri.Parse("http://www.sharelink.example/home/share/e7e70000-0000-4000-8000-000000000002"))
-                .AddCategory(Intent.CategoryBrowsable));
-            // The button opens the mini-app once its details have loaded.
-            Screen("Programme, speakers");
-            AndroidHost.Tap("details_button");
-            Screen("Facebook");
-            Mvx.Resolve<IMvxMessenger>().Publish(new NavigationRequest(this, "e7e70000-0000-4000-8000-000000000202"));
+            OpenEventHubPage("e7e70000-0000-4000-8000-000000000202");
             // The selection is clamped to the range's first day, a month before the events.
             Assert.Contains("\"March 2030\"", Screen("@eventsCalendar"));
             var calendar = (MelnoVia.Droid.ViewsCustom.EventsCalendarView)AndroidHost.FindView("eventsCalendar");
