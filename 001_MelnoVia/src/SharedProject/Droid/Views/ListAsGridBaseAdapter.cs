@@ -35,6 +35,11 @@ namespace SharedProject.Droid.Views
         /// </summary>
         private int _backgroundResource = -1;
         private int _numColumns;
+        /// <summary>
+        /// With a header, item indexes shift back by one row less the header placeholder, so row 1
+        /// starts at the first item after the placeholder.
+        /// </summary>
+        private int ColumnOffset { get { return Header == null ? 0 : 1 - _numColumns; } }
         public int[] Templates { get; set; }
         /// <summary>
         ///  Somewhat hacky way to add different backgrounds to the child elements in a Grid
@@ -259,13 +264,9 @@ namespace SharedProject.Droid.Views
 
             rowView.Orientation = Orientation.Horizontal;
        
-            // With a header, item indexes shift back by one row less the header placeholder, so
-            // row 1 starts at the first item after the placeholder.
-            var columnOffset = (Header == null ? 0 : 1 - _numColumns);
-
             for (var count = 0; count < _numColumns; count++)
             {
-                var itemRow = position * _numColumns + (count + columnOffset);
+                var itemRow = position * _numColumns + (count + ColumnOffset);
 
                 View child;
                 // Cells past the last item get an invisible placeholder, so a partial last row
@@ -310,12 +311,9 @@ namespace SharedProject.Droid.Views
         {
             var maxWidth = columnWidth - (layout.PaddingLeft + layout.PaddingRight) / _numColumns;
 
-            // Uses the same header offset as CreateItemRow.
-            var columnOffset = (Header == null ? 0 : 1 - _numColumns);
-        
             for (var count = 0; count < _numColumns; count++)
             {
-                var itemRow = position * _numColumns + (count + columnOffset);
+                var itemRow = position * _numColumns + (count + ColumnOffset);
 
                 var child = layout.GetChildAt(count);
 
