@@ -124,8 +124,7 @@ namespace MelnoVia.Core
 			}
 			var zenritixId = currentZenritix.DatabaseId;
             // Builds a new list holding every other item's messages, then persists it.
-            var toKeep = _messageData.Where(pme => pme.ZenritixId != zenritixId).ToList();
-            _messageData = toKeep;
+            _messageData = _messageData.Where(pme => pme.ZenritixId != zenritixId).ToList();
             ThreadsafeWrite();
 		}
     }

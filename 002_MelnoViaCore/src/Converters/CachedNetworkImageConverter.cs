@@ -33,8 +33,7 @@ namespace MelnoVia.Core.Converters
 
             // Loaded on the thread pool, so waiting here does not hold up a load that resumes on
             // the calling (UI) thread.
-            var result = System.Threading.Tasks.Task.Run(() => BitmapLoader.Current.Load(memoryStream, null, null)).Result;
-            return result;
+            return System.Threading.Tasks.Task.Run(() => BitmapLoader.Current.Load(memoryStream, null, null)).Result;
         }
     }
 }

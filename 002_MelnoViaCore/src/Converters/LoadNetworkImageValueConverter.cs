@@ -63,8 +63,7 @@ namespace MelnoVia.Core.Converters
                 var theBitmap = BitmapLoader.Current.LoadFromResource(name, null, null).Result;
                 var width = theBitmap.Width;
                 return theBitmap;
-            } catch (Exception ex) {
-                var why = ex.Message;
+            } catch (Exception) {
                 return null;
             }
         }

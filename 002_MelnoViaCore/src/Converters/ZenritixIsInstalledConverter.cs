@@ -10,7 +10,7 @@ namespace MelnoVia.Core.Converters
 		protected override bool Convert (string value, Type targetType, object fallbackParameter, CultureInfo culture)
 		{
 			//Return true if ZenritixRepository contains on ID (then it is installed)
-			return (MvvmCross.Platform.Mvx.Resolve<IZenritixRepositoryService>() as ZenritixRepositoryService).IsInstalled (value);
+			return MvvmCross.Platform.Mvx.Resolve<IZenritixRepositoryService>().IsInstalled (value);
 		}
 	}
 }

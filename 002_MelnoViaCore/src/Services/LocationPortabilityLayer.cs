@@ -80,12 +80,10 @@ namespace MelnoVia.Core.Services
 		{
 			RemoveExpiredLocations();
 
-			var theLocation =
-				(from r in _regionList
+			return (from r in _regionList
 				 where r.Identifier == whichId
 				 select r)
 				 .FirstOrDefault();
-			return theLocation;
 		}
 
 		public virtual void RemoveLocation(string whichId)

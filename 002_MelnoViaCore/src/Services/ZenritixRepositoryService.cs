@@ -79,8 +79,7 @@ namespace MelnoVia.Core.Services
         async Task<bool> DoInstall(NativePreinstallMessage msg)
         {
             // get the json, using the key id (and we will need profile too)
-            String key1 = msg.RequestedGuid + ".zenritix";
-            string zenritixJson = await BlobCache.LocalMachine.GetObject<string>(key1);
+            string zenritixJson = await BlobCache.LocalMachine.GetObject<string>(msg.RequestedGuid + ".zenritix");
             var jsonConverter = Mvx.Resolve<IMvxJsonConverter>();
             var manifest = jsonConverter.DeserializeObject<ZenritixManifest>(zenritixJson);
             var newSummary = new ZenritixSummary()
@@ -123,16 +122,15 @@ namespace MelnoVia.Core.Services
                 try
                 {
                     // Can we figure out all images that an zenritix uses?
-                    string key1 = whichGuid + ".zenritix";
-                    json = await BlobCache.LocalMachine.GetObject<string>(key1);
+                    json = await BlobCache.LocalMachine.GetObject<string>(whichGuid + ".zenritix");
                 }
                 catch
                 {
                 }
                 if (json != null)
                 {
-                    var zenritix = jsonConverter.DeserializeObject<ZenritixManifest>(json);
-                    foreach (var imgRef in zenritix.UserImageReferences)
+                    var manifest = jsonConverter.DeserializeObject<ZenritixManifest>(json);
+                    foreach (var imgRef in manifest.UserImageReferences)
                     {
                         BlobCache.LocalMachine.Invalidate(imgRef.imageGuid);
                     }
@@ -152,7 +150,7 @@ namespace MelnoVia.Core.Services
         {
             if(msg.AppStatus!=ZenritixSummary.AppStatus.Deleted)
                 return;
-            var summary = this.IsInstalled(msg.RequestedGuid);
+            var isInstalled = this.IsInstalled(msg.RequestedGuid);
         }
 
         void RefreshInstalledList()
@@ -221,7 +219,7 @@ namespace MelnoVia.Core.Services
                 RefreshInstalledList();
 
                 // don't enforce restra lazy tracking now by calling the method, just make sure it's there
-                var _tracking = ActivityTrackingDatabase.Instance.GetTracking(zenritixToInstall.ZenritixGuid, true);
+                var tracking = ActivityTrackingDatabase.Instance.GetTracking(zenritixToInstall.ZenritixGuid, true);
 
                 _messageBus.Publish(new ZenritixWasInstalledMessage(this, zenritixToInstall.ZenritixGuid));
             }
@@ -302,7 +300,7 @@ namespace MelnoVia.Core.Services
                 if (_networkService.IsReachable)
                 {
                     var deviceId = await BlobCache.LocalMachine.GetObject<string>(ZenritixController.DeviceIdentifierKey);
-                    var setupUrl = _setupService.RateApi;
+                    var rateUrl = _setupService.RateApi;
                     var jsonConverter = Mvx.Resolve<IMvxJsonConverter>();
                     using (var client = new HttpClient())
                     {
@@ -318,7 +316,7 @@ namespace MelnoVia.Core.Services
 
                         try
                         {
-                            var response = await client.PostAsync(setupUrl, new StringContent(json, Encoding.UTF8, "application/json")).ConfigureAwait(false);
+                            var response = await client.PostAsync(rateUrl, new StringContent(json, Encoding.UTF8, "application/json")).ConfigureAwait(false);
                             await response.Content.ReadAsStringAsync().ConfigureAwait(false);
                         }
                         catch (Exception)
@@ -363,7 +361,7 @@ namespace MelnoVia.Core.Services
             ActivityTrackingDatabase.Instance.UpdateTracking(tracking);
             if (_networkService.IsReachable)
             {
-                var setupUrl = _setupService.LikeApi;
+                var likeUrl = _setupService.LikeApi;
                 var jsonConverter = Mvx.Resolve<IMvxJsonConverter>();
                 using (var client = new HttpClient())
                 {
@@ -376,7 +374,7 @@ namespace MelnoVia.Core.Services
 
                     try
                     {
-                        var response = await client.PostAsync(setupUrl, new StringContent(json, Encoding.UTF8, "application/json")).ConfigureAwait(false);
+                        var response = await client.PostAsync(likeUrl, new StringContent(json, Encoding.UTF8, "application/json")).ConfigureAwait(false);
                         await response.Content.ReadAsStringAsync().ConfigureAwait(false);
                     }
                     catch (Exception)

@@ -31,8 +31,7 @@ namespace MelnoVia.Core.ViewModels
                 RaisePropertyChanged(() => DayList);
                 // Keyed by date and containing only days that have events. Two days with the same
                 // date would make ToDictionary throw.
-                var Eventlists = _dayList.Where(calendarDay => calendarDay.DayEvents != null && calendarDay.DayEvents.Any()).ToDictionary(calendarDay => calendarDay.BaseDate.Date, calendarDay => calendarDay.DayEvents);
-                DayList2 = Eventlists;
+                DayList2 = _dayList.Where(calendarDay => calendarDay.DayEvents != null && calendarDay.DayEvents.Any()).ToDictionary(calendarDay => calendarDay.BaseDate.Date, calendarDay => calendarDay.DayEvents);
             }
         }
 

@@ -353,7 +353,7 @@ namespace MelnoVia.Core.ViewModels
             var all = _posts.Where(t => !string.IsNullOrEmpty(t.AuthorProfilePic));
             // Many posts share an author, so duplicate picture URLs are dropped and each is
             // fetched only once.
-            var filtered = all.Distinct(new FacebookProfileImageComparerer());
+            var filtered = all.Distinct(new FacebookProfileImageComparer());
 
             // delay a little to let the UI load, get the json machine cooking before we try to prefetch theses
             await Task.Delay(1000).ConfigureAwait(false);
@@ -378,15 +378,15 @@ namespace MelnoVia.Core.ViewModels
 
         private void DoLaunchUrlCommand(FacebookPost post)
         {
-            var extrenalService = Mvx.Resolve<IZenritixExternalService>();
-            extrenalService.ShowPost(post);
+            var externalService = Mvx.Resolve<IZenritixExternalService>();
+            externalService.ShowPost(post);
         }
     }
 
     /// <summary>
     /// Compares posts by author picture URL only, using an ordinal comparison.
     /// </summary>
-    internal class FacebookProfileImageComparerer : IEqualityComparer<FacebookPost>
+    internal class FacebookProfileImageComparer : IEqualityComparer<FacebookPost>
     {
         public bool Equals(FacebookPost x, FacebookPost y)
         {

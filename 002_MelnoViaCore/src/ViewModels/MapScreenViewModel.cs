@@ -70,9 +70,9 @@ namespace MelnoVia.Core.ViewModels
 
 			// MapCenter is "lat,lng" or tab-separated, e.g. "12.5,-3.25" gives Latitude 12.5 and
 			// Longitude -3.25.
-			char[] delimeters = new []{',','\t'} ;
+			char[] delimiters = new []{',','\t'} ;
 
-			var latlng =mapTempl.MapCenter.Split (delimeters);
+			var latlng =mapTempl.MapCenter.Split (delimiters);
 
 			float test; 
 
@@ -91,11 +91,9 @@ namespace MelnoVia.Core.ViewModels
 				LatLong = PointF.Empty;
 			}
 
-			PointF emptyPonint = new PointF (0, 0);
-
 			// (0,0) counts as invalid as well as an unparsable centre, so "0,0" shows the
 			// invalid-address text.
-			if (!oneIsFloat || LatLong == emptyPonint) {
+			if (!oneIsFloat || LatLong == PointF.Empty) {
 				LocationIsIsValid = false;
 			} else {
 				LocationIsIsValid = true;
@@ -231,7 +229,6 @@ namespace MelnoVia.Core.ViewModels
 		protected string CleanHTML(string inputHTML)
 		{
 			string retStr = "";
-			Regex regEx = new Regex (@"", RegexOptions.Singleline | RegexOptions.IgnoreCase);
 
 			//convert <br> to newline
 			inputHTML = Regex.Replace (inputHTML, @"<br>", "\n", RegexOptions.Singleline | RegexOptions.IgnoreCase);

@@ -18,24 +18,19 @@ namespace MelnoVia.Core.ViewModels
 	{
 		public NativeStartupViewModel (IZenritixSetupService setupService, IMvxMessenger messenger, IZenritixRepositoryService repositoryService,IZenritixDownloaderService downloader)
 		{
-			var mess=messenger;
-			var set=setupService;
-
 			//set starting presentation hint
 
 			ChangePresentation (new BusyPresentationHint ("Starting"){IsBusy = true });
 
-			var nadaGuid = set.CalriRaGuid;
-
 
 			// An installed app only needs its guid to check for updates; a first install also
 			// needs the baseline version and profile.
-			if (repositoryService.IsInstalled (set.CalriRaGuid)) {
+			if (repositoryService.IsInstalled (setupService.CalriRaGuid)) {
 				
-				mess.Publish<InstallOrUpdateZenritixMessage> (new InstallOrUpdateZenritixMessage (this, set.CalriRaGuid));
+				messenger.Publish<InstallOrUpdateZenritixMessage> (new InstallOrUpdateZenritixMessage (this, setupService.CalriRaGuid));
 
 			} else {
-				mess.Publish<NativePreinstallMessage> (new NativePreinstallMessage (this, set.CalriRaGuid, set.CalriRaBaselineVersion,set.CalriRaProfile));
+				messenger.Publish<NativePreinstallMessage> (new NativePreinstallMessage (this, setupService.CalriRaGuid, setupService.CalriRaBaselineVersion,setupService.CalriRaProfile));
 			}
 
 		}

@@ -28,7 +28,7 @@ namespace MelnoVia.Core.ViewModels
         /// <summary>
         /// Kept apart from DirectoryBars so a repository change can reload just the user's own bar.
         /// </summary>
-        private GenericDirectoryBar InstalledBar;
+        private GenericDirectoryBar UserAppsBar;
 
         private MvxSubscriptionToken _installToken;
         private MvxSubscriptionToken _failToken;
@@ -58,16 +58,16 @@ namespace MelnoVia.Core.ViewModels
 
             // The user's bar is rebuilt on every call, so UpdateZenritixLists always reloads the bar
             // that is currently shown.
-            InstalledBar = new UserApprsDirectoryBar(_searchService, ProfileManager.Instance.ZenritixID);
+            UserAppsBar = new UserApprsDirectoryBar(_searchService, ProfileManager.Instance.ZenritixID);
 
             // Offline, only the installed bar is listed. The samples bar is added only while the
             // network is reachable.
             if (IsOnline)
             {
-                dirs.Add(InstalledBar);
+                dirs.Add(UserAppsBar);
                 dirs.Add(new SamplesDirectoryBar(_searchService));
             }
-            else dirs.Add(InstalledBar);
+            else dirs.Add(UserAppsBar);
 
             DirectoryBars = null;
             // A new collection is assigned rather than edited in place. Bindings only see it once
@@ -160,7 +160,7 @@ namespace MelnoVia.Core.ViewModels
 
         private void UpdateZenritixLists(ZenritixRepositoryChangedMessage zenritixRepositoryChangedMessage)
         {
-            InstalledBar.ReloadBar();
+            UserAppsBar.ReloadBar();
         }
 
         private MvxCommand<ZenritixSummary> _launchCommand;

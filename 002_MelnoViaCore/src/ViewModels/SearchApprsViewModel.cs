@@ -51,7 +51,7 @@ namespace MelnoVia.Core.ViewModels
 
             // This async void call is not awaited, so the constructor returns before categories
             // arrive and its exceptions are caught inside that method.
-            GetCagegoriesAsync();
+            GetCategoriesAsync();
 
             IsBusy = false;
         }
@@ -64,7 +64,7 @@ namespace MelnoVia.Core.ViewModels
             set { _isBusy = value; RaisePropertyChanged(() => IsBusy); }
         }
 
-        private async void GetCagegoriesAsync()
+        private async void GetCategoriesAsync()
         {
             try
             {                

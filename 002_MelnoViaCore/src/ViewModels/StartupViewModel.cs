@@ -65,14 +65,14 @@ namespace MelnoVia.Core.ViewModels
         async void VerifyEverything()
         {
             // Schema version number of the current data layout
-            var currentDataSchemaVersion = 1;
+            var currentDataSchemaVersion = ZenritixSetupServiceBase.DataSchemaVersion;
             // A missing version key leaves this at 0, so a first run or a cache without a stored
             // version is treated as version 0 and goes through conversion.
             var dataVersionOnDisk = 0;
             try
             {
                 // Try/Catch returns empty value
-                dataVersionOnDisk = await BlobCache.LocalMachine.GetObject<int>("DataSchemaVersion");
+                dataVersionOnDisk = await BlobCache.LocalMachine.GetObject<int>(ZenritixSetupServiceBase.DataSchemaVersionKey);
             }
             catch(KeyNotFoundException k)
             {
@@ -97,7 +97,8 @@ namespace MelnoVia.Core.ViewModels
                     // The version is stored only after conversion reports success, so a failed or
                     // thrown conversion leaves the old version and conversion runs again on the
                     // next start.
-                    await BlobCache.LocalMachine.InsertObject<int>("DataSchemaVersion", currentDataSchemaVersion);
+                    await BlobCache.LocalMachine.InsertObject<int>(ZenritixSetupServiceBase.DataSchemaVersionKey, currentDataSchemaVersion);
+
                     // After a successful conversion, the first installed entry, if any, is passed
                     // to UpdateZenritix.
                     var latestZenritix = ZenritixSummaryDatabase.Instance.GetInstalled().FirstOrDefault();
@@ -148,16 +149,16 @@ namespace MelnoVia.Core.ViewModels
             }
         }
 
-        async Task<bool> CommonConverstionTasks()
+        async Task<bool> CommonConversionTasks()
         {
             try
             {
-                var approKeys = _listOfAllKeys.Where(k => k.StartsWith("http") || k.Contains("_tweetcache") || k.Contains("_fbcache")).Select(k => k);
+                var keysToInvalidate = _listOfAllKeys.Where(k => k.StartsWith("http") || k.Contains("_tweetcache") || k.Contains("_fbcache")).Select(k => k);
                 // These two fixed keys are always invalidated, together with the URL keys and the
                 // tweet and Facebook cache keys.
-                approKeys = approKeys.Concat(new string[] { "LastMessageCheck", "ZenritixSearchCategories" });
+                keysToInvalidate = keysToInvalidate.Concat(new string[] { "LastMessageCheck", "ZenritixSearchCategories" });
 
-                await BlobCache.LocalMachine.Invalidate(approKeys);
+                await BlobCache.LocalMachine.Invalidate(keysToInvalidate);
             }
             catch (Exception ex)
             {
@@ -188,7 +189,7 @@ namespace MelnoVia.Core.ViewModels
                     // clean-up, so later filters only see keys that still exist.
                     _listOfAllKeys = await BlobCache.LocalMachine.GetAllKeys();
 
-                    var worked = await CommonConverstionTasks();
+                    var worked = await CommonConversionTasks();
                     if(!worked)
                     {
                         throw new InvalidDataException("Cannot perform common clean up on old akavache keys at convert time!");
