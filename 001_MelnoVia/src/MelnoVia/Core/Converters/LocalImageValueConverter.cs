@@ -27,7 +27,7 @@ namespace MelnoVia.Core.Converters
                 // Tries a bundled resource named by the value first. Reading Width forces a
                 // failure here if the load did not produce a usable bitmap.
                 IBitmap stockIcon = BitmapLoader.Current.LoadFromResource(value, null, null).Result;
-                var dv = stockIcon.Width;
+                _ = stockIcon.Width;
 
                 return stockIcon;
             }
@@ -40,9 +40,7 @@ namespace MelnoVia.Core.Converters
             var imageData = BlobCache.LocalMachine.Get(value).ToTask().Result;
 
             // .Result blocks the calling thread until decoding finishes.
-            var td = Task<IBitmap>.Run(() => BitmapLoader.Current.Load(new MemoryStream(imageData), null, null)).Result;
-
-            return td;
+            return Task<IBitmap>.Run(() => BitmapLoader.Current.Load(new MemoryStream(imageData), null, null)).Result;
         }
     }
 }

@@ -27,8 +27,7 @@ namespace MelnoVia.Core.Converters
                 return null;
             }
 
-            var stringValue = value.IconGuid;
-            if (string.CompareOrdinal(stringValue, Guid.Empty.ToString()) == 0)
+            if (string.CompareOrdinal(value.IconGuid, Guid.Empty.ToString()) == 0)
             {
                 return null;
             }

@@ -23,7 +23,7 @@ namespace MelnoVia.Droid.Services
 			task.Start ();
 		}
 
-		static Java.IO.File GetDiskCacheDir (Context context, string filename)
+		static Java.IO.File GetDiskCacheDir (Context context, string cacheDirName)
 		{
 			var cachePath = "";
 			// External cache is used when media is mounted or external storage is built in;
@@ -34,7 +34,7 @@ namespace MelnoVia.Droid.Services
 				cachePath = context.CacheDir.Path;
 			}
 
-			return new Java.IO.File (cachePath + Java.IO.File.Separator + filename);
+			return new Java.IO.File (cachePath + Java.IO.File.Separator + cacheDirName);
 		}
 	}
 }

@@ -66,12 +66,12 @@ namespace MelnoVia.Droid.Services
 			System.IO.File.WriteAllBytes (Path.Combine (externalFolder, filename), bytes);
 
 			// Show file natively.
-			var folder = new File (externalFolder, filename);
+			var file = new File (externalFolder, filename);
 
 			var intent = new Intent (Intent.ActionView);
 			// The app's file provider hands the viewer a content URI that it is allowed to read,
 			// from either folder; newer versions refuse a raw file URI.
-			var uriFromFile = Android.Support.V4.Content.FileProvider.GetUriForFile (Application.Context, packageName + ".fileprovider", folder);
+			var uriFromFile = Android.Support.V4.Content.FileProvider.GetUriForFile (Application.Context, packageName + ".fileprovider", file);
 			intent.SetDataAndType (uriFromFile, "image/*");
 			intent.AddFlags (ActivityFlags.NewTask | ActivityFlags.GrantReadUriPermission);  
 			Application.Context.StartActivity (intent);

@@ -177,11 +177,11 @@ namespace MelnoVia.Droid.Services
         /// Bytes to int conversion helper for the address.
         /// </summary>
         /// <returns>The 4 byte address as Int(32)</returns>
-        /// <param name="ipAdress">IP address as byte array.</param>
-        private static int BytesToInt(byte[] ipAdress)
+        /// <param name="ipAddress">IP address as byte array.</param>
+        private static int BytesToInt(byte[] ipAddress)
         {
-            return ((ipAdress[3] & 0xFF) << 24 | (ipAdress[2] & 0xFF) << 16 |
-                    (ipAdress[1] & 0xFF) << 8 | ipAdress[0] & 0xFF);
+            return ((ipAddress[3] & 0xFF) << 24 | (ipAddress[2] & 0xFF) << 16 |
+                    (ipAddress[1] & 0xFF) << 8 | ipAddress[0] & 0xFF);
         }
 
         /// <summary>

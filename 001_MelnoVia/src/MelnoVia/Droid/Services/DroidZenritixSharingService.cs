@@ -71,7 +71,7 @@ namespace MelnoVia.Droid.Services
 					// Readable by everyone so other apps can open the file behind the file URI.
 					file.SetReadable (true, false);
 					Uri uri = Uri.FromFile (file);
-					intent.PutExtra (Intent.ExtraStream, (Android.OS.IParcelable)uri);
+					intent.PutExtra (Intent.ExtraStream, uri);
 				} catch (System.Exception) {
 					stream.Close ();
 				}

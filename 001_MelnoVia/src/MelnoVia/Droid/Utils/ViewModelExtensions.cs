@@ -65,22 +65,22 @@ namespace MelnoVia.Droid.Utils
 
         public static MvxFragment GetHeaderFragment(this IMvxViewModel viewModel)
         {
-            MvxFragment imagePagerFragment = null;
+            MvxFragment headerFragment = null;
             // A header config wins over the login check. A view model not derived from
             // ZenritixViewModelBase gives null here and moves on.
             if (((viewModel as ZenritixViewModelBase))?.HeaderConfig != null)
             {
-                imagePagerFragment = new HeaderFragment { ViewModel = viewModel, Arguments = new Bundle(), };
+                headerFragment = new HeaderFragment { ViewModel = viewModel, Arguments = new Bundle(), };
                 // The layout mode reaches the fragment only through its Arguments bundle, under
                 // the BaseActivity.HeaderLayoutMode key.
-                imagePagerFragment.Arguments.PutInt(BaseActivity.HeaderLayoutMode, ((ZenritixViewModelBase)viewModel).HeaderConfig.HeaderLayoutMode);
+                headerFragment.Arguments.PutInt(BaseActivity.HeaderLayoutMode, ((ZenritixViewModelBase)viewModel).HeaderConfig.HeaderLayoutMode);
             }
             else if (viewModel is LoginViewModel || viewModel is DSLoginViewModel)
             {
-                imagePagerFragment = new ImagePagerFragment { ViewModel = viewModel };
+                headerFragment = new ImagePagerFragment { ViewModel = viewModel };
             }
             // Null when neither case applies, meaning the page gets no header.
-            return imagePagerFragment;
+            return headerFragment;
         }
 
         private static BaseFragment GetGalleryFragment(ImageGalleryViewModel imageGalleryModel)

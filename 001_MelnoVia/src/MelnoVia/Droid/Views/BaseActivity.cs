@@ -300,7 +300,7 @@ namespace MelnoVia.Droid.Views
         /// </summary>
         private void UpdateBackgroundImage()
         {
-            var drawingCache = (_background as View).DrawingCache;
+            var drawingCache = _background.DrawingCache;
             if (drawingCache != null && !drawingCache.IsRecycled)
                     drawingCache.Recycle();
 
@@ -315,8 +315,8 @@ namespace MelnoVia.Droid.Views
                 // The cached image bytes are read and decoded synchronously, so the background is
                 // set before UpdateUI continues.
                 byte[] data =  BlobCache.LocalMachine.Get(config.BackgroundImageGuid).ToTask().Result;
-                IBitmap imagBitmap = Task.Run(() => BitmapLoader.Current.Load(new MemoryStream(data), null, null)).Result;
-                Drawable d = imagBitmap.ToBitmapDrawable() as BitmapDrawable;
+                IBitmap imageBitmap = Task.Run(() => BitmapLoader.Current.Load(new MemoryStream(data), null, null)).Result;
+                Drawable d = imageBitmap.ToBitmapDrawable() as BitmapDrawable;
                 _background.SetImageDrawable (d);
             }
             else
@@ -367,13 +367,13 @@ namespace MelnoVia.Droid.Views
             if (headerStyle == HeaderStyles.None) return 0;
 
             var attributes = ObtainStyledAttributes(headerStyle.ResId(), Resource.Styleable.HeaderStyles);
-            float dimen = attributes.GetString(1).ParseDimen(0);
+            float dimen = attributes.GetString(Resource.Styleable.HeaderStyles_android_layout_height).ParseDimen(0);
             attributes.Recycle();
             return Java.Lang.Math.Round(TypedValue.ApplyDimension(ComplexUnitType.Dip, dimen, Resources.DisplayMetrics));
         }
 
 
-        #region IPresenterDeleate
+        #region IPresenterDelegate
         public bool Show(MvxViewModelRequest request)
         {
             var viewModel = _loaderService.LoadViewModel(request, null);

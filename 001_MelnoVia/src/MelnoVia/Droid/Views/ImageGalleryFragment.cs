@@ -49,7 +49,7 @@ namespace MelnoVia.Droid.Views
             // removes pages as the user swipes.
             pager.ChildViewAdded += (sender, args) =>
             {
-                var view = args.Child.FindViewById<SquareImageView>(Resource.Id.image) as View;
+                var view = args.Child.FindViewById<SquareImageView>(Resource.Id.image);
 				view.Tag = ((ImageDescription)((MvxListItemView)args.Child).DataContext).ImageGuid;
 					view.SetOnClickListener(this);
             };

@@ -60,9 +60,7 @@ namespace MelnoVia.Droid.Views
         /// </summary>
         protected override View GetHeaderView()
         {
-            IMvxBindingContextOwner owner = (IMvxBindingContextOwner)this;
-            View rootView = owner.BindingInflate(Resource.Layout.view_pushmessage_top, null);
-            return rootView;
+            return this.BindingInflate(Resource.Layout.view_pushmessage_top, null);
         }
 
 

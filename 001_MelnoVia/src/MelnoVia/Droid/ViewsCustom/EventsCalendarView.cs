@@ -39,7 +39,7 @@ namespace MelnoVia.Droid.ViewsCustom
         /// <summary>
         /// 1 is Calendar.Sunday. Column and week-index maths assume it.
         /// </summary>
-        private const int mFirstDayOfWeek = 1;
+        private const int mFirstDayOfWeek = Calendar.Sunday;
         private ListView mListView;
         private long mPreviousScrollPosition;
         private bool mIsScrollingUp;
@@ -422,13 +422,13 @@ namespace MelnoVia.Droid.ViewsCustom
             // Adding each zone offset turns both instants into local wall-clock millis, so the day
             // count follows the displayed dates rather than UTC.
             var dateMillis = date.TimeInMillis + date.TimeZone.GetOffset(date.TimeInMillis);
-            var currentMillis = mMinDate.TimeInMillis + mMinDate.TimeZone.GetOffset(mMinDate.TimeInMillis);
+            var minDateMillis = mMinDate.TimeInMillis + mMinDate.TimeZone.GetOffset(mMinDate.TimeInMillis);
             var initialOffset = (mMinDate.Get(CalendarField.DayOfWeek) - mFirstDayOfWeek)*MILLIS_IN_DAY;
 			// Integer division by a week's milliseconds yields the row index. Example with
 			// mFirstDayOfWeek 1 and mMinDate on a Wednesday (DayOfWeek 4): initialOffset is 3
 			// days, so a date 3 days later (Saturday) gives 6/7 = 0 and a date 4 days later
 			// (Sunday) gives 7/7 = 1.
-			var weekOffset = (dateMillis - currentMillis + initialOffset)/MILLIS_IN_WEEK;
+			var weekOffset = (dateMillis - minDateMillis + initialOffset)/MILLIS_IN_WEEK;
             return (int)weekOffset;
 		}
 
@@ -626,7 +626,7 @@ namespace MelnoVia.Droid.ViewsCustom
             private int mUnfocusedMonthDateColor = (int)Color.LightGray;
             private int mWeekSeparatorLineColor = (int)Color.DarkGray;
 
-            private int mWeekSeperatorLineWidth;
+            private int mWeekSeparatorLineWidth;
             private Drawable mSelectedDateVerticalBar;
 
 			private int mSelectedDateVerticalBarWidth;
@@ -677,7 +677,7 @@ namespace MelnoVia.Droid.ViewsCustom
 				mHeight = (calendarView.mListView.Height - calendarView.mListView.PaddingTop - calendarView.mListView.PaddingBottom)/(mShownWeekCount);
 				setPaintProperties();
                 mCalView = calendarView;
-                mWeekSeperatorLineWidth = (int)TypedValue.ApplyDimension(ComplexUnitType.Dip, 1, Resources.DisplayMetrics);
+                mWeekSeparatorLineWidth = (int)TypedValue.ApplyDimension(ComplexUnitType.Dip, 1, Resources.DisplayMetrics);
 
                 mSelectedDateVerticalBarWidth = (int)TypedValue.ApplyDimension(ComplexUnitType.Dip, 3, Resources.DisplayMetrics);
                 mSelectedDateVerticalBar = Resources.GetDrawable(Resource.Drawable.calendar_view_week_selected_date_vertical_bar);
@@ -741,8 +741,8 @@ namespace MelnoVia.Droid.ViewsCustom
                     // the local date at midnight, so ItemsSource keys must carry no time part to
                     // match.
                     var eventday = getFirstDay().Clone() as Calendar;
-                    for (int i = 0; i < 7; i++){
-                        var dt = DateExtensions.ToDateTime((Calendar) eventday).LocalDateTime.Date;
+                    for (int i = 0; i < mDaysPerWeek; i++){
+                        var dt = DateExtensions.ToDateTime(eventday).LocalDateTime.Date;
                         CalendarDay ce = new CalendarDay {
                             BaseDate = dt,
                             DayEvents = value != null && value.ContainsKey(dt) ? value[dt] : null
@@ -798,7 +798,7 @@ namespace MelnoVia.Droid.ViewsCustom
             protected override void OnDraw(Canvas canvas)
             {
                 DrawBackground(canvas);
-                DrawWeekNumbers(canvas);
+                DrawDayNumbers(canvas);
                 DrawDayEvents(canvas);
                 DrawWeekSeparators(canvas);
                 DrawSelectedDateVerticalBars(canvas);
@@ -813,7 +813,7 @@ namespace MelnoVia.Droid.ViewsCustom
 
                 // The shading is drawn on both sides of the selected day, leaving that cell
                 // unshaded between the vertical bars.
-                mTempRect.Top = mWeekSeperatorLineWidth;
+                mTempRect.Top = mWeekSeparatorLineWidth;
                 mTempRect.Bottom = mHeight;
                 if (mShowWeekNumber) {
                     mTempRect.Left = mWidth / mNumCells;
@@ -829,9 +829,9 @@ namespace MelnoVia.Droid.ViewsCustom
                 canvas.DrawRect(mTempRect, mDrawPaint);
             }
 
-            private void DrawWeekNumbers(Canvas canvas) {
+            private void DrawDayNumbers(Canvas canvas) {
                 float textHeight = mDrawPaint.TextSize;
-                int y = (int) ((mHeight + textHeight) / 2) - mWeekSeperatorLineWidth;
+                int y = (int) ((mHeight + textHeight) / 2) - mWeekSeparatorLineWidth;
                 int nDays = mNumCells;
 
                 mDrawPaint.TextAlign = Paint.Align.Center;
@@ -861,7 +861,7 @@ namespace MelnoVia.Droid.ViewsCustom
                 int dayWidth = 2 * mWidth / divisor;
                 // The dot's radius is 45% of the smaller of column width and row height, so it
                 // fits inside its cell.
-                int radius = dayWidth > mHeight ? (int)System.Math.Round(((double)mHeight) * 0.9 / 2) : (int)System.Math.Round(((double)dayWidth) * 0.9 / 2);
+                int radius = dayWidth > mHeight ? (int)System.Math.Round(mHeight * 0.9 / 2) : (int)System.Math.Round(dayWidth * 0.9 / 2);
                 for (; i < nDays; i++) {
                     if (this._events[i].DayEvents != null && this._events[i].DayEvents.Any()){
                         int x = (2 * i + 1) * dayWidth / 2;
@@ -880,10 +880,8 @@ namespace MelnoVia.Droid.ViewsCustom
                     return;
                 }
                 mDrawPaint.Color = new Color(mWeekSeparatorLineColor);
-                mDrawPaint.StrokeWidth = mWeekSeperatorLineWidth;
-                float startX;
-                startX = 0;
-                canvas.DrawLine(startX, 0, mWidth, 0, mDrawPaint);
+                mDrawPaint.StrokeWidth = mWeekSeparatorLineWidth;
+                canvas.DrawLine(0, 0, mWidth, 0, mDrawPaint);
             }
 
             private void DrawSelectedDateVerticalBars(Canvas canvas)
@@ -891,7 +889,7 @@ namespace MelnoVia.Droid.ViewsCustom
                 if (!mHasSelectedDay) {
                     return;
                 }
-                int selectedDateTop = mWeekSeperatorLineWidth * 3;
+                int selectedDateTop = mWeekSeparatorLineWidth * 3;
 
                 mSelectedDateVerticalBar.SetBounds(mSelectedLeft - mSelectedDateVerticalBarWidth / 2,
                     selectedDateTop, mSelectedLeft + mSelectedDateVerticalBarWidth / 2,

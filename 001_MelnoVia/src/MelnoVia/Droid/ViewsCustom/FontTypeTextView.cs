@@ -73,8 +73,8 @@ namespace MelnoVia.Droid.ViewsCustom
 			try {
 				// 0 maps to Header, 1 to Base, 2 to TextEntry. A missing attribute yields 0. Other
 				// values leave Type unchanged.
-				var magicNumberOfDESTINY = styledAttributes.GetInt (Resource.Styleable.FontTypeTextView_viewType, 0);
-				switch (magicNumberOfDESTINY) {
+				var viewType = styledAttributes.GetInt (Resource.Styleable.FontTypeTextView_viewType, 0);
+				switch (viewType) {
 				case 0:
 					Type = FontTypes.HeaderFont;
 					break;

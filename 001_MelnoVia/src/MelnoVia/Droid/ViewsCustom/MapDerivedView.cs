@@ -75,11 +75,11 @@ namespace MelnoVia.Droid.ViewsCustom
 				var metrics = new Rect ();
 				// WindowManager must be set before Radius is assigned.
 				WindowManager.DefaultDisplay.GetRectSize(metrics);
-				var latitudeRadians = Math.Cos (Math.PI * Lat / 180);
+				var latitudeCosine = Math.Cos (Math.PI * Lat / 180);
 				// zoom = log2(EquatorInMeters × width/ScaledDensity × cos(lat) / (radius × 256)).
 				// Example: 1080 px at ScaledDensity 3, lat 0, radius 1000 gives log2(8969) ≈
 				// 13.13.
-				var zoomLevel = (float) (Math.Log (EquatorInMeters * (metrics.Width () / Resources.DisplayMetrics.ScaledDensity) * latitudeRadians / (value*256)) / Math.Log (2));
+				var zoomLevel = (float) (Math.Log (EquatorInMeters * (metrics.Width () / Resources.DisplayMetrics.ScaledDensity) * latitudeCosine / (value*256)) / Math.Log (2));
 
 				Map.MoveCamera (CameraUpdateFactory.ZoomTo (zoomLevel));
 			}

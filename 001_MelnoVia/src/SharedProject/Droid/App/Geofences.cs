@@ -98,7 +98,7 @@ namespace SharedProject.Droid.App
 			// Request code is the current time in whole seconds, rounded, so alarms set in
 			// different seconds keep separate PendingIntents. For example, 1,234,567 ms gives
 			// 1235.
-			PendingIntent pending = PendingIntent.GetService(Application.Context, (Int32)Math.Round((Int64)((DateTime.Now).ToMillis()) / (decimal)1000.0, 0), intent, PendingIntentFlags.UpdateCurrent);
+			PendingIntent pending = PendingIntent.GetService(Application.Context, (Int32)Math.Round(DateTime.Now.ToMillis() / (decimal)1000.0, 0), intent, PendingIntentFlags.UpdateCurrent);
 			// RtcWakeup wakes the device at the wall-clock StartTime carried in the bundle.
 			Instance._alarmManager.Set(AlarmType.RtcWakeup, locationBundle.GetDateTime("StartTime").ToMillis(), pending);
 		}
@@ -158,7 +158,7 @@ namespace SharedProject.Droid.App
 				return null;
 
 			return new global::Android.Gms.Location.GeofenceBuilder().SetRequestId(record.Identifier)
-				.SetCircularRegion(record.latitude, record.longitude, (float)record.distance)
+				.SetCircularRegion(record.latitude, record.longitude, record.distance)
 				.SetExpirationDuration(record.Expiration.ToMillis() - DateTime.Now.ToMillis())
 				.SetTransitionTypes(global::Android.Gms.Location.Geofence.GeofenceTransitionEnter)
 				.Build();
@@ -171,7 +171,7 @@ namespace SharedProject.Droid.App
 
 			var record = locationBundle.ToRecord();
 			return new global::Android.Gms.Location.GeofenceBuilder().SetRequestId(record.Identifier)
-				.SetCircularRegion(record.latitude, record.longitude, (float)record.distance)
+				.SetCircularRegion(record.latitude, record.longitude, record.distance)
 				.SetExpirationDuration(record.Expiration.ToMillis() - DateTime.Now.ToMillis())
 				.SetTransitionTypes(global::Android.Gms.Location.Geofence.GeofenceTransitionEnter)
 				.Build();

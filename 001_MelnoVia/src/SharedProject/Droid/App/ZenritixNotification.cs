@@ -51,17 +51,17 @@ namespace SharedProject.Droid.App
         {
             // Expects the push payload in the "message" and "zenritix" extras. Either may be null.
             var messageText = extras.GetString("message", null);
-            var zenritixContext = extras.GetString("zenritix", null);
+            var zenritixGuid = extras.GetString("zenritix", null);
             // Repository and push services are used only while the app is in the foreground.
             var applicationIsRunning = State.IsRunning();
 
             //pre-package the summary summary
-            var pkgdInfo = GetSummary(zenritixContext, applicationIsRunning);
+            var pkgdInfo = GetSummary(zenritixGuid, applicationIsRunning);
 
             //pre-package what we would like to see 
             var pkgExtras = new Bundle();
             // The landing view reads this extra to find which entry the notification refers to.
-            pkgExtras.PutString("prefsKey", zenritixContext);
+            pkgExtras.PutString("prefsKey", zenritixGuid);
             var notificationPendingIntent = GetNotificationPendingIntent(pkgdInfo.ZenritixIntId, pkgExtras);
 
             //create out notification
@@ -133,9 +133,7 @@ namespace SharedProject.Droid.App
 
             // The notification id is the request code, so each notification keeps its own pending
             // intent and UpdateCurrent replaces only the extras of the notification it replaces.
-            var pendingIntent = PendingIntent.GetActivity(Application.Context, notificationId, intent, PendingIntentFlags.UpdateCurrent);
-
-            return pendingIntent;
+            return PendingIntent.GetActivity(Application.Context, notificationId, intent, PendingIntentFlags.UpdateCurrent);
         }
 
 

@@ -15,20 +15,18 @@ namespace SharedProject.Droid.Extensions
     {
         public static ISharedPreferencesEditor PutBundle(this ISharedPreferencesEditor editor, Bundle data)
         {
-            var dv = editor;
-
             // A null bundle or key set leaves the editor unchanged and returns it so calls can
             // keep chaining.
             if (data == null)
             {
-                return dv;
+                return editor;
             }
 
             var dataKeys = data.KeySet();
 
             if (dataKeys == null)
             {
-                return dv;
+                return editor;
             }
 
             foreach (var key in dataKeys)

@@ -266,14 +266,14 @@ namespace SharedProject.Droid.Views
        
             for (var count = 0; count < _numColumns; count++)
             {
-                var itemRow = position * _numColumns + (count + ColumnOffset);
+                var itemIndex = position * _numColumns + (count + ColumnOffset);
 
                 View child;
                 // Cells past the last item get an invisible placeholder, so a partial last row
                 // keeps the same column widths.
-                if (itemRow < ItemCount)
+                if (itemIndex < ItemCount)
                 {
-                    child = GetItemView(itemRow, null, viewGroup);
+                    child = GetItemView(itemIndex, null, viewGroup);
                     child.Visibility = ViewStates.Visible;                  
                     child.Click += RowClickRouter;
                 }      
@@ -313,7 +313,7 @@ namespace SharedProject.Droid.Views
 
             for (var count = 0; count < _numColumns; count++)
             {
-                var itemRow = position * _numColumns + (count + ColumnOffset);
+                var itemIndex = position * _numColumns + (count + ColumnOffset);
 
                 var child = layout.GetChildAt(count);
 
@@ -329,11 +329,11 @@ namespace SharedProject.Droid.Views
                 child.LayoutParameters = param;
 
 
-                if (itemRow < ItemCount)
+                if (itemIndex < ItemCount)
                 {
                     child.Visibility = ViewStates.Visible;
 
-                    var item = GetItemView(itemRow, child, viewGroup);
+                    var item = GetItemView(itemIndex, child, viewGroup);
 
                     // When GetItemView returns a new view instead of reusing the old one, the new
                     // view replaces the old one at the old index, with its width and click handler.
