@@ -11,13 +11,13 @@ dotnet stubs/WebService/bin/Debug/net10.0/WebService.dll --urls http://127.0.0.1
 service=$!
 tmp=$(mktemp -d)
 trap 'kill $service 2>/dev/null; rm -rf "$tmp"' EXIT
-assets=001_MelnoVia/src/CalriRa/Droid/Assets
+assets=MelnoVia.Droid/src/CalriRa/Droid/Assets
 if [ "$mode" != native ]; then
   cp -r "$assets/." "$tmp"
   python3 -c 'import json, sys; c = json.load(open(sys.argv[1])); c.pop("nativeconfig", None); json.dump(c, open(sys.argv[1], "w"), indent="\t")' "$tmp/config.json"
   assets=$tmp
 fi
 head=()
-[ "$mode" = draftsync ] && head=(--head 001_MelnoVia/DraftSync/bin/Debug/net10.0/DraftSync.dll)
+[ "$mode" = draftsync ] && head=(--head MelnoVia.Droid/DraftSync/bin/Debug/net10.0/DraftSync.dll)
 for _ in $(seq 100); do (exec 3<>/dev/tcp/127.0.0.1/5087) 2>/dev/null && break; sleep 0.1; done
 dotnet examples/DroidHost/bin/Debug/net10.0/DroidHost.dll --assets "$assets" "${head[@]}"

@@ -28,7 +28,7 @@ namespace Android.App
 		// ---- configuration (set by the host before starting the app) ----
 		/// <summary>The app's private data folder: files/, cache/, shared_prefs/.</summary>
 		public static string DataFolder { get; set; } = Path.Combine(Path.GetTempPath(), "android-host");
-		/// <summary>The head's Assets folder (001_MelnoVia/src/CalriRa/Droid/Assets).</summary>
+		/// <summary>The head's Assets folder (MelnoVia.Droid/src/CalriRa/Droid/Assets).</summary>
 		public static string AssetsFolder { get; set; }
 		/// <summary>The head's Resources folder (layout/, values/, drawable*/).</summary>
 		public static string ResourcesFolder { get; set; }
