@@ -59,9 +59,10 @@ namespace MelnoVia.Tests
         public void DetailsDownloadOpensTheMiniAppAndNavigatesItsPages()
         {
             Start();
-            // Tapped while the details of a shared link are still on their way: nothing happens yet.
+            // Tapped before the details of a shared link have loaded: nothing happens. The link's guid is
+            // one the service does not know, so they never load, whether the tap comes before or after the answer.
             var pending = new ZenritixDetailsViewModel(Mvx.Resolve<IZenritixSetupService>());
-            pending.Init(EventHub);
+            pending.Init("0dd00000-0000-4000-8000-00000000dead");
             pending.DownloadOrOpenCommand.Execute(null);
             Assert.False(pending.PreventUserInput);
 
